@@ -1,0 +1,138 @@
+using UnityEngine;
+using UnityEngine.UI;
+public class InvitedFriendsScript : MonoBehaviour
+{
+    public static InvitedFriendsScript instance;
+    public GameObject InvitedFriendsPanel, LevelOneClicked, LevelTwoUnclicked;
+    public Sprite LevelOneSelected, LevelTwoSelected, LevelOneUnSelected,LevelTwoUnSelected;
+    public Transform InvitedFriendsScroller;
+    public GameObject InvitedFriendsRecord;
+    void Awake()
+    {
+        instance = this;
+    }
+
+    public void HideOrShow(bool visible)
+    {
+        AnimationHandler.instance.SlideAnimation(InvitedFriendsPanel, visible, AnimationType.SlideRightToLeft, 0.7f);
+        if (visible)
+            Select("LEVELONE");
+
+    }
+
+    public void Unselected()
+    {
+        LevelOneClicked.GetComponent<Image>().sprite = LevelOneUnSelected;
+        LevelTwoUnclicked.GetComponent<Image>().sprite = LevelTwoUnSelected;
+        
+    }
+    public void Select(string selection)
+    {
+        Unselected();
+        switch (selection)
+        {
+            case "LEVELONE":
+                {
+                    LevelOneClicked.GetComponent<Image>().sprite = LevelOneSelected;
+                    LevelTwoUnclicked.GetComponent<Image>().sprite = LevelTwoUnSelected;
+                    LoadLevelOneData();
+                    break;
+                }
+            case "LEVELTWO":
+                {
+                    LevelTwoUnclicked.GetComponent<Image>().sprite = LevelTwoSelected;
+                    LevelOneClicked.GetComponent<Image>().sprite = LevelOneUnSelected;
+                    LoadLevelTwoData();
+                    break;
+                }
+        }
+    }
+
+    public void LoadLevelOneData()
+    {
+        LoadingScript.Show();
+        FormsScript.InvitedFriendsForm form = new FormsScript.InvitedFriendsForm
+        {
+            token = CurrentUser.Token,
+            level="2"
+        };
+        
+        string json = JsonUtility.ToJson(form);
+        WebRequestHandler.instance.Post(Constants.InvitedFriends, json, OnInvitedFriendsRequestProcessed);
+    }
+
+    public void LoadLevelTwoData()
+    {
+        LoadingScript.Show();
+        FormsScript.InvitedFriendsForm form = new FormsScript.InvitedFriendsForm
+        {
+            token = CurrentUser.Token,
+            level="1"
+        };
+
+        string json = JsonUtility.ToJson(form);
+        WebRequestHandler.instance.Post(Constants.InvitedFriends, json, OnInvitedFriendsRequestProcessed);
+    }
+
+    void OnInvitedFriendsRequestProcessed(string json, bool success)
+    {
+        LoadingScript.Hide();
+        InvitedFriendsModel.InvitedFriendsResponse model = InvitedFriendsModel.InvitedFriendsResponse.FromJson(json);
+
+        //Toal Commission
+        GameObject infoItem = Instantiate(InvitedFriendsRecord, InvitedFriendsScroller);
+        InvitedFriendsitemscript infoModel = infoItem.GetComponent<InvitedFriendsitemscript>();
+        infoModel.Total.text = "₹" + model.Total.ToString();
+
+        if (model.Status == 1)
+        {
+            //Hide old instances
+            foreach (Transform item in InvitedFriendsScroller)
+            {
+                item.gameObject.SetActive(false);
+            }
+
+            if (model.Data.Count == 0)
+            {
+                //No Refer any friends
+                Toast.Show("Coming Soon...");
+            }
+
+            for (int i = 0; i < model.Data.Count; i++)
+            {
+                GameObject item = Instantiate(InvitedFriendsRecord, InvitedFriendsScroller);
+                InvitedFriendsitemscript model1 = item.GetComponent<InvitedFriendsitemscript>();
+                model1.SrNo.text = (i+1).ToString();
+                
+                if (model.Data[i].Name.ToString() != "")
+                    model1.Name.text = model.Data[i].Name.ToString();
+                else 
+                    model1.Name.text = "Unnamed";
+
+
+                model1.Commission.text = "+ ₹" + model.Data[i].ReferAmount.ToString();
+
+                if (model.Data[i].Avatar == 0)
+                {
+                    WebRequestHandler.instance.DownloadSprite(Constants.APIBaseURL + model.Data[i].Profile, (sprite) =>
+                    {
+                        onSpriteDownloaded(model1.UserImage, sprite);
+                    });
+                }
+                else
+                {
+                    model1.UserImage.sprite = Resources.Load<Sprite>("Avatar" + model.Data[i].Avatar);
+                }
+                item.SetActive(true);
+
+            }
+        }
+    }
+
+    void onSpriteDownloaded(Image image, Sprite sprite)
+    {
+        image.sprite = sprite;
+    }
+
+    
+ }
