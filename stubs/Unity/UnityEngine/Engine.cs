@@ -497,7 +497,7 @@ namespace UnityEngine
         static Object Blank(Type type, string name, Transform parent, Queue<Component> work)
         {
             if (type == typeof(Object)) return null;
-            if (typeof(MonoBehaviour).IsAssignableFrom(type))
+            if (typeof(MonoBehaviour).IsAssignableFrom(type) && type.Assembly != typeof(Engine).Assembly)
             {
                 var existing = objects.SelectMany(g => g.components).FirstOrDefault(x => !x.destroyed && type.IsInstanceOfType(x));
                 if (existing != null) return existing;

@@ -1,0 +1,30 @@
+// Stand-in for Unity's Android bridge (AndroidJavaObject, AndroidJavaClass, AndroidJavaProxy,
+// AndroidJavaRunnable). There is no Java VM here: every call does nothing and returns nothing.
+using System;
+
+namespace UnityEngine
+{
+    public delegate void AndroidJavaRunnable();
+
+    public class AndroidJavaObject : IDisposable
+    {
+        public AndroidJavaObject(string className, params object[] args) { }
+        public void Call(string methodName, params object[] args) { }
+        public T Call<T>(string methodName, params object[] args) => default;
+        public T Get<T>(string fieldName) => default;
+        public T GetStatic<T>(string fieldName) => default;
+        public void CallStatic(string methodName, params object[] args) { }
+        public T CallStatic<T>(string methodName, params object[] args) => default;
+        public void Dispose() { }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className) { }
+    }
+
+    public class AndroidJavaProxy
+    {
+        public AndroidJavaProxy(string javaInterface) { }
+    }
+}
