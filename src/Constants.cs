@@ -6,9 +6,12 @@ public class Constants : MonoBehaviour
 
     #region API
 
-    public static string APIBaseURL = "http://203.0.113.10:3012/";
+    // The servers' host; a setting points it at another machine.
+    public static string ServerHost = System.Environment.GetEnvironmentVariable("LUDO_SERVER_HOST") ?? "203.0.113.10";
 
-    public static string MediaURL = "http://203.0.113.10:3011";
+    public static string APIBaseURL = "http://" + ServerHost + ":3012/";
+
+    public static string MediaURL = "http://" + ServerHost + ":3011";
 
     public static string Login = APIBaseURL + "login";
     public static string AutoLogin = APIBaseURL + "auto_login";
@@ -46,6 +49,6 @@ public class Constants : MonoBehaviour
     #endregion
 
     #region WebSocket Commands
-    public const string SOCKETURL = "ws://203.0.113.10:3013/socket.io/?EIO=4&transport=websocket";
+    public static readonly string SOCKETURL = "ws://" + ServerHost + ":3013/socket.io/?EIO=4&transport=websocket";
     #endregion
 }

@@ -56,7 +56,7 @@ public class StoreScript : MonoBehaviour
         form.AddField("txn_id", "108346235827");
         form.AddField("payment_mode", "N/A");
         form.AddField("txn_amount", amount);
-        WWW www = new WWW("http://203.0.113.10:3012/add_coins/", form);
+        WWW www = new WWW(Constants.Store, form);
         yield return www;
         GameDefaults.MyLog(www.text);
         if (www.text != null && www.text != "")

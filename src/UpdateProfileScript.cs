@@ -100,7 +100,7 @@ public class UpdateProfileScript : MonoBehaviour
             data.AddField("avatar", SelectedAvatar);
         }
 
-        WWW www = new WWW("http://203.0.113.10:3012/profile_update", data);
+        WWW www = new WWW(Constants.UpdateProfile, data);
 
         yield return www;
 
@@ -153,7 +153,7 @@ public class UpdateProfileScript : MonoBehaviour
 
     IEnumerator GetProfileTexture(string pic)
     {
-        WWW www = new WWW("http://203.0.113.10:3012/" + pic);
+        WWW www = new WWW(Constants.APIBaseURL + pic);
 
         yield return www;
 

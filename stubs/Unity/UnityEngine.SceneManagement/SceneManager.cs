@@ -21,6 +21,8 @@ namespace UnityEngine.SceneManagement
         internal static int activeIndex = -1;
         static readonly List<(int index, AsyncOperation op)> pending = new List<(int, AsyncOperation)>();
 
+        internal static void Reset() { buildList.Clear(); pending.Clear(); activeIndex = -1; }
+
         /// <summary>Adds a scene to the build list; its loader creates the scene's objects.</summary>
         public static void AddToBuild(string name, Action loader) => buildList.Add((name, loader));
 
@@ -69,7 +71,6 @@ namespace UnityEngine.SceneManagement
             Engine.UnloadScene();
             activeIndex = index;
             Engine.CurrentSceneHandle++;
-            int before = Engine.objects.Count;
             Engine.loading = true;
             buildList[index].load();
             var created = Engine.objects.Where(g => g.sceneHandle == Engine.CurrentSceneHandle).ToList();

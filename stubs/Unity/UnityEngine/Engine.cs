@@ -46,9 +46,16 @@ namespace UnityEngine
             public float due, repeat;
         }
 
-        /// <summary>Makes the calling thread the game's thread, with Unity's SynchronizationContext.</summary>
+        /// <summary>
+        /// Starts the engine afresh on the calling thread, which becomes the game's thread with Unity's
+        /// SynchronizationContext; whatever an earlier start left is destroyed.
+        /// </summary>
         public static void Init()
         {
+            foreach (var go in objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(go);
+            routines.Clear(); timers.Clear(); destroyQueue.Clear(); pendingAwake.Clear();
+            while (mainThreadQueue.TryDequeue(out _)) { }
+            SceneManagement.SceneManager.Reset();
             MainThread = Thread.CurrentThread;
             SynchronizationContext.SetSynchronizationContext(new UnitySynchronizationContext());
             Time.Reset();
@@ -95,6 +102,7 @@ namespace UnityEngine
             foreach (var mb in Behaviours()) if (mb.started && IsRunning(mb)) Call(mb, "LateUpdate");
             StepRoutines(true);
             FlushDestroyed();
+            Input.EndFrame();
         }
 
         static List<MonoBehaviour> Behaviours() =>
@@ -251,7 +259,7 @@ namespace UnityEngine
                 DestroyNow(go);
         }
 
-        internal static IEnumerable<Object> FindObjectsOfType(Type type, bool includeInactive)
+        public static IEnumerable<Object> FindObjectsOfType(Type type, bool includeInactive)
         {
             var live = objects.Where(g => !g.destroyed && (includeInactive || g.activeInHierarchy)).ToList();
             if (type == typeof(GameObject)) return live;
@@ -492,6 +500,17 @@ namespace UnityEngine
                         f.SetValue(c, Blank(ft, f.Name, c.transform, work));
                     }
             }
+        }
+
+        /// <summary>Places a script on a new object of the current scene, as a scene author would.</summary>
+        public static Component Place(Type type)
+        {
+            loading = true;
+            var go = new GameObject(type.Name);
+            var c = go.AddComponent(type);
+            FillSerializedFields(new[] { go });
+            EndLoad();
+            return c;
         }
 
         static Object Blank(Type type, string name, Transform parent, Queue<Component> work)

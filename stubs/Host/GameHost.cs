@@ -1,0 +1,175 @@
+// Stand-in for the engine's player and the phone's touch screen: sets up the application, the
+// build list of scenes, loads scene 0 and runs the frame loop; typed commands press buttons
+// (call), type into fields (type), let time pass (wait), read the screen (show), send the game to
+// the background and back (pause, resume), and place a script in the scene (add).
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class GameHost
+{
+    public const float FrameTime = 1f / 60f;
+    readonly TextWriter output;
+    readonly List<string> toasts = new List<string>();
+    readonly Stopwatch clock = new Stopwatch();
+    public bool Quit { get; private set; }
+
+    public GameHost(TextWriter output)
+    {
+        this.output = output;
+    }
+
+    /// <summary>Starts the game at build index 0, with its data under LUDO_DATA (a folder of the user's by default).</summary>
+    public void Start(string dataPath = null)
+    {
+        Engine.Init();
+        Engine.OnLog -= OnLog;
+        Engine.OnLog += OnLog;
+        Application.persistentDataPath = dataPath ?? Environment.GetEnvironmentVariable("LUDO_DATA")
+            ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".ludo");
+        Application.version = Environment.GetEnvironmentVariable("LUDO_APP_VERSION") ?? "1.0";
+        PlayerPrefs.Reload();
+        Scenes.Register();
+        SceneManager.Load(0);
+        clock.Restart();
+    }
+
+    void OnLog(string line)
+    {
+        if (new StackTrace().GetFrames().Any(f => f.GetMethod()?.DeclaringType?.Name == "Toast")) toasts.Add(line);
+        if (Environment.GetEnvironmentVariable("LUDO_LOG") == "1") output.WriteLine("log: " + line);
+    }
+
+    /// <summary>Runs frames at real-time pace for the given seconds of real time.</summary>
+    public void RunFrames(float seconds)
+    {
+        var until = clock.Elapsed.TotalSeconds + seconds;
+        do
+        {
+            var before = clock.Elapsed.TotalSeconds;
+            System.Threading.Thread.Sleep(TimeSpan.FromSeconds(FrameTime));
+            Engine.Frame((float)(clock.Elapsed.TotalSeconds - before));
+        } while (clock.Elapsed.TotalSeconds < until && !Quit);
+        if (Application.quitRequested) Quit = true;
+    }
+
+    /// <summary>Runs one typed command; what it prints goes to the output.</summary>
+    public void Execute(string line)
+    {
+        var parts = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        if (parts.Length == 0) return;
+        try
+        {
+            switch (parts[0])
+            {
+                case "call": Call(parts[1], parts.Length > 2 ? parts[2] : null); break;
+                case "type": Type(parts[1], parts.Length > 2 ? parts[2] : ""); break;
+                case "wait": RunFrames(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); break;
+                case "show": output.Write(Show()); break;
+                case "scene": output.WriteLine(SceneManager.GetActiveScene().name); break;
+                case "pause": Engine.Broadcast("OnApplicationPause", true); Engine.Broadcast("OnApplicationFocus", false); break;
+                case "resume": Engine.Broadcast("OnApplicationPause", false); Engine.Broadcast("OnApplicationFocus", true); break;
+                case "add": Engine.Place(ScriptType(parts[1])); break;
+                case "quit": Quit = true; break;
+                default: output.WriteLine("unknown command: " + parts[0]); break;
+            }
+        }
+        catch (Exception e) when (e is IndexOutOfRangeException || e is ArgumentException || e is FormatException || e is InvalidOperationException)
+        {
+            output.WriteLine("error: " + e.Message);
+        }
+    }
+
+    static System.Type ScriptType(string name) =>
+        typeof(LoginScript).Assembly.GetType(name) ?? typeof(Engine).Assembly.GetTypes().FirstOrDefault(t => t.Name == name)
+        ?? throw new ArgumentException("no script " + name);
+
+    /// <summary>The live instance of a script: an active one first, as only those can be touched.</summary>
+    static Component Find(string script)
+    {
+        var type = ScriptType(script);
+        var all = UnityEngine.Object.FindObjectsOfType<Component>().Where(type.IsInstanceOfType).ToList();
+        return all.FirstOrDefault() ?? Engine.FindObjectsOfType(type, true).Cast<Component>().FirstOrDefault()
+            ?? throw new InvalidOperationException("no " + script + " in scene " + SceneManager.GetActiveScene().name);
+    }
+
+    /// <summary>What a button's onClick does: calls Script.Method, with one argument where it takes one.</summary>
+    void Call(string target, string arg)
+    {
+        var (script, member) = Split(target);
+        var component = Find(script);
+        var method = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+            .Where(m => m.Name == member && m.GetParameters().Length == (arg == null ? 0 : 1)).FirstOrDefault()
+            ?? throw new ArgumentException("no method " + target + (arg == null ? "()" : "(arg)"));
+        object[] args = null;
+        if (arg != null)
+        {
+            var pt = method.GetParameters()[0].ParameterType;
+            args = new[] { pt.IsEnum ? Enum.Parse(pt, arg) : Convert.ChangeType(arg, pt, System.Globalization.CultureInfo.InvariantCulture) };
+        }
+        UnityEngine.EventSystems.EventSystem.Select(component.gameObject);
+        try
+        {
+            var result = method.Invoke(method.IsStatic ? null : component, args);
+            if (result is System.Collections.IEnumerator routine && component is MonoBehaviour mb) mb.StartCoroutine(routine);
+        }
+        catch (TargetInvocationException e)
+        {
+            Debug.LogException(e.InnerException);
+        }
+        RunFrames(FrameTime);
+    }
+
+    /// <summary>Typing into an InputField: the text changes, then editing ends.</summary>
+    void Type(string target, string text)
+    {
+        var (script, member) = Split(target);
+        var component = Find(script);
+        var field = component.GetType().GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+            ?? throw new ArgumentException("no field " + target);
+        switch (field.GetValue(component))
+        {
+            case InputField input:
+                input.text = text;
+                input.onEndEdit.Invoke(input.text);
+                break;
+            default:
+                throw new ArgumentException(target + " is not an input field");
+        }
+        RunFrames(FrameTime);
+    }
+
+    static (string, string) Split(string target)
+    {
+        int dot = target.LastIndexOf('.');
+        if (dot < 0) throw new ArgumentException("use Script.member");
+        return (target.Substring(0, dot), target.Substring(dot + 1));
+    }
+
+    /// <summary>The screen as text: each active Text, InputField and Button, then the toasts since the last look.</summary>
+    public string Show()
+    {
+        var lines = new List<string> { "[" + SceneManager.GetActiveScene().name + "]" };
+        foreach (var c in UnityEngine.Object.FindObjectsOfType<Component>())
+        {
+            var path = Path(c.transform);
+            switch (c)
+            {
+                case InputField input: lines.Add(path + " [InputField] " + input.text); break;
+                case Button button: lines.Add(path + " [Button]" + (button.interactable ? "" : " (disabled)")); break;
+                case Text text when !string.IsNullOrEmpty(text.text) && !(c.transform.parent?.GetComponent<InputField>() != null): lines.Add(path + " " + text.text.Replace("\n", " / ")); break;
+            }
+        }
+        lines.AddRange(toasts.Select(t => "Toast: " + t));
+        toasts.Clear();
+        return string.Join(Environment.NewLine, lines) + Environment.NewLine;
+    }
+
+    static string Path(Transform t) => t.parent == null ? t.gameObject.name : Path(t.parent) + "/" + t.gameObject.name;
+}
