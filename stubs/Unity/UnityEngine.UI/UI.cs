@@ -14,6 +14,8 @@ namespace UnityEngine.UI
         public Material material;
         public bool raycastTarget = true;
         public RectTransform rectTransform => gameObject.RectTransform();
+        /// <summary>Asks for the mesh to be rebuilt; nothing is drawn, so there is nothing to do.</summary>
+        public virtual void SetVerticesDirty() { }
     }
 
     public abstract class MaskableGraphic : Graphic { }
