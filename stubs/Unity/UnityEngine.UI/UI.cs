@@ -24,6 +24,7 @@ namespace UnityEngine.UI
     {
         public virtual string text { get; set; } = "";
         public int fontSize = 14;
+        public FontStyle fontStyle;
     }
 
     public class Image : MaskableGraphic
@@ -65,6 +66,7 @@ namespace UnityEngine.UI
         public int characterLimit;
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         public SubmitEvent onEndEdit = new SubmitEvent();
+        public void ForceLabelUpdate() { }
         public string text
         {
             get => _text;
@@ -81,7 +83,7 @@ namespace UnityEngine.UI
 
     public class Dropdown : Selectable
     {
-        [Serializable] public class OptionData { public string text; public Sprite image; public OptionData(string text) { this.text = text; } }
+        [Serializable] public class OptionData { public string text; public Sprite image; public OptionData() { } public OptionData(string text) { this.text = text; } }
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
         int _value;
         public Text captionText;

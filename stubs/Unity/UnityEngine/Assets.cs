@@ -54,6 +54,13 @@ namespace UnityEngine
         }
 
         public Color[] GetPixels() => (Color[])pixels.Clone();
+        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
+        {
+            var block = new Color[blockWidth * blockHeight];
+            for (int j = 0; j < blockHeight; j++)
+                Array.Copy(pixels, (y + j) * width + x, block, j * blockWidth, blockWidth);
+            return block;
+        }
         public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); }
         public void Apply() { }
         public byte[] EncodeToPNG() => data ?? new byte[0];
@@ -69,7 +76,7 @@ namespace UnityEngine
     }
 
     public class AudioClip : Object { public float length; }
-    public class Material : Object { public Color color; public Material(Shader shader) { } }
+    public class Material : Object { public Color color; public Texture mainTexture; public Material(Shader shader) { } }
     public class Shader : Object { public static Shader Find(string name) => new Shader { name = name }; }
 
     /// <summary>Sound: a plain stand-in; it remembers its clip and does not play.</summary>
@@ -81,6 +88,7 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
         public void Play() { }
         public void Stop() { }
+        public void Pause() { }
         public void PlayOneShot(AudioClip clip) { }
     }
 
@@ -93,7 +101,7 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public Material material;
+        public Material material, sharedMaterial;
         public bool enabled = true;
     }
 
@@ -118,7 +126,11 @@ namespace UnityEngine
         public void Play() { }
         public void Stop() { }
         public bool isPlaying => false;
+        public Color[] GetPixels() => new Color[width * height];
     }
+
+    /// <summary>Screenshots: nothing is drawn here, so none is written.</summary>
+    public static class ScreenCapture { public static void CaptureScreenshot(string filename) { } }
 
     public class Camera : Behaviour
     {

@@ -227,19 +227,26 @@ namespace UnityEngine
     [Serializable]
     public struct Keyframe
     {
-        public float time, value;
-        public Keyframe(float time, float value) { this.time = time; this.value = value; }
+        public float time, value, inTangent, outTangent;
+        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0; }
     }
 
+    /// <summary>Keys with tangents, evaluated as cubic Hermite segments as Unity does.</summary>
     [Serializable]
     public class AnimationCurve
     {
-        public Keyframe[] keys;
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
-        public int length => keys.Length;
-        public static AnimationCurve Linear(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
-        public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1)) { smooth = true };
-        bool smooth;
+        public Keyframe[] keys = new Keyframe[0];
+
+        /// <summary>Weight 0: each key's tangent is the mean of the slopes to its neighbours.</summary>
+        public void SmoothTangents(int index, float weight)
+        {
+            var k = keys[index];
+            float? before = index > 0 ? (k.value - keys[index - 1].value) / (k.time - keys[index - 1].time) : (float?)null;
+            float? after = index + 1 < keys.Length ? (keys[index + 1].value - k.value) / (keys[index + 1].time - k.time) : (float?)null;
+            float slope = before.HasValue && after.HasValue ? (before.Value + after.Value) / 2 : before ?? after ?? 0;
+            keys[index].inTangent = keys[index].outTangent = slope;
+        }
+
         public float Evaluate(float time)
         {
             if (keys.Length == 0) return 0;
@@ -248,9 +255,9 @@ namespace UnityEngine
                 if (time <= keys[i].time)
                 {
                     var a = keys[i - 1]; var b = keys[i];
-                    var t = (time - a.time) / (b.time - a.time);
-                    if (smooth) t = t * t * (3 - 2 * t);
-                    return a.value + (b.value - a.value) * t;
+                    float dt = b.time - a.time, t = (time - a.time) / dt, t2 = t * t, t3 = t2 * t;
+                    return (2 * t3 - 3 * t2 + 1) * a.value + (t3 - 2 * t2 + t) * a.outTangent * dt
+                        + (-2 * t3 + 3 * t2) * b.value + (t3 - t2) * b.inTangent * dt;
                 }
             return keys[keys.Length - 1].value;
         }

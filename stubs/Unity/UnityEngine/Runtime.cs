@@ -46,7 +46,7 @@ namespace UnityEngine
         public static bool quitRequested;
         public static void OpenURL(string url) { openedUrls.Add(url); Debug.Log("OpenURL " + url); }
         public static void Quit() { quitRequested = true; }
-        [Obsolete] public static void LoadLevel(string name) => SceneManagement.SceneManager.LoadScene(name);
+        [Obsolete] public static void LoadLevel(int index) => SceneManagement.SceneManager.LoadScene(index);
     }
 
     public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
@@ -118,6 +118,7 @@ namespace UnityEngine
         public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
     }
 
+    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
     public enum KeyCode { None = 0, Escape = 27, M = 109, N = 110 }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
