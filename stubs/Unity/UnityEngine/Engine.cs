@@ -35,6 +35,7 @@ namespace UnityEngine
             public readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
             public object wait;
             public float resumeAt;
+            public int frame;
             public bool endOfFrame;
         }
 
@@ -89,7 +90,6 @@ namespace UnityEngine
             foreach (var t in timers.ToList())
             {
                 if (!timers.Contains(t) || Time.time < t.due) continue;
-                if (t.owner != null && !t.owner.gameObject.activeInHierarchy && t.method != null) { continue; }
                 if (t.repeat >= 0) t.due += Math.Max(t.repeat, 0.0001f); else timers.Remove(t);
                 if (t.action != null) Guard(t.action);
                 else if (t.owner != null) Guard(() => Call(t.owner, t.method));
@@ -311,7 +311,7 @@ namespace UnityEngine
         static bool Ready(Routine r, bool endOfFrame)
         {
             if (r.endOfFrame) return endOfFrame;
-            if (endOfFrame) return false;
+            if (endOfFrame || Time.frameCount <= r.frame) return false;
             switch (r.wait)
             {
                 case null: return true;
@@ -349,6 +349,7 @@ namespace UnityEngine
                 var y = top.Current;
                 if (y is IEnumerator nested) { r.stack.Push(nested); continue; }
                 r.wait = y;
+                r.frame = Time.frameCount;
                 if (y is WaitForSeconds w) r.resumeAt = Time.time + w.seconds;
                 else if (y is WaitForSecondsRealtime wr) r.resumeAt = Time.realtimeSinceStartup + wr.waitTime;
                 else if (y is WaitForEndOfFrame) r.endOfFrame = true;
