@@ -23,12 +23,12 @@ public class AnimationHandler : MonoBehaviour
     /// The panel is enabled before the tween so it can be seen; hiding disables it only after the
     /// tween ends.
     /// </summary>
-    public void SlideAnimation(GameObject gameObject, bool visible, AnimationType animationType = AnimationType.SlideLeftToRight, float time = 0.7f)
+    public void SlideAnimation(GameObject gameObject, bool visible, AnimationType animationType = AnimationType.SlideLeftToRight, float duration = 0.7f)
     {
         if (visible)
             gameObject.SetActive(true);
 
-        StartCoroutine(Slide(gameObject, visible, animationType, time));
+        StartCoroutine(Slide(gameObject, visible, animationType, duration));
     }
 
     IEnumerator Slide(GameObject gameObject, bool visible, AnimationType animationType, float time)

@@ -1619,7 +1619,7 @@ public class GameManager : MonoBehaviour
         else
         {
             GameDefaults.MyLog("AI Turn");
-            if (TitleScreen.GameMode == GAMEMODE.AI)
+            if (TitleScreen.GameMode == GameMode.AI)
             {
                 SoundManager.Instance.PlayOtherTurn();
                 Game[activeturn].Dice.GetComponent<Image>().raycastTarget = false;

@@ -73,7 +73,7 @@ public class MultiplayerProfile : MonoBehaviour
 
     public void Hide()
     {
-        AnimationHandler.instance.SlideAnimation(Panel, Show: false, animationType: AnimationType.SlideLeftToRight, Speed: 0.7f);
+        AnimationHandler.instance.SlideAnimation(Panel, visible: false, animationType: AnimationType.SlideLeftToRight, duration: 0.7f);
     }
 
     /// <summary>
@@ -83,7 +83,7 @@ public class MultiplayerProfile : MonoBehaviour
     {
         SoundManager.Instance.PlayTapSound();
         EmojiDisabler.SetActive(isCurrentUser);
-        AnimationHandler.instance.SlideAnimation(Panel, Show: true, animationType: AnimationType.SlideLeftToRight, Speed: 0.7f);
+        AnimationHandler.instance.SlideAnimation(Panel, visible: true, animationType: AnimationType.SlideLeftToRight, duration: 0.7f);
     }
 
     /// <summary>

@@ -13,7 +13,7 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using static OnlinePlayClasses;
+using OnlinePlayClasses;
 
 public class OnLineGameManager : MonoBehaviour
 {
