@@ -4,7 +4,8 @@
 // the background and back (pause, resume), and place a script in the scene (add).
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
+using Stopwatch = System.Diagnostics.Stopwatch;
+using StackTrace = System.Diagnostics.StackTrace;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -32,7 +33,7 @@ public class GameHost
         Engine.OnLog -= OnLog;
         Engine.OnLog += OnLog;
         Application.persistentDataPath = dataPath ?? Environment.GetEnvironmentVariable("LUDO_DATA")
-            ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".ludo");
+            ?? System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".ludo");
         Application.version = Environment.GetEnvironmentVariable("LUDO_APP_VERSION") ?? "1.0";
         PlayerPrefs.Reload();
         Scenes.Register();
@@ -158,7 +159,7 @@ public class GameHost
         var lines = new List<string> { "[" + SceneManager.GetActiveScene().name + "]" };
         foreach (var c in UnityEngine.Object.FindObjectsOfType<Component>())
         {
-            var path = Path(c.transform);
+            var path = PathOf(c.transform);
             switch (c)
             {
                 case InputField input: lines.Add(path + " [InputField] " + input.text); break;
@@ -171,5 +172,5 @@ public class GameHost
         return string.Join(Environment.NewLine, lines) + Environment.NewLine;
     }
 
-    static string Path(Transform t) => t.parent == null ? t.gameObject.name : Path(t.parent) + "/" + t.gameObject.name;
+    static string PathOf(Transform t) => t.parent == null ? t.gameObject.name : PathOf(t.parent) + "/" + t.gameObject.name;
 }

@@ -22,7 +22,7 @@ public static class Scenes
     static void Splash()
     {
         Add<Splash>();
-        Add<AppUpdateScript>().FailedUi = Hidden("FailedUi");
+        Add<AppUpdateScript>();
     }
 
     static void MainScene()
@@ -36,36 +36,50 @@ public static class Scenes
         splash.IsInMainScene = true;
         splash.SplashPanel.SetActive(true);
         // The version label is not part of the splash panel: it stays on screen.
-        splash.AppVersionText = UI<Text>("AppVersionText", splash.transform);
+        splash.AppVersionText = (Text)UI(typeof(Text), "AppVersionText", splash.transform);
         Add<LoginScript>(); Add<RegistrationScript>(); Add<ForgotPasswordScript>(); Add<AddMobileNumberScript>();
         Add<MobileVerificationScript>(); Add<GoogleSignInScript>(); Add<HomeScript>(); Add<ProfileScript>();
-        Add<ProfileSelection>(); Add<SettingsScript>(); Add<RuleScript>(); Add<NoticeScript>(); Add<BannerScript>();
+        Add<SettingsScript>(); Add<RuleScript>(); Add<NoticeScript>(); Add<BannerScript>();
         Add<PromotionalPopup>(); Add<MaintenanceScript>(); Add<SocialScript>(); Add<Howtovideo>(); Add<ReferScript>();
         Add<ReferAndWinScript>(); Add<InvitedFriendsScript>(); Add<ScratchCardScript>(); Add<ObviRixStoreScript>();
         Add<LetsPayHandler>(); Add<UpiPaymentScript>(); Add<PaytmController>(); Add<StoreScript>();
         var withdraw = Add<WithdrawScript>();
+        // The withdraw form's number field carries its validator.
+        withdraw.phoneController = withdraw.MobileNumber.gameObject.AddComponent<PhoneController>();
+        Set(withdraw.phoneController, "WithdrawPaytmInputField", withdraw.MobileNumber);
         Add<WithdrawListScript>(); Add<TransationListScript>(); Add<TwoPlayerWinHistoryScript>();
         Add<FourPlayerWinHistoryScript>(); Add<PrivateTableWinHistoryScript>(); Add<PlayOnlineScript>();
         Add<ObviRixPrivateScript>(); Add<JoinGameInfoScript>(); Add<LocalGameScript>(); Add<VSComputerScript>();
-        Add<PassAndPlayScript>(); Add<ColorSelectionHandler>(); Add<LoadingScript>(); Add<OBTATIAHud>();
+        Add<PassAndPlayScript>(); Add<ColorSelectionHandler>(); Add<OBTATIAHud>();
         Add<CheckInternet>(); Add<OneSignalHandler>(); Add<PushManager>();
+        Add<LoadingScript>().Sprites = Sprites("coin", 6);
+        // The built-in avatars; a user's Avatar indexes them.
+        Add<ProfileSelection>().profile = Sprites("avatar", 6).Select(sprite => Image(sprite)).ToArray();
+    }
 
-        // The withdraw form's number field carries its validator.
-        withdraw.MobileNumber = UI<InputField>("MobileNumber", withdraw.transform);
-        withdraw.phoneController = withdraw.MobileNumber.gameObject.AddComponent<PhoneController>();
-        Set(withdraw.phoneController, "WithdrawPaytmInputField", withdraw.MobileNumber);
+    static Sprite[] Sprites(string name, int count) =>
+        Enumerable.Range(0, count).Select(i => new Sprite { name = name + i }).ToArray();
+
+    static Image Image(Sprite sprite)
+    {
+        var image = new GameObject(sprite.name).AddComponent<Image>();
+        image.sprite = sprite;
+        return image;
     }
 
     /// <summary>
     /// A script on its own root object. Its menu panels (fields named *Panel) get a panel that starts
-    /// hidden, with its fields' texts, inputs and buttons inside when the script has one panel.
+    /// hidden; its fields' texts, inputs and buttons are inside the first. Its popups (fields named
+    /// *UI) start hidden too.
     /// </summary>
     static T Add<T>() where T : Component
     {
         var script = new GameObject(typeof(T).Name).AddComponent<T>();
         var panels = Fields(script).Where(f => f.FieldType == typeof(GameObject) && f.Name.EndsWith("Panel") && f.GetValue(script) == null).ToList();
-        foreach (var f in panels) f.SetValue(script, Panel(f.Name, script.transform, false));
-        if (panels.Count == 1)
+        foreach (var f in panels) f.SetValue(script, Panel(f.Name, script.transform));
+        foreach (var f in Fields(script).Where(f => f.FieldType == typeof(GameObject) && f.Name.EndsWith("UI", StringComparison.OrdinalIgnoreCase) && f.GetValue(script) == null))
+            f.SetValue(script, Hidden(f.Name, script.transform));
+        if (panels.Count > 0)
         {
             var content = ((GameObject)panels[0].GetValue(script)).transform.GetChild(0);
             foreach (var f in Fields(script).Where(f => (f.FieldType == typeof(Text) || f.FieldType == typeof(InputField) || f.FieldType == typeof(Button)) && f.GetValue(script) == null))
@@ -78,23 +92,22 @@ public static class Scenes
         .Where(f => f.IsPublic || f.IsDefined(typeof(SerializeField))).ToArray();
 
     /// <summary>A menu panel as the AnimationHandler moves it: a backdrop Image with the content as its first child.</summary>
-    static GameObject Panel(string name, Transform parent, bool visible)
+    static GameObject Panel(string name, Transform parent)
     {
         var panel = new GameObject(name, typeof(Image));
         panel.transform.SetParent(parent, false);
         new GameObject("Content").transform.SetParent(panel.transform, false);
-        panel.SetActive(visible);
+        panel.SetActive(false);
         return panel;
     }
 
-    static GameObject Hidden(string name)
+    static GameObject Hidden(string name, Transform parent)
     {
         var go = new GameObject(name);
+        go.transform.SetParent(parent, false);
         go.SetActive(false);
         return go;
     }
-
-    static T UI<T>(string name, Transform parent) where T : Component => (T)UI(typeof(T), name, parent);
 
     static Component UI(Type type, string name, Transform parent)
     {

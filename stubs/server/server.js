@@ -19,6 +19,9 @@ const ok = (res, data, message = 'Success') => res.json({ status: 1, message, da
 api.get('/update_app', (req, res) => ok(res, state.update));
 api.get('/app_version', (req, res) => ok(res, state.settings));
 
+// An endpoint the stand-in does not serve answers as the API does for a failed request.
+api.use((req, res) => res.status(404).json({ status: 0, message: 'Not found' }));
+
 const media = express();
 media.use(express.static(__dirname + '/media'));
 

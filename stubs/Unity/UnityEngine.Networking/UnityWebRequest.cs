@@ -32,6 +32,7 @@ namespace UnityEngine.Networking
         public float downloadProgress => isDone ? 1f : progress;
 
         public UnityWebRequest(string url) { this.url = url; }
+        public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri) { downloadHandler = new DownloadHandlerBuffer() };
 

@@ -75,6 +75,7 @@ namespace UnityEngine
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, name = texture?.name };
     }
 
+    public class TextAsset : Object { public string text = ""; }
     public class AudioClip : Object { public float length; }
     public class Material : Object { public Color color; public Texture mainTexture; public Material(Shader shader) { } }
     public class Shader : Object { public static Shader Find(string name) => new Shader { name = name }; }
@@ -141,6 +142,12 @@ namespace UnityEngine
         {
             float unitsPerPixel = orthographicSize * 2 / Screen.height;
             return new Vector3((p.x - Screen.width / 2f) * unitsPerPixel, (p.y - Screen.height / 2f) * unitsPerPixel, p.z) + transform.position;
+        }
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            float pixelsPerUnit = Screen.height / (orthographicSize * 2);
+            var d = p - transform.position;
+            return new Vector3(d.x * pixelsPerUnit + Screen.width / 2f, d.y * pixelsPerUnit + Screen.height / 2f, p.z);
         }
     }
 }

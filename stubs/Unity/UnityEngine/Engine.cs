@@ -488,9 +488,11 @@ namespace UnityEngine
             while (work.Count > 0)
             {
                 var c = work.Dequeue();
-                for (var type = c.GetType(); type != null && type.Assembly != typeof(Engine).Assembly; type = type.BaseType)
+                for (var type = c.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
                     foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
+                        // The engine's own components only have their references to other components wired.
+                        if (type.Assembly == typeof(Engine).Assembly && !typeof(Component).IsAssignableFrom(f.FieldType)) continue;
                         if (!IsSerialized(f)) continue;
                         var value = f.GetValue(c);
                         var ft = f.FieldType;

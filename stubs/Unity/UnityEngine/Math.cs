@@ -235,7 +235,8 @@ namespace UnityEngine
     [Serializable]
     public class AnimationCurve
     {
-        public Keyframe[] keys = new Keyframe[0];
+        public Keyframe[] keys;
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
         /// <summary>Weight 0: each key's tangent is the mean of the slopes to its neighbours.</summary>
         public void SmoothTangents(int index, float weight)

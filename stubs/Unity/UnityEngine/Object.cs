@@ -10,6 +10,7 @@ namespace UnityEngine
     public class Object
     {
         public string name;
+        public HideFlags hideFlags;
         internal bool destroyed;
 
         public static bool operator ==(Object a, Object b)
@@ -62,7 +63,7 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindObjectsOfType(typeof(T), false).Cast<T>().ToArray();
     }
 
-    public enum HideFlags { None = 0 }
+    public enum HideFlags { None = 0, HideInHierarchy = 1 }
 
     public class GameObject : Object
     {
