@@ -13,7 +13,6 @@ namespace UnityEngine.UI
         public Color color = Color.white;
         public Material material;
         public bool raycastTarget = true;
-        public RectTransform rectTransform => gameObject.RectTransform();
         /// <summary>Asks for the mesh to be rebuilt; nothing is drawn, so there is nothing to do.</summary>
         public virtual void SetVerticesDirty() { }
     }
@@ -23,7 +22,6 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public virtual string text { get; set; } = "";
-        public int fontSize = 14;
         public FontStyle fontStyle;
     }
 
@@ -31,10 +29,8 @@ namespace UnityEngine.UI
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite;
-        public Sprite overrideSprite { get => sprite; set => sprite = value; }
         public Type type;
         public float fillAmount = 1f;
-        public bool preserveAspect;
     }
 
     public class RawImage : MaskableGraphic
@@ -105,45 +101,21 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        [Serializable] public class SliderEvent : UnityEvent<float> { }
-        float _value;
-        public float minValue, maxValue = 1f;
-        public SliderEvent onValueChanged = new SliderEvent();
-        public float value
-        {
-            get => _value;
-            set
-            {
-                var v = Mathf.Clamp(value, minValue, maxValue);
-                if (v == _value) return;
-                _value = v;
-                onValueChanged.Invoke(v);
-            }
-        }
+        public float value;
     }
 
     public class Toggle : Selectable
     {
-        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
-        bool _isOn;
-        public ToggleEvent onValueChanged = new ToggleEvent();
-        public bool isOn
-        {
-            get => _isOn;
-            set { if (value == _isOn) return; _isOn = value; onValueChanged.Invoke(value); }
-        }
     }
 
     public class ScrollRect : UIBehaviour
     {
         public RectTransform content;
         public float verticalNormalizedPosition = 1f;
-        public float horizontalNormalizedPosition;
     }
 
     public class CanvasScaler : UIBehaviour
     {
-        public Vector2 referenceResolution = new Vector2(800, 600);
         public float matchWidthOrHeight;
     }
 }
@@ -152,6 +124,5 @@ namespace UnityEngine
 {
     public class Canvas : Behaviour
     {
-        public int sortingOrder;
     }
 }

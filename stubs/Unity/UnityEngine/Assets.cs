@@ -16,7 +16,6 @@ namespace UnityEngine
         Color[] pixels;
         internal byte[] data;
         public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
 
         public bool LoadImage(byte[] bytes)
         {
@@ -66,8 +65,6 @@ namespace UnityEngine
         public byte[] EncodeToPNG() => data ?? new byte[0];
     }
 
-    public enum TextureFormat { RGBA32 = 4, RGB24 = 3 }
-
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
@@ -84,13 +81,11 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, mute, playOnAwake;
+        public bool loop;
         public float volume = 1f;
-        public bool isPlaying { get; private set; }
         public void Play() { }
         public void Stop() { }
         public void Pause() { }
-        public void PlayOneShot(AudioClip clip) { }
     }
 
     /// <summary>Particles: a plain stand-in that does nothing.</summary>
@@ -116,7 +111,6 @@ namespace UnityEngine
         public float startWidth, endWidth;
         public int positionCount { get => positions.Length; set => Array.Resize(ref positions, value); }
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
-        public Vector3 GetPosition(int index) => positions[index];
         public void SetPositions(Vector3[] values) { positions = (Vector3[])values.Clone(); }
         public int GetPositions(Vector3[] values) { Array.Copy(positions, values, Math.Min(values.Length, positions.Length)); return positions.Length; }
     }

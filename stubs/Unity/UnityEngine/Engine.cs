@@ -102,7 +102,6 @@ namespace UnityEngine
             foreach (var mb in Behaviours()) if (mb.started && IsRunning(mb)) Call(mb, "LateUpdate");
             StepRoutines(true);
             FlushDestroyed();
-            Input.EndFrame();
         }
 
         static List<MonoBehaviour> Behaviours() =>
@@ -407,7 +406,7 @@ namespace UnityEngine
         static GameObject CopyObject(GameObject original, Dictionary<Object, Object> map)
         {
             var t = (Transform)Activator.CreateInstance(original.transform.GetType(), true);
-            var go = new GameObject(original.name, t) { active = original.active, tag = original.tag, layer = original.layer };
+            var go = new GameObject(original.name, t) { active = original.active };
             map[original] = go;
             map[original.transform] = t;
             foreach (var c in original.components)

@@ -33,7 +33,6 @@ namespace UnityEngine
             if (t <= 0f) Engine.destroyQueue.Add(obj);
             else Engine.Delay(t, () => { if (obj != null) Engine.destroyQueue.Add(obj); });
         }
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
@@ -71,8 +70,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool active = true;
         internal int sceneHandle;
-        public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, (Transform)null) { }
@@ -111,7 +108,6 @@ namespace UnityEngine
             else Engine.Deactivate(this);
         }
 
-        public bool CompareTag(string t) => tag == t;
 
         /// <summary>UI objects carry a RectTransform: the plain Transform is swapped for one, as Unity does.</summary>
         internal RectTransform RectTransform()
@@ -137,7 +133,9 @@ namespace UnityEngine
         }
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-        public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
+        /// <summary>The game's objects are all on a canvas, so asking for a RectTransform gives one.</summary>
+        public Component GetComponent(Type type) =>
+            type == typeof(RectTransform) ? RectTransform() : components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(string type) => components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type);
         public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
@@ -166,17 +164,12 @@ namespace UnityEngine
 
         public static GameObject Find(string name) =>
             Engine.objects.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && (g.name == name || g.transform.Path() == name.TrimStart('/')));
-        public static GameObject FindWithTag(string tag) => Engine.objects.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.tag == tag);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.objects.Where(g => !g.destroyed && g.activeInHierarchy && g.tag == tag).ToArray();
     }
 
     public class Component : Object
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject?.transform;
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
-        public bool CompareTag(string t) => gameObject.CompareTag(t);
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(string type) => gameObject.GetComponent(type);

@@ -13,7 +13,6 @@ namespace UnityEngine
         static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
         public static float timeScale = 1f;
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float fixedTime => time;
         public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
@@ -21,7 +20,6 @@ namespace UnityEngine
         internal static void Reset() { time = 0; frameCount = 0; }
         internal static void Advance(float realDelta)
         {
-            unscaledDeltaTime = realDelta;
             deltaTime = realDelta * timeScale;
             time += deltaTime;
             frameCount++;
@@ -98,7 +96,6 @@ namespace UnityEngine
         public static float GetFloat(string key) => GetFloat(key, 0);
         public static float GetFloat(string key, float defaultValue) => Values.TryGetValue(key, out var v) && v is double d ? (float)d : defaultValue;
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save()
         {
@@ -115,35 +112,15 @@ namespace UnityEngine
         public static void LogError(object message) => Engine.Log("Error: " + message);
         public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception e) => Engine.Log("Exception: " + e);
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
     }
 
     public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
     public enum KeyCode { None = 0, Escape = 27, M = 109, N = 110 }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-    public struct Touch
-    {
-        public Vector2 position;
-        public TouchPhase phase;
-        public int fingerId;
-    }
-
-    /// <summary>Keys the host presses for one frame (the phone's back button is Escape).</summary>
+    /// <summary>There are no keys here: the phone's back button is never pressed.</summary>
     public static class Input
     {
-        internal static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
-        public static void PressKey(KeyCode key) => up.Add(key);
-        internal static void EndFrame() => up.Clear();
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => up.Contains(key);
-        public static bool GetKey(KeyCode key) => false;
-        public static int touchCount => 0;
-        public static Touch GetTouch(int index) => default;
-        public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButton(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
-        public static Vector3 mousePosition => Vector3.zero;
+        public static bool GetKeyUp(KeyCode key) => false;
     }
 
     public static class Resources
