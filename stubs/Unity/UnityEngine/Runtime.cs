@@ -44,7 +44,7 @@ namespace UnityEngine
         public static bool quitRequested;
         public static void OpenURL(string url) { openedUrls.Add(url); Debug.Log("OpenURL " + url); }
         public static void Quit() { quitRequested = true; }
-        [Obsolete] public static void LoadLevel(int index) => SceneManagement.SceneManager.LoadScene(index);
+        public static void LoadLevel(int index) => SceneManagement.SceneManager.LoadScene(index);
     }
 
     public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
