@@ -61,11 +61,12 @@ public abstract class GameTest
 {
     protected readonly StringWriter Output = new StringWriter();
     protected readonly GameHost Host;
+    protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "ludo-test-" + Guid.NewGuid().ToString("N"));
 
     protected GameTest()
     {
         Host = new GameHost(Output);
-        Host.Start(Path.Combine(Path.GetTempPath(), "ludo-test-" + Guid.NewGuid().ToString("N")));
+        Host.Start(DataPath);
     }
 
     protected string Run(string commands)
