@@ -37,14 +37,18 @@ public static class Scenes
         splash.SplashPanel.SetActive(true);
         // The version label is not part of the splash panel: it stays on screen.
         splash.AppVersionText = (Text)UI(typeof(Text), "AppVersionText", splash.transform);
-        Add<LoginScript>(); Add<RegistrationScript>(); Add<ForgotPasswordScript>(); Add<AddMobileNumberScript>();
+        Add<LoginScript>(); Add<ForgotPasswordScript>(); Add<AddMobileNumberScript>();
+        // The sign-up form's password and OTP fields carry their validators.
+        var registration = Add<RegistrationScript>();
+        Set(registration.Password.gameObject.AddComponent<PasswordController>(), "input", registration.Password);
+        Set(registration.Otp.gameObject.AddComponent<OtpController>(), "input", registration.Otp);
         Add<MobileVerificationScript>(); Add<GoogleSignInScript>(); Add<HomeScript>(); Add<ProfileScript>();
         Add<SettingsScript>(); Add<RuleScript>(); Add<NoticeScript>(); Add<BannerScript>();
         Add<PromotionalPopup>(); Add<MaintenanceScript>(); Add<SocialScript>(); Add<Howtovideo>(); Add<ReferScript>();
         Add<ReferAndWinScript>(); Add<InvitedFriendsScript>(); Add<ScratchCardScript>(); Add<ObviRixStoreScript>();
         Add<LetsPayHandler>(); Add<UpiPaymentScript>(); Add<PaytmController>(); Add<StoreScript>();
         var withdraw = Add<WithdrawScript>();
-        // The withdraw form's number field carries its validator.
+        // So does the withdraw form's number field.
         withdraw.phoneController = withdraw.MobileNumber.gameObject.AddComponent<PhoneController>();
         Set(withdraw.phoneController, "WithdrawPaytmInputField", withdraw.MobileNumber);
         Add<WithdrawListScript>(); Add<TransationListScript>(); Add<TwoPlayerWinHistoryScript>();
