@@ -393,13 +393,7 @@ namespace UnityEngine
                 if (pair.Key is Component from) CopyFields(from, pair.Value, map);
             copy.name = original.name + "(Clone)";
             if (parent != null) copy.transform.SetParent(parent, false);
-            loading = wasLoading;
-            if (!wasLoading)
-            {
-                var list = pendingAwake.ToList();
-                pendingAwake.Clear();
-                foreach (var mb in list) if (mb.gameObject.activeInHierarchy) Wake(mb);
-            }
+            if (!wasLoading) EndLoad();
             return copy;
         }
 
