@@ -69,6 +69,34 @@ public abstract class GameTest
         Host.Start(DataPath);
     }
 
+    static readonly System.Net.Http.HttpClient Http = new System.Net.Http.HttpClient();
+    static long nextMobile = 9000000000 + DateTime.UtcNow.Ticks % 100000000;
+
+    /// <summary>Posts to the server stand-in's API as a second device would; returns the reply's JSON.</summary>
+    protected static Newtonsoft.Json.Linq.JObject Api(string endpoint, object body)
+    {
+        var content = new System.Net.Http.StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(body), System.Text.Encoding.UTF8, "application/json");
+        var reply = Http.PostAsync("http://127.0.0.1:3012/" + endpoint, content).Result.Content.ReadAsStringAsync().Result;
+        return Newtonsoft.Json.Linq.JObject.Parse(reply);
+    }
+
+    /// <summary>A fresh account made on the server (send_otp, then signup); returns its mobile number.</summary>
+    protected static string NewAccount(string password = "secret1")
+    {
+        var mobile = (nextMobile++).ToString();
+        var otp = Api("send_otp", new { mobile_no = mobile })["data"]["otp"];
+        Api("signup", new { mobile_no = mobile, password, otp });
+        return mobile;
+    }
+
+    /// <summary>Logs a fresh account in through the login form and waits for Home; returns its mobile number.</summary>
+    protected string LogIn()
+    {
+        var mobile = NewAccount();
+        Run($"wait 2\ntype LoginScript.MobileNumber {mobile}\ntype LoginScript.Password secret1\ncall LoginScript.LoginBtn\nwait 2");
+        return mobile;
+    }
+
     protected string Run(string commands)
     {
         foreach (var line in commands.Split('\n')) Host.Execute(line);
