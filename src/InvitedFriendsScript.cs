@@ -54,7 +54,7 @@ public class InvitedFriendsScript : MonoBehaviour
         FormsScript.InvitedFriendsForm form = new FormsScript.InvitedFriendsForm
         {
             token = CurrentUser.Token,
-            level="2"
+            level="1"
         };
         
         string json = JsonUtility.ToJson(form);
@@ -67,7 +67,7 @@ public class InvitedFriendsScript : MonoBehaviour
         FormsScript.InvitedFriendsForm form = new FormsScript.InvitedFriendsForm
         {
             token = CurrentUser.Token,
-            level="1"
+            level="2"
         };
 
         string json = JsonUtility.ToJson(form);
@@ -79,11 +79,6 @@ public class InvitedFriendsScript : MonoBehaviour
         LoadingScript.Hide();
         InvitedFriendsModel.InvitedFriendsResponse model = InvitedFriendsModel.InvitedFriendsResponse.FromJson(json);
 
-        //Toal Commission
-        GameObject infoItem = Instantiate(InvitedFriendsRecord, InvitedFriendsScroller);
-        InvitedFriendsitemscript infoModel = infoItem.GetComponent<InvitedFriendsitemscript>();
-        infoModel.Total.text = "₹" + model.Total.ToString();
-
         if (model.Status == 1)
         {
             //Hide old instances
@@ -91,6 +86,11 @@ public class InvitedFriendsScript : MonoBehaviour
             {
                 item.gameObject.SetActive(false);
             }
+
+            //Toal Commission
+            GameObject infoItem = Instantiate(InvitedFriendsRecord, InvitedFriendsScroller);
+            InvitedFriendsitemscript infoModel = infoItem.GetComponent<InvitedFriendsitemscript>();
+            infoModel.Total.text = "₹" + model.Total.ToString();
 
             if (model.Data.Count == 0)
             {
