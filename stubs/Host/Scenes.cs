@@ -59,6 +59,63 @@ public static class Scenes
         Add<LoadingScript>().Sprites = Sprites("coin", 6);
         // The built-in avatars; a user's Avatar indexes them.
         Add<ProfileSelection>().profile = Sprites("avatar", 6).Select(sprite => Image(sprite)).ToArray();
+        HistoryLists();
+    }
+
+    /// <summary>
+    /// The win histories, the leaderboard, invited friends and scratch cards: each list in its panel
+    /// with its row prefab, the tabs' images, Home's scratch card badge with its count, and the card
+    /// to scratch with its ScratchCardManager.
+    /// </summary>
+    static void HistoryLists()
+    {
+        var two = UnityEngine.Object.FindObjectOfType<TwoPlayerWinHistoryScript>();
+        List<TwoPlayerWinHistoryItemScript>(two, two.TwoPlayerWinHistoryPanel, "RecordScroller", "TransactionsRecord");
+        var four = UnityEngine.Object.FindObjectOfType<FourPlayerWinHistoryScript>();
+        List<FourPlayerWinHistoryItemScript>(four, four.FourPlayerWinHistoryPanel, "RecordScroller", "TransactionsRecord");
+        var pvt = UnityEngine.Object.FindObjectOfType<PrivateTableWinHistoryScript>();
+        List<PrivateTableWinHistoryItemScript>(pvt, pvt.PrivateTableWinHistoryPanel, "RecordScroller", "TransactionsRecord");
+        var win = UnityEngine.Object.FindObjectOfType<ReferAndWinScript>();
+        List<Leaderboarditemscript>(win, win.RederAndWinPanel, "LeaderboardScroller", "LeaderboardRecord");
+        Tabs(win, win.RederAndWinPanel, "WinClicked", "ReferUnclicked", "DailyClicked", "WeeklyUnclicked", "MonthlyUnclicked", "AllTimeUnclicked", "CurrentMonthClicked", "LastMonthUnclicked");
+        var friends = UnityEngine.Object.FindObjectOfType<InvitedFriendsScript>();
+        List<InvitedFriendsitemscript>(friends, friends.InvitedFriendsPanel, "InvitedFriendsScroller", "InvitedFriendsRecord");
+        Tabs(friends, friends.InvitedFriendsPanel, "LevelOneClicked", "LevelTwoUnclicked");
+        var home = UnityEngine.Object.FindObjectOfType<HomeScript>();
+        home.ScratchCardBadge = UI(typeof(Image), "ScratchCardBadge", home.Panel.transform.GetChild(0)).gameObject;
+        UI(typeof(Text), "Count", home.ScratchCardBadge.transform);
+        // A card row shows one face: the scratched one with its amount, or the unscratched one's button.
+        var cards = UnityEngine.Object.FindObjectOfType<ScratchCardScript>();
+        var row = List<ScratchCardListItemScript>(cards, cards.ScratchCardPanel, "RecordScroller", "ScratchRecord");
+        foreach (var face in new[] { "Scratched", "ScratchedText", "ScratchedBG", "UnScratched" }) Set(row, face, Hidden(face, row.transform));
+        row.ScratchedAmount = (Text)UI(typeof(Text), "ScratchedAmount", row.Scratched.transform);
+        row.UnScratched.AddComponent<Button>();
+        cards.CardScratching = Hidden("CardScratching", cards.ScratchCardPanel.transform.GetChild(0));
+        var card = Prefab<CardScratchingItemScript>(cards, "CardScratchingChild");
+        cards.CardScratchingChild = card.gameObject;
+        card.WinText = UI(typeof(Text), "WinText", card.transform).gameObject;
+        card.ScratchCardManager = UI(typeof(ScratchCardAsset.ScratchCardManager), "ScratchCardManager", card.transform).gameObject;
+    }
+
+    /// <summary>A list inside a panel's content and the prefab of its rows, with their row script.</summary>
+    static T List<T>(Component script, GameObject panel, string scroller, string prefab) where T : Component
+    {
+        var list = new GameObject(scroller);
+        list.transform.SetParent(panel.transform.GetChild(0), false);
+        Set(script, scroller, list.transform);
+        var row = Prefab<T>(script, prefab);
+        Set(script, prefab, row.gameObject);
+        return row;
+    }
+
+    /// <summary>A prefab is not in the scene: an active object kept under a hidden one, copied as it is.</summary>
+    static T Prefab<T>(Component owner, string name) where T : Component =>
+        (T)UI(typeof(T), name, Hidden(name + "Prefab", owner.transform).transform);
+
+    /// <summary>Tabs show their selection in their Image.</summary>
+    static void Tabs(Component script, GameObject panel, params string[] tabs)
+    {
+        foreach (var tab in tabs) Set(script, tab, UI(typeof(Image), tab, panel.transform.GetChild(0)).gameObject);
     }
 
     static Sprite[] Sprites(string name, int count) =>
