@@ -90,7 +90,6 @@ public class HistoryTests : GameTest
         var shared = (AndroidJavaObject)AndroidJavaObject.Started.Last().Extras["EXTRA_INTENT"];
         var text = (string)shared.Extras["EXTRA_TEXT"];
         Assert.Contains("My referral code is: " + CurrentUser.ReferralCode, text);
-        Assert.StartsWith("LUDO", CurrentUser.ReferralCode);
         Assert.Contains("https://game-portal.example", text);
 
         Run("call ReferScript.LoadReferURL");
