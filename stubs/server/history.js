@@ -13,7 +13,6 @@ module.exports = (ctx) => {
     for (const row of rows) if (row.created_at < 0) row.created_at += start;
 
   const date = (ms) => new Date(ms).toISOString().replace('T', ' ').slice(0, 19);
-  const avatar = (u) => ({ profile: u.profilepic, avatar: u.avatar });
   // The earliest time of a leaderboard period: today (since midnight), week and month (the last 7
   // and 30 days) or all.
   const since = (days) => {
@@ -96,7 +95,7 @@ module.exports = (ctx) => {
     if (!user) return;
     if (req.body.level !== '1' && req.body.level !== '2') return fail(res, 'Invalid level.');
     const friends = req.body.level === '1' ? friendsOf(user) : friendsOf(user).flatMap(friendsOf);
-    const data = friends.map((u) => ({ id: String(u.numeric_id), name: u.display_name || u.name, username: u.username, ...avatar(u), refer_amount: commission(user, u) }));
+    const data = friends.map((u) => ({ id: String(u.numeric_id), name: u.display_name || u.name, username: u.username, profile: u.profilepic, avatar: u.avatar, refer_amount: commission(user, u) }));
     res.json({ status: 1, message: 'Success', data, total: data.reduce((sum, f) => sum + f.refer_amount, 0) });
   });
 

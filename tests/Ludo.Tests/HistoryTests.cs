@@ -19,6 +19,9 @@ public class HistoryTests : GameTest
 
     static int Count(string screen, string line) => Regex.Matches(screen, Regex.Escape(line)).Count;
 
+    static void Shows(string screen, string rows, params string[] lines) =>
+        Assert.All(lines, line => Assert.Contains(rows + line, screen));
+
     static Leaderboarditemscript[] Rows() => Object.FindObjectsOfType<Leaderboarditemscript>();
 
     [Fact]
@@ -29,14 +32,12 @@ public class HistoryTests : GameTest
         var rows = "TwoPlayerWinHistoryPanel/Content/RecordScroller/TransactionsRecord(Clone)/";
         Assert.Equal(12, Count(screen, rows + "Date 20"));
         Assert.Equal(12, Count(screen, rows + "WinRank "));
-        Assert.Contains(rows + "GameBet 30", screen);
-        Assert.Contains(rows + "WinAmount 54", screen);
+        Shows(screen, rows, "GameBet 30", "WinAmount 54");
 
         screen = Run("call ProfileScript.FourPlayerWinsBtn\nwait 1\nshow");
         rows = "FourPlayerWinHistoryPanel/Content/RecordScroller/TransactionsRecord(Clone)/";
         Assert.Equal(2, Count(screen, rows + "Date 20"));
-        Assert.Contains(rows + "GameBet 50", screen);
-        Assert.Contains(rows + "WinAmount 180", screen);
+        Shows(screen, rows, "GameBet 50", "WinAmount 180");
     }
 
     [Fact]
@@ -46,9 +47,7 @@ public class HistoryTests : GameTest
         var screen = Run("call ProfileScript.PrivateTableWinsBtn\nwait 1\nshow");
         var rows = "PrivateTableWinHistoryPanel/Content/RecordScroller/TransactionsRecord(Clone)/";
         Assert.Equal(2, Count(screen, rows + "Date 20"));
-        Assert.Contains(rows + "GameBet 100", screen);
-        Assert.Contains(rows + "WinAmount 180", screen);
-        Assert.Contains(rows + "WinRank 2", screen);
+        Shows(screen, rows, "GameBet 100", "WinAmount 180", "WinRank 2");
     }
 
     [Fact]
@@ -103,15 +102,11 @@ public class HistoryTests : GameTest
         LogInAs(Aarav);
         var screen = Run("call InvitedFriendsScript.HideOrShow True\nwait 1\nshow");
         var rows = "InvitedFriendsPanel/Content/InvitedFriendsScroller/InvitedFriendsRecord(Clone)/";
-        Assert.Contains(rows + "Total ₹25", screen);
-        Assert.Contains(rows + "Name Diya", screen);
-        Assert.Contains(rows + "Commission + ₹15", screen);
-        Assert.Contains(rows + "Name Rohan", screen);
+        Shows(screen, rows, "Total ₹25", "Name Diya", "Commission + ₹15", "Name Rohan");
         Assert.DoesNotContain(rows + "Name Meera", screen);
 
         screen = Run("call InvitedFriendsScript.Select LEVELTWO\nwait 1\nshow");
-        Assert.Contains(rows + "Total ₹5", screen);
-        Assert.Contains(rows + "Name Meera", screen);
+        Shows(screen, rows, "Total ₹5", "Name Meera");
         Assert.DoesNotContain(rows + "Total ₹25", screen);
         Assert.DoesNotContain(rows + "Name Diya", screen);
     }
