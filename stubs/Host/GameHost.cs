@@ -60,8 +60,10 @@ public class GameHost
         if (Application.quitRequested) Quit = true;
     }
 
-    /// <summary>Runs one typed command; what it prints goes to the output.</summary>
-    public void Execute(string line)
+    /// <summary>Runs one typed command; what it prints goes to the output. Touches reach the game on its thread, as in a frame.</summary>
+    public void Execute(string line) => Engine.Run(() => ExecuteLine(line));
+
+    void ExecuteLine(string line)
     {
         var parts = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
         if (parts.Length == 0) return;

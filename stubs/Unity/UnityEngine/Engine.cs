@@ -1,14 +1,17 @@
 // The engine's own loop, which Unity keeps in native code: the list of live objects, messages in
 // Unity's order (Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy), coroutines,
 // Invoke timers, the destroy queue, Instantiate's deep copy and a SynchronizationContext that
-// brings `await` and network replies back to the frame loop. The host drives it with Frame().
+// brings `await` and network replies back to the frame loop, with a TaskScheduler that does the same
+// for task continuations. The host drives it with Frame().
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -77,8 +80,32 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// Runs game code as a task of the game's thread, so a task continuation that names no
+        /// scheduler (TaskScheduler.Current) comes back to this thread inside a frame, as the
+        /// plug-ins' tasks do.
+        /// </summary>
+        public static void Run(Action action)
+        {
+            var task = new Task(action);
+            task.RunSynchronously(gameScheduler);
+            if (task.IsFaulted) ExceptionDispatchInfo.Capture(task.Exception.InnerException).Throw();
+        }
+
+        static readonly TaskScheduler gameScheduler = new GameThreadScheduler();
+
+        sealed class GameThreadScheduler : TaskScheduler
+        {
+            protected override void QueueTask(Task task) => Post(() => TryExecuteTask(task));
+            protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued) =>
+                Thread.CurrentThread == MainThread && TryExecuteTask(task);
+            protected override IEnumerable<Task> GetScheduledTasks() => Enumerable.Empty<Task>();
+        }
+
         /// <summary>Runs one frame of the game, dt seconds of real time after the last one.</summary>
-        public static void Frame(float realDeltaTime)
+        public static void Frame(float realDeltaTime) => Run(() => RunFrame(realDeltaTime));
+
+        static void RunFrame(float realDeltaTime)
         {
             Time.Advance(realDeltaTime);
             SceneManagement.SceneManager.ProcessPending();
