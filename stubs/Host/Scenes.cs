@@ -21,8 +21,10 @@ public static class Scenes
 
     static void Splash()
     {
-        Add<Splash>();
-        Add<AppUpdateScript>();
+        // The update check alone ends this scene: the Splash script's preload would activate MainScene
+        // as soon as it is loaded, cutting off a running download.
+        var update = Add<AppUpdateScript>();
+        update.FailedUiText = (Text)UI(typeof(Text), "FailedUiText", update.FailedUi.transform);
     }
 
     static void MainScene()

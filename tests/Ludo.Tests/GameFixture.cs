@@ -14,6 +14,7 @@ using Xunit;
 public class ServerFixture : IDisposable
 {
     public static readonly string Root = FindRoot();
+    public static readonly System.Collections.Generic.List<string> ConsoleLines = new System.Collections.Generic.List<string>();
     readonly Process server;
 
     public ServerFixture()
@@ -24,6 +25,9 @@ public class ServerFixture : IDisposable
         var info = new ProcessStartInfo("node", "server.js") { WorkingDirectory = dir, RedirectStandardOutput = true, RedirectStandardError = true };
         info.Environment["LUDO_SERVER_HOST"] = "127.0.0.1";
         server = Process.Start(info);
+        // The server's console is the SMS gateway: its lines are the phones' messages.
+        server.OutputDataReceived += (s, e) => { if (e.Data != null) lock (ConsoleLines) ConsoleLines.Add(e.Data); };
+        server.BeginOutputReadLine();
         for (int i = 0; i < 100 && !Listening(3012); i++) Thread.Sleep(100);
     }
 
@@ -70,7 +74,7 @@ public abstract class GameTest
     }
 
     static readonly System.Net.Http.HttpClient Http = new System.Net.Http.HttpClient();
-    static long nextMobile = 9000000000 + DateTime.UtcNow.Ticks % 100000000;
+    protected static long nextMobile = 9000000000 + DateTime.UtcNow.Ticks % 100000000;
 
     /// <summary>Posts to the server stand-in's API as a second device would; returns the reply's JSON.</summary>
     protected static Newtonsoft.Json.Linq.JObject Api(string endpoint, object body)
@@ -95,6 +99,19 @@ public abstract class GameTest
         var mobile = NewAccount();
         Run($"wait 2\ntype LoginScript.MobileNumber {mobile}\ntype LoginScript.Password secret1\ncall LoginScript.LoginBtn\nwait 2");
         return mobile;
+    }
+
+    /// <summary>The last OTP that the server's SMS gateway (its console) sent to a number.</summary>
+    protected static string Sms(string mobile)
+    {
+        var prefix = $"SMS to {mobile}: your OTP is ";
+        for (int i = 0; i < 20; i++, Thread.Sleep(50))
+            lock (ServerFixture.ConsoleLines)
+            {
+                var line = ServerFixture.ConsoleLines.FindLast(l => l.StartsWith(prefix));
+                if (line != null) return line.Substring(prefix.Length);
+            }
+        return null;
     }
 
     protected string Run(string commands)
