@@ -87,7 +87,7 @@ module.exports = (ctx) => {
     const { google_id, name } = req.body;
     if (!google_id) return fail(res, 'Google account required.');
     const user = state.users.find((u) => u.google_id === google_id)
-      || ctx.newUser({ google_id, email: google_id, name: name || google_id.split('@')[0] });
+      || ctx.newUser({ google_id, email: google_id, name });
     ok(res, userData(user, newToken(user)), 'Login successfully');
   });
 
