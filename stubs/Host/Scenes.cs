@@ -23,6 +23,8 @@ public static class Scenes
     {
         Add<Splash>();
         Add<AppUpdateScript>();
+        // The splash's spinning images.
+        Add<SplashKathiAnimation>();
     }
 
     static void MainScene()
@@ -59,6 +61,54 @@ public static class Scenes
         Add<LoadingScript>().Sprites = Sprites("coin", 6);
         // The built-in avatars; a user's Avatar indexes them.
         Add<ProfileSelection>().profile = Sprites("avatar", 6).Select(sprite => Image(sprite)).ToArray();
+        MainSceneHelpers();
+    }
+
+    /// <summary>The small UI helpers, on the screens that use them.</summary>
+    static void MainSceneHelpers()
+    {
+        // The login form's eye shows and hides the password; its cross clears the number.
+        var login = Latest<LoginScript>();
+        login.Password.contentType = InputField.ContentType.Password;
+        var obscure = login.Password.gameObject.AddComponent<ObscureText>();
+        Set(obscure, "input", login.Password);
+        obscure.Eye = UI(typeof(Image), "Eye", login.Password.transform).gameObject;
+        obscure.Eyes = Sprites("eye", 2);
+        Set(login.MobileNumber.gameObject.AddComponent<CleanPhoneNumber>(), "input", login.MobileNumber);
+        // The no-internet popup grows in; the loading panel's dots bounce beside its coin.
+        Latest<CheckInternet>().NetfailedUI.AddComponent<OnOffAnimation>();
+        var loading = Latest<LoadingScript>().Panel.transform.GetChild(0);
+        loading.gameObject.AddComponent<LoadingDots>().dots = Enumerable.Range(0, 9).Select(i => Child("Dot" + i, loading).gameObject).ToList();
+        // Home's menus of games: cards that slide in from the sides, with a dot for each.
+        var home = Latest<HomeScript>().Panel.transform.GetChild(0);
+        var swipe = Child("SwipeMenu", home).gameObject.AddComponent<SwipeMenu>();
+        swipe.Cards = Enumerable.Range(0, 3).Select(i => Child("Card" + i, swipe.transform)).ToList();
+        swipe.Dots = Enumerable.Range(0, 3).Select(i => (Image)UI(typeof(Image), "Dot" + i, swipe.transform)).ToList();
+        (swipe.PosLeft, swipe.PosCenter, swipe.PosRight) = (Child("PosLeft", swipe.transform, -1080), Child("PosCenter", swipe.transform), Child("PosRight", swipe.transform, 1080));
+        (swipe.NextButton, swipe.PrvButton) = (Button("NextButton", swipe.transform), Button("PrvButton", swipe.transform));
+        (swipe.spriteEnable, swipe.spriteDisable, swipe.SpriteActiveDots, swipe.SpriteDeactiveDots) = (new Sprite { name = "enable" }, new Sprite { name = "disable" }, new Sprite { name = "active" }, new Sprite { name = "inactive" });
+        var games = Child("GameSelection", home).gameObject.AddComponent<GameSelectionManager>();
+        games.gameMenuBtn = Enumerable.Range(0, 3).Select(i => Child("Game" + i, games.transform)).ToList();
+        (games.PosLeft, games.PosCenter, games.PosRight) = (Child("PosLeft", games.transform, -1080), Child("PosCenter", games.transform), Child("PosRight", games.transform, 1080));
+    }
+
+    /// <summary>The scene's own instance of a script: the newest, as a kept one may come from an earlier load.</summary>
+    static T Latest<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>().Last();
+
+    static Transform Child(string name, Transform parent, float x = 0)
+    {
+        var child = new GameObject(name).transform;
+        child.SetParent(parent, false);
+        child.localPosition = new Vector3(x, 0, 0);
+        return child;
+    }
+
+    /// <summary>A button drawn by the Image on its object.</summary>
+    static Button Button(string name, Transform parent)
+    {
+        var button = (Button)UI(typeof(Button), name, parent);
+        button.targetGraphic = button.gameObject.AddComponent<Image>();
+        return button;
     }
 
     static Sprite[] Sprites(string name, int count) =>
