@@ -79,6 +79,9 @@ public static class Scenes
         Latest<CheckInternet>().NetfailedUI.AddComponent<OnOffAnimation>();
         var loading = Latest<LoadingScript>().Panel.transform.GetChild(0);
         loading.gameObject.AddComponent<LoadingDots>().dots = Enumerable.Range(0, 9).Select(i => Child("Dot" + i, loading).gameObject).ToList();
+        // The scene's camera, and its canvas that matches the screen's width.
+        new GameObject("Main Camera").AddComponent<Camera>();
+        new GameObject("Canvas", typeof(Canvas), typeof(CanvasScaler)).AddComponent<CanvasResize>();
         // Home's menus of games: cards that slide in from the sides, with a dot for each.
         var home = Latest<HomeScript>().Panel.transform.GetChild(0);
         var swipe = Child("SwipeMenu", home).gameObject.AddComponent<SwipeMenu>();

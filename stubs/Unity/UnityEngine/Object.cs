@@ -124,6 +124,9 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
+            // As in Unity, the components a script requires come first.
+            foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (GetComponent(required.m_Type0) == null) AddComponent(required.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
             c.name = name;
