@@ -42,8 +42,18 @@ public static class Scenes
         var registration = Add<RegistrationScript>();
         Set(registration.Password.gameObject.AddComponent<PasswordController>(), "input", registration.Password);
         Set(registration.Otp.gameObject.AddComponent<OtpController>(), "input", registration.Otp);
-        Add<MobileVerificationScript>(); Add<GoogleSignInScript>(); Add<HomeScript>(); Add<ProfileScript>();
-        Add<SettingsScript>(); Add<RuleScript>(); Add<NoticeScript>(); Add<BannerScript>();
+        Add<MobileVerificationScript>(); Add<GoogleSignInScript>(); var home = Add<HomeScript>(); Add<ProfileScript>();
+        Add<SettingsScript>(); Add<RuleScript>(); Add<NoticeScript>();
+        // Home's play buttons, which HomeButtonAnimation punches now and then once Home is shown.
+        var homeContent = home.Panel.transform.GetChild(0);
+        home.Panel.AddComponent<HomeButtonAnimation>().gameObjects = new[] { "TwoPlayerBtn", "FourPlayerBtn", "PrivateBtn" }
+            .Select(name => UI(typeof(Button), name, homeContent).gameObject).ToArray();
+        // The banner strip is on Home; its row (an image and the button that opens the banner's link) is a hidden template.
+        var banners = Add<BannerScript>();
+        banners.BannerPanel.transform.SetParent(homeContent, false);
+        banners.BannerScroller = banners.BannerPanel.transform.GetChild(0);
+        banners.BannerRecord = Hidden("BannerRecord", banners.transform);
+        banners.BannerRecord.AddComponent<BannerItemScript>();
         Add<PromotionalPopup>(); Add<MaintenanceScript>(); Add<SocialScript>(); Add<Howtovideo>(); Add<ReferScript>();
         Add<ReferAndWinScript>(); Add<InvitedFriendsScript>(); Add<ScratchCardScript>(); Add<ObviRixStoreScript>();
         Add<LetsPayHandler>(); Add<UpiPaymentScript>(); Add<PaytmController>(); Add<StoreScript>();
