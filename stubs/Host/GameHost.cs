@@ -1,6 +1,6 @@
 // Stand-in for the engine's player and the phone's touch screen: sets up the application, the
 // build list of scenes, loads scene 0 and runs the frame loop; typed commands press buttons
-// (call), type into fields (type), let time pass (wait), read the screen (show), send the game to
+// (call), type into fields or pick a dropdown's option (type), let time pass (wait), read the screen (show), send the game to
 // the background and back (pause, resume), and place a script in the scene (add).
 using System;
 using System.Collections.Generic;
@@ -127,7 +127,7 @@ public class GameHost
         RunFrames(FrameTime);
     }
 
-    /// <summary>Typing into an InputField: the text changes, then editing ends.</summary>
+    /// <summary>Typing into an InputField: the text changes, then editing ends. On a Dropdown: picking the option with that text.</summary>
     void Type(string target, string text)
     {
         var (script, member) = Split(target);
@@ -139,6 +139,11 @@ public class GameHost
             case InputField input:
                 input.text = text;
                 input.onEndEdit.Invoke(input.text);
+                break;
+            case Dropdown dropdown:
+                int index = dropdown.options.FindIndex(o => o.text == text);
+                if (index < 0) throw new ArgumentException("no option " + text + " in " + target);
+                dropdown.value = index;
                 break;
             default:
                 throw new ArgumentException(target + " is not an input field");

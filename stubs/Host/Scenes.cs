@@ -83,7 +83,7 @@ public static class Scenes
 
     /// <summary>
     /// A script on its own root object. Its menu panels (fields named *Panel) get a panel that starts
-    /// hidden; its fields' texts, inputs and buttons are inside the first. Its popups (fields named
+    /// hidden; its fields' texts, inputs, buttons and dropdowns are inside the first. Its popups (fields named
     /// *UI) start hidden too.
     /// </summary>
     static T Add<T>() where T : Component
@@ -96,7 +96,7 @@ public static class Scenes
         if (panels.Count > 0)
         {
             var content = ((GameObject)panels[0].GetValue(script)).transform.GetChild(0);
-            foreach (var f in Fields(script).Where(f => (f.FieldType == typeof(Text) || f.FieldType == typeof(InputField) || f.FieldType == typeof(Button)) && f.GetValue(script) == null))
+            foreach (var f in Fields(script).Where(f => (f.FieldType == typeof(Text) || f.FieldType == typeof(InputField) || f.FieldType == typeof(Button) || f.FieldType == typeof(Dropdown)) && f.GetValue(script) == null))
                 f.SetValue(script, UI(f.FieldType, f.Name, content));
         }
         return script;
