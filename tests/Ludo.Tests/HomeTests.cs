@@ -108,6 +108,21 @@ public class HomeTests : GameTest
     }
 
     [Fact]
+    public void EditProfileRefusesAnUnknownReferralCodeAndLocksAKnownOne()
+    {
+        LogIn();
+        Run("call HomeScript.ProfileBtn\nwait 1\ncall ProfileScript.EditBtn\nwait 1\ntype ProfileSelection.State Goa");
+        Assert.Contains("Toast: Invalid referral code.", Run("type ProfileSelection.ReferCode NOSUCHCODE\ncall ProfileSelection.SaveBtn\nwait 1\nshow"));
+        Assert.True(ProfileSelection.instance.ReferCode.interactable);
+
+        Run("type ProfileSelection.ReferCode LUDO501\ncall ProfileSelection.SaveBtn\nwait 1");
+        Assert.False(ProfileSelection.instance.ReferCode.interactable);
+        Run("type ProfileSelection.ReferCode \ncall HomeScript.ProfileBtn\nwait 1\ncall ProfileScript.EditBtn\nwait 1");
+        Assert.Equal("LUDO501", ProfileSelection.instance.ReferCode.text);
+        Assert.False(ProfileSelection.instance.ReferCode.interactable);
+    }
+
+    [Fact]
     public void SettingsTogglesPersistAndLinksRulesAndVideoReachTheStandIns()
     {
         LogIn();
