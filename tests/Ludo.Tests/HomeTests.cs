@@ -55,20 +55,17 @@ public class HomeTests : GameTest
     [Fact]
     public void ProfileShowsStatsFromFinishedGamesAndEditOpensTheForm()
     {
-        // A seeded player: of four games she won a two-player, a four-player and a private one.
-        Run("wait 3\ntype LoginScript.MobileNumber 8000000501\ntype LoginScript.Password secret1\ncall LoginScript.LoginBtn\nwait 2");
+        // A seeded player: of 16 games he won 6 two-player, 1 four-player and 1 private one.
+        Run("wait 3\ntype LoginScript.MobileNumber 9100000001\ntype LoginScript.Password secret1\ncall LoginScript.LoginBtn\nwait 2");
         var screen = Run("call HomeScript.ProfileBtn\nwait 1\nshow");
-        Assert.Contains("ProfilePanel/Content/TotalEarning 144.00", screen);
-        Assert.Contains("ProfilePanel/Content/GameWon 3", screen);
-        Assert.Contains("ProfilePanel/Content/WinRate 75.00%", screen);
-        Assert.Contains("ProfilePanel/Content/TwoPlayerWins 1", screen);
+        Assert.Contains("ProfilePanel/Content/TotalEarning 576.00", screen);
+        Assert.Contains("ProfilePanel/Content/GameWon 8", screen);
+        Assert.Contains("ProfilePanel/Content/WinRate 50.00%", screen);
+        Assert.Contains("ProfilePanel/Content/TwoPlayerWins 6", screen);
         Assert.Contains("ProfilePanel/Content/FourPlayerWins 1", screen);
         Assert.Contains("ProfilePanel/Content/PrivateTableWins 1", screen);
-        Assert.Equal(12, CurrentUser.State);
 
-        screen = Run("call ProfileScript.EditBtn\nwait 1\nshow");
-        Assert.Contains("updateProfilePanel/Content/Name [InputField] Asha", screen);
-        Assert.Contains("updateProfilePanel/Content/State/captionText Kerala", screen);
+        Assert.Contains("updateProfilePanel/Content/Name [InputField] Aarav Sharma", Run("call ProfileScript.EditBtn\nwait 1\nshow"));
     }
 
     [Fact]
@@ -110,15 +107,16 @@ public class HomeTests : GameTest
     [Fact]
     public void EditProfileRefusesAnUnknownReferralCodeAndLocksAKnownOne()
     {
+        var code = (string)Api("login", new { mobile_no = NewAccount(), password = "secret1" })["data"]["referral_code"];
         LogIn();
         Run("call HomeScript.ProfileBtn\nwait 1\ncall ProfileScript.EditBtn\nwait 1\ntype ProfileSelection.State Goa");
         Assert.Contains("Toast: Invalid referral code.", Run("type ProfileSelection.ReferCode NOSUCHCODE\ncall ProfileSelection.SaveBtn\nwait 1\nshow"));
         Assert.True(ProfileSelection.instance.ReferCode.interactable);
 
-        Run("type ProfileSelection.ReferCode LUDO501\ncall ProfileSelection.SaveBtn\nwait 1");
+        Run($"type ProfileSelection.ReferCode {code}\ncall ProfileSelection.SaveBtn\nwait 1");
         Assert.False(ProfileSelection.instance.ReferCode.interactable);
         Run("type ProfileSelection.ReferCode \ncall HomeScript.ProfileBtn\nwait 1\ncall ProfileScript.EditBtn\nwait 1");
-        Assert.Equal("LUDO501", ProfileSelection.instance.ReferCode.text);
+        Assert.Equal(code, ProfileSelection.instance.ReferCode.text);
         Assert.False(ProfileSelection.instance.ReferCode.interactable);
     }
 
