@@ -1,7 +1,8 @@
 // Stand-in for the engine's player and the phone's touch screen: sets up the application, the
 // build list of scenes, loads scene 0 and runs the frame loop; typed commands press buttons
-// (call), type into fields or pick a dropdown's option (type), let time pass (wait), read the screen (show), send the game to
-// the background and back (pause, resume), and place a script in the scene (add).
+// (call), type into fields or pick a dropdown's option (type), let time pass (wait), read the
+// screen (show), send the game to the background and back (pause, resume), and place a script in
+// the scene (add).
 using System;
 using System.Collections.Generic;
 using Stopwatch = System.Diagnostics.Stopwatch;

@@ -48,12 +48,11 @@ public static class Scenes
         var homeContent = home.Panel.transform.GetChild(0);
         home.Panel.AddComponent<HomeButtonAnimation>().gameObjects = new[] { "TwoPlayerBtn", "FourPlayerBtn", "PrivateBtn" }
             .Select(name => UI(typeof(Button), name, homeContent).gameObject).ToArray();
-        // The banner strip is on Home; its row (an image and the button that opens the banner's link) is a hidden template.
+        // The banner strip is on Home, with its row prefab: an image and the button that opens the link.
         var banners = Add<BannerScript>();
         banners.BannerPanel.transform.SetParent(homeContent, false);
         banners.BannerScroller = banners.BannerPanel.transform.GetChild(0);
-        banners.BannerRecord = Hidden("BannerRecord", banners.transform);
-        banners.BannerRecord.AddComponent<BannerItemScript>();
+        banners.BannerRecord = Prefab<BannerItemScript>(banners, "BannerRecord").gameObject;
         Add<PromotionalPopup>(); Add<MaintenanceScript>(); Add<SocialScript>(); Add<Howtovideo>(); Add<ReferScript>();
         Add<ReferAndWinScript>(); Add<InvitedFriendsScript>(); Add<ScratchCardScript>(); Add<ObviRixStoreScript>();
         Add<LetsPayHandler>(); Add<UpiPaymentScript>(); Add<PaytmController>(); Add<StoreScript>();
@@ -140,8 +139,8 @@ public static class Scenes
 
     /// <summary>
     /// A script on its own root object. Its menu panels (fields named *Panel) get a panel that starts
-    /// hidden; its fields' texts, inputs, buttons and dropdowns are inside the first. Its popups (fields named
-    /// *UI) start hidden too.
+    /// hidden; its fields' texts, inputs, buttons and dropdowns are inside the first. Its popups
+    /// (fields named *UI) start hidden too.
     /// </summary>
     static T Add<T>() where T : Component
     {
