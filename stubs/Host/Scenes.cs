@@ -46,8 +46,17 @@ public static class Scenes
         var registration = Add<RegistrationScript>();
         Set(registration.Password.gameObject.AddComponent<PasswordController>(), "input", registration.Password);
         Set(registration.Otp.gameObject.AddComponent<OtpController>(), "input", registration.Otp);
-        Add<MobileVerificationScript>(); Add<GoogleSignInScript>(); Add<HomeScript>(); Add<ProfileScript>();
-        Add<SettingsScript>(); Add<RuleScript>(); Add<NoticeScript>(); Add<BannerScript>();
+        Add<MobileVerificationScript>(); Add<GoogleSignInScript>(); var home = Add<HomeScript>(); Add<ProfileScript>();
+        Add<SettingsScript>(); Add<RuleScript>(); Add<NoticeScript>();
+        // Home's play buttons, which HomeButtonAnimation punches now and then once Home is shown.
+        var homeContent = home.Panel.transform.GetChild(0);
+        home.Panel.AddComponent<HomeButtonAnimation>().gameObjects = new[] { "TwoPlayerBtn", "FourPlayerBtn", "PrivateBtn" }
+            .Select(name => UI(typeof(Button), name, homeContent).gameObject).ToArray();
+        // The banner strip is on Home, with its row prefab: an image and the button that opens the link.
+        var banners = Add<BannerScript>();
+        banners.BannerPanel.transform.SetParent(homeContent, false);
+        banners.BannerScroller = banners.BannerPanel.transform.GetChild(0);
+        banners.BannerRecord = Prefab<BannerItemScript>(banners, "BannerRecord").gameObject;
         Add<PromotionalPopup>(); Add<MaintenanceScript>(); Add<SocialScript>(); Add<Howtovideo>(); Add<ReferScript>();
         Add<ReferAndWinScript>(); Add<InvitedFriendsScript>(); Add<ScratchCardScript>(); Add<ObviRixStoreScript>();
         Add<LetsPayHandler>(); Add<UpiPaymentScript>(); Add<PaytmController>(); Add<StoreScript>();
@@ -185,8 +194,8 @@ public static class Scenes
 
     /// <summary>
     /// A script on its own root object. Its menu panels (fields named *Panel) get a panel that starts
-    /// hidden; its fields' texts, inputs and buttons are inside the first. Its popups (fields named
-    /// *UI) start hidden too.
+    /// hidden; its fields' texts, inputs, buttons and dropdowns are inside the first. Its popups
+    /// (fields named *UI) start hidden too.
     /// </summary>
     static T Add<T>() where T : Component
     {
@@ -198,7 +207,7 @@ public static class Scenes
         if (panels.Count > 0)
         {
             var content = ((GameObject)panels[0].GetValue(script)).transform.GetChild(0);
-            foreach (var f in Fields(script).Where(f => (f.FieldType == typeof(Text) || f.FieldType == typeof(InputField) || f.FieldType == typeof(Button)) && f.GetValue(script) == null))
+            foreach (var f in Fields(script).Where(f => (f.FieldType == typeof(Text) || f.FieldType == typeof(InputField) || f.FieldType == typeof(Button) || f.FieldType == typeof(Dropdown)) && f.GetValue(script) == null))
                 f.SetValue(script, UI(f.FieldType, f.Name, content));
         }
         return script;
