@@ -500,7 +500,8 @@ namespace UnityEngine
         /// <summary>
         /// Gives every serialized UnityEngine.Object field that the loader left null a blank object, as
         /// Unity's deserializer finds one in the scene: a child GameObject holding the component, or the
-        /// scene's existing instance of a script type.
+        /// scene's existing instance of a script type. Null strings, arrays, lists and UnityEvents get
+        /// empty ones.
         /// </summary>
         internal static void FillSerializedFields(IEnumerable<GameObject> created)
         {
@@ -519,6 +520,8 @@ namespace UnityEngine
                         if (value == null && ft == typeof(string)) f.SetValue(c, "");
                         else if (value == null && ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
                         else if (value == null && ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+                        // A serialized UnityEvent is never null after loading: the serializer creates it.
+                        else if (value == null && (typeof(Events.UnityEvent).IsAssignableFrom(ft) || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(Events.UnityEvent<>))) f.SetValue(c, Activator.CreateInstance(ft));
                         if (value != null || !typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract) continue;
                         f.SetValue(c, Blank(ft, f.Name, c.transform, work));
                     }
