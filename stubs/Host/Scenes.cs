@@ -14,7 +14,7 @@ public static class Scenes
     {
         SceneManager.AddToBuild("Splash", Splash);
         SceneManager.AddToBuild("MainScene", MainScene);
-        SceneManager.AddToBuild("OfflineGame", () => { });
+        SceneManager.AddToBuild("OfflineGame", OfflineGame);
         SceneManager.AddToBuild("MultiPlayerGame", () => { });
         SceneManager.AddToBuild("PassAndPlayScene", () => { });
     }
@@ -55,10 +55,58 @@ public static class Scenes
         Add<FourPlayerWinHistoryScript>(); Add<PrivateTableWinHistoryScript>(); Add<PlayOnlineScript>();
         Add<ObviRixPrivateScript>(); Add<JoinGameInfoScript>(); Add<LocalGameScript>(); Add<VSComputerScript>();
         Add<PassAndPlayScript>(); Add<ColorSelectionHandler>(); Add<OBTATIAHud>();
+        // The vs-computer panel's count buttons and the colour buttons show the choice on their Image.
+        WithImages(UnityEngine.Object.FindObjectOfType<VSComputerScript>(), "Two", "Four");
+        WithImages(UnityEngine.Object.FindObjectOfType<ColorSelectionHandler>(), "Red", "Green", "Yellow", "Blue");
         Add<CheckInternet>(); Add<OneSignalHandler>(); Add<PushManager>();
         Add<LoadingScript>().Sprites = Sprites("coin", 6);
         // The built-in avatars; a user's Avatar indexes them.
         Add<ProfileSelection>().profile = Sprites("avatar", 6).Select(sprite => Image(sprite)).ToArray();
+    }
+
+    /// <summary>The script's GameObject fields of those names, each an Image in its panel (or on the script's object).</summary>
+    static void WithImages(Component script, params string[] fields)
+    {
+        var panel = Fields(script).FirstOrDefault(f => f.Name.EndsWith("Panel"))?.GetValue(script) as GameObject;
+        var parent = panel != null ? panel.transform.GetChild(0) : script.transform;
+        foreach (var field in fields) Set(script, field, UI(typeof(Image), field, parent).gameObject);
+    }
+
+    static void OfflineGame()
+    {
+        var game = GameScene<GameManager>();
+        // The names the scene gives: the user at seat 0, the computer at the others.
+        for (int i = 0; i < 4; i++) game.UIPlayer[i].txtPlayerName.text = i == 0 ? "You" : "Computer";
+        game.ExitUI = Hidden("ExitUI", game.transform);
+    }
+
+    /// <summary>
+    /// What the local game scenes hold besides their manager's own fields: the camera, the scripts the
+    /// game calls, the board (Board.Build), the menu and the profile panel with its fields, hidden.
+    /// </summary>
+    static T GameScene<T>() where T : MonoBehaviour
+    {
+        Add<AnimationHandler>();
+        Add<SoundManager>();
+        new GameObject("Main Camera").AddComponent<Camera>();
+        var manager = new GameObject(typeof(T).Name).AddComponent<T>();
+        Board.Build(manager);
+        Set(manager, "MenuOption", Hidden("MenuOption", manager.transform));
+        var profile = Panel("ProfilePanel", manager.transform);
+        Set(manager, "ProfilePanel", profile);
+        foreach (var f in Fields(manager).Where(f => f.Name.StartsWith("Profile") && (f.FieldType == typeof(Text) || f.FieldType == typeof(InputField))))
+            f.SetValue(manager, UI(f.FieldType, f.Name, profile.transform.GetChild(0)));
+        // The result screen: the win and loss panels, each with its texts and four rows.
+        var result = new GameObject("WinLossScreen").AddComponent<WinLossScreen>();
+        result.WinUI = Panel("WinUI", result.transform);
+        result.LossUI = Panel("LossUI", result.transform);
+        foreach (var f in Fields(result).Where(f => f.FieldType == typeof(Text)))
+            f.SetValue(result, UI(typeof(Text), f.Name, (f.Name.StartsWith("txtloss") ? result.LossUI : result.WinUI).transform.GetChild(0)));
+        result.winners = Enumerable.Range(0, 4).Select(i => (WinnerUI)UI(typeof(WinnerUI), "Winner" + i, result.WinUI.transform.GetChild(0))).ToList();
+        result.lossers = Enumerable.Range(0, 4).Select(i => (LosserUI)UI(typeof(LosserUI), "Losser" + i, result.LossUI.transform.GetChild(0))).ToList();
+        Add<ExitLobbyScript>(); Add<GameSettingsScript>(); Add<TurnTimer>(); Add<OBTATIAHud>();
+        Add<LoadingScript>().Sprites = Sprites("coin", 6);
+        return manager;
     }
 
     static Sprite[] Sprites(string name, int count) =>
