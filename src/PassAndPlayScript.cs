@@ -128,6 +128,7 @@ public class PassAndPlayScript : MonoBehaviour
         PassPlayGameConfig.BluePlayerName = BluePlayer.text;
         PassPlayGameConfig.YellowPlayerName = YellowPlayer.text;
         PassPlayGameConfig.GreenPlayerName = GreenPlayer.text;
+        TitleScreen.GameMode = GameMode.PassAndPlay;
         SceneManager.LoadScene("PassAndPlayScene");
     }
 

@@ -11,7 +11,8 @@ public class TitleScreen
     public static int NoOfPlayer => ComputerPlayConfig.NumberOfPlayers;
 
     /// <summary>
-    /// Nothing changes it, so it stays AI: GameManager's other seats are played by the computer.
+    /// AI when VSComputerScript.PlayBtn starts a computer game, PassAndPlay when
+    /// PassAndPlayScript.StartGame starts a pass-and-play game.
     /// </summary>
     public static GameMode GameMode;
 

@@ -55,6 +55,7 @@ public class VSComputerScript : MonoBehaviour
     {
         ComputerPlayConfig.NumberOfPlayers = SelectedPlayersIndex == 0 ? 2 : 4;
         ComputerPlayConfig.Color = ColorSelectionHandler.instance.Color;
+        TitleScreen.GameMode = GameMode.AI;
         print("Player Color ===>" + ComputerPlayConfig.Color);
         print("Player ===>" + ComputerPlayConfig.NumberOfPlayers);
         // The static config is written before the load so that its values survive the scene
