@@ -67,10 +67,11 @@ public static class Board
         Set(manager, "GameBoard", board.gameObject);
         Set(manager, "TopUI", topUI);
 
-        // The value picker: a hidden panel with three buttons, one per saved roll, between two handles.
+        // The value picker: a hidden panel that marks the token, and beside it the container of
+        // three buttons, one per saved roll, between two handles; each button shows and hides itself.
         var picker = Child("ValueSelectionPanel", root);
         picker.gameObject.SetActive(false);
-        var container = Child("Container", picker);
+        var container = Child("ValueSelection", root);
         Set(manager, "ValueSelectionPanel", picker.gameObject);
         Set(manager, "valueSelectionContainer", container.gameObject.GetComponent<RectTransform>());
         Set(manager, "leftHandle", Child("LeftHandle", container));
@@ -79,6 +80,7 @@ public static class Board
         {
             var button = Child("Value" + b, container).gameObject.AddComponent<Button>();
             Child("Text", button.transform).gameObject.AddComponent<Text>();
+            button.gameObject.SetActive(false);
             return button;
         }).ToList());
 
