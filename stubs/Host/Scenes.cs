@@ -16,7 +16,7 @@ public static class Scenes
         SceneManager.AddToBuild("MainScene", MainScene);
         SceneManager.AddToBuild("OfflineGame", OfflineGame);
         SceneManager.AddToBuild("MultiPlayerGame", () => { });
-        SceneManager.AddToBuild("PassAndPlayScene", () => { });
+        SceneManager.AddToBuild("PassAndPlayScene", PassAndPlayScene);
     }
 
     static void Splash()
@@ -77,6 +77,14 @@ public static class Scenes
         var game = GameScene<GameManager>();
         // The names the scene gives: the user at seat 0, the computer at the others.
         for (int i = 0; i < 4; i++) game.UIPlayer[i].txtPlayerName.text = i == 0 ? "You" : "Computer";
+        game.ExitUI = Hidden("ExitUI", game.transform);
+    }
+
+    static void PassAndPlayScene()
+    {
+        var game = GameScene<GameManagerPassAndPlay>();
+        // Each seat's pointing hand.
+        game.Hands = Enumerable.Range(0, 4).Select(i => UI(typeof(Image), "Hand" + i, game.transform).gameObject).ToArray();
         game.ExitUI = Hidden("ExitUI", game.transform);
     }
 

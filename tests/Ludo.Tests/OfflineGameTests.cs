@@ -1,12 +1,36 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
+/// <summary>The local games' test steps: waiting on the game (its time sped up) and placing tokens.</summary>
+public abstract class LocalGameTest : GameTest, IDisposable
+{
+    protected void Until(Func<bool> done, float seconds = 10)
+    {
+        for (var until = DateTime.Now.AddSeconds(seconds); !done() && DateTime.Now < until;) Run("wait 0.05");
+        Assert.True(done());
+    }
+
+    /// <summary>Puts a seat's token on its Way at that step, as a move would leave it.</summary>
+    protected static void Place(List<GameElements> game, int seat, int token, int index)
+    {
+        var p = game[seat].Player[token];
+        game[seat].Way[index].Players.Add(p);
+        p.transform.SetParent(game[seat].Way[index].transform);
+        p.IsActive = true;
+        p.Index = index;
+        p.IsFinished = index == 56;
+    }
+
+    public void Dispose() => Time.timeScale = 1;
+}
+
 /// <summary>A game against the computer, from Home's local games menu to the result screen.</summary>
 [Collection("game")]
-public class OfflineGameTests : GameTest, IDisposable
+public class OfflineGameTests : LocalGameTest
 {
     GameManager Game => GameManager.Instance;
 
@@ -22,22 +46,7 @@ public class OfflineGameTests : GameTest, IDisposable
         return Game;
     }
 
-    void Until(Func<bool> done, float seconds = 10)
-    {
-        for (var until = DateTime.Now.AddSeconds(seconds); !done() && DateTime.Now < until;) Run("wait 0.05");
-        Assert.True(done());
-    }
-
-    /// <summary>Puts a token on its Way at that step, as a move would leave it.</summary>
-    void Place(int seat, int token, int index)
-    {
-        var p = Game.Game[seat].Player[token];
-        Game.Game[seat].Way[index].Players.Add(p);
-        p.transform.SetParent(Game.Game[seat].Way[index].transform);
-        p.IsActive = true;
-        p.Index = index;
-        p.IsFinished = index == 56;
-    }
+    void Place(int seat, int token, int index) => Place(Game.Game, seat, token, index);
 
     /// <summary>Waits for the user's turn to open: the hand points at the die, which shows no roll.</summary>
     void MyTurn() => Until(() => Game.CurrentTurn == 0 && Game.Hand.activeSelf && Game.Game[0].Dice.image.sprite == Game.UIPlayer[0].DefaultDiceSprite);
@@ -216,6 +225,4 @@ public class OfflineGameTests : GameTest, IDisposable
         Run("call GameManager.Action_Exit_Yes\nwait 0.2");
         Assert.Equal("MainScene", Run("scene").Trim());
     }
-
-    public void Dispose() => Time.timeScale = 1;
 }
