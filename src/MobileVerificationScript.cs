@@ -51,7 +51,7 @@ public class MobileVerificationScript : MonoBehaviour
         ResendObj.SetActive(false);
         // Adding "" turns the stored number into text, including when it is null.
         MobileNo.text = CurrentUser.MobileNo + "";
-        ResendObj.GetComponentInChildren<Text>().text = "Resend In 30s";
+        ResendObj.GetComponentInChildren<Text>(true).text = "Resend In 30s";
     }
 
     public void send_withdraw_otp()

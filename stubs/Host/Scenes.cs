@@ -42,7 +42,10 @@ public static class Scenes
         var registration = Add<RegistrationScript>();
         Set(registration.Password.gameObject.AddComponent<PasswordController>(), "input", registration.Password);
         Set(registration.Otp.gameObject.AddComponent<OtpController>(), "input", registration.Otp);
-        Add<MobileVerificationScript>(); Add<GoogleSignInScript>(); Add<HomeScript>(); Add<ProfileScript>();
+        // The OTP form's resend object holds its countdown label.
+        var verification = Add<MobileVerificationScript>();
+        verification.ResendObj = Child("ResendObj", verification.MobileVerificationPanel.transform.GetChild(0));
+        UI(typeof(Text), "ResendTimer", verification.ResendObj.transform); Add<GoogleSignInScript>(); Add<HomeScript>(); Add<ProfileScript>();
         Add<SettingsScript>(); Add<RuleScript>(); Add<NoticeScript>(); Add<BannerScript>();
         Add<PromotionalPopup>(); Add<MaintenanceScript>(); Add<SocialScript>(); Add<Howtovideo>(); Add<ReferScript>();
         Add<ReferAndWinScript>(); Add<InvitedFriendsScript>(); Add<ScratchCardScript>(); Add<ObviRixStoreScript>();
@@ -51,7 +54,19 @@ public static class Scenes
         // So does the withdraw form's number field.
         withdraw.phoneController = withdraw.MobileNumber.gameObject.AddComponent<PhoneController>();
         Set(withdraw.phoneController, "WithdrawPaytmInputField", withdraw.MobileNumber);
-        Add<WithdrawListScript>(); Add<TransationListScript>(); Add<TwoPlayerWinHistoryScript>();
+        // The withdraw and transaction lists: their rows go on a scroller inside the panel, copied from a
+        // row prefab that carries its row script; the type and period buttons are images.
+        var withdrawals = Add<WithdrawListScript>();
+        withdrawals.RecordScroller = Scroller(withdrawals.WithdrawListPanel);
+        withdrawals.WithdrawRecord = Row<WithdrawHistoryItem>(withdrawals.transform);
+        withdrawals.NoRecordsText.text = "No Records Found";
+        var transactions = Add<TransationListScript>();
+        transactions.RecordScroller = Scroller(transactions.TransationListPanel);
+        transactions.TransactionsRecord = Row<TransactionsHistoryItemScript>(transactions.transform);
+        transactions.NoRecordsText.text = "No Records Found";
+        foreach (var f in Fields(transactions).Where(f => f.FieldType == typeof(GameObject) && f.Name != "Arrow" && f.Name != "TypeOptions" && f.GetValue(transactions) == null))
+            f.SetValue(transactions, UI(typeof(Image), f.Name, transactions.TransationListPanel.transform.GetChild(0)).gameObject);
+        Add<TwoPlayerWinHistoryScript>();
         Add<FourPlayerWinHistoryScript>(); Add<PrivateTableWinHistoryScript>(); Add<PlayOnlineScript>();
         Add<ObviRixPrivateScript>(); Add<JoinGameInfoScript>(); Add<LocalGameScript>(); Add<VSComputerScript>();
         Add<PassAndPlayScript>(); Add<ColorSelectionHandler>(); Add<OBTATIAHud>();
@@ -59,6 +74,23 @@ public static class Scenes
         Add<LoadingScript>().Sprites = Sprites("coin", 6);
         // The built-in avatars; a user's Avatar indexes them.
         Add<ProfileSelection>().profile = Sprites("avatar", 6).Select(sprite => Image(sprite)).ToArray();
+    }
+
+    static Transform Scroller(GameObject panel) => Child("RecordScroller", panel.transform.GetChild(0)).transform;
+
+    static GameObject Child(string name, Transform parent)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    /// <summary>A row prefab: a hidden object with the row script, whose texts the engine gives it.</summary>
+    static GameObject Row<T>(Transform parent) where T : Component
+    {
+        var row = Hidden(typeof(T).Name, parent);
+        row.AddComponent<T>();
+        return row;
     }
 
     static Sprite[] Sprites(string name, int count) =>

@@ -58,7 +58,10 @@ const ctx = { api, io: null, state, ok, fail, auth, byToken, newToken, endSessio
 const game = http.createServer();
 ctx.io = new Server(game);
 
-for (const part of ['accounts']) require('./' + part)(ctx);
+// Test-only: a part may set ctx.beforeRequest (wallet.js, under LUDO_TEST_LEDGER); it runs first.
+api.use((req, res, next) => { if (ctx.beforeRequest) ctx.beforeRequest(); next(); });
+
+for (const part of ['accounts', 'wallet']) require('./' + part)(ctx);
 
 // An endpoint the stand-in does not serve answers as the API does for a failed request.
 api.use((req, res) => res.status(404).json({ status: 0, message: 'Not found' }));

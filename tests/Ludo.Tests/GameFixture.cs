@@ -14,6 +14,8 @@ using Xunit;
 public class ServerFixture : IDisposable
 {
     public static readonly string Root = FindRoot();
+    /// <summary>The server's test-only ledger (see stubs/server/wallet.js): tests mark payments paid and fill wallets here.</summary>
+    public static readonly string Ledger = Path.Combine(Path.GetTempPath(), "ludo-ledger-" + Guid.NewGuid().ToString("N") + ".txt");
     readonly Process server;
 
     public ServerFixture()
@@ -23,6 +25,7 @@ public class ServerFixture : IDisposable
         if (!Directory.Exists(Path.Combine(dir, "node_modules"))) Run("npm", "ci --no-audit --no-fund", dir);
         var info = new ProcessStartInfo("node", "server.js") { WorkingDirectory = dir, RedirectStandardOutput = true, RedirectStandardError = true };
         info.Environment["LUDO_SERVER_HOST"] = "127.0.0.1";
+        info.Environment["LUDO_TEST_LEDGER"] = Ledger;
         server = Process.Start(info);
         for (int i = 0; i < 100 && !Listening(3012); i++) Thread.Sleep(100);
     }

@@ -37,7 +37,8 @@ namespace UnityEngine
         public static bool runInBackground;
         public static bool isEditor => false;
         public static bool isMobilePlatform => false;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        // The game runs on a phone: its Android bridge is the stand-in in Android.cs.
+        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         /// <summary>Links the game opened, newest last; the phone's browser is not here.</summary>
         public static readonly List<string> openedUrls = new List<string>();
