@@ -45,7 +45,8 @@ public static class Scenes
         // The OTP form's resend object holds its countdown label.
         var verification = Add<MobileVerificationScript>();
         verification.ResendObj = Child("ResendObj", verification.MobileVerificationPanel.transform.GetChild(0));
-        UI(typeof(Text), "ResendTimer", verification.ResendObj.transform); Add<GoogleSignInScript>(); Add<HomeScript>(); Add<ProfileScript>();
+        UI(typeof(Text), "ResendTimer", verification.ResendObj.transform);
+        Add<GoogleSignInScript>(); Add<HomeScript>(); Add<ProfileScript>();
         Add<SettingsScript>(); Add<RuleScript>(); Add<NoticeScript>(); Add<BannerScript>();
         Add<PromotionalPopup>(); Add<MaintenanceScript>(); Add<SocialScript>(); Add<Howtovideo>(); Add<ReferScript>();
         Add<ReferAndWinScript>(); Add<InvitedFriendsScript>(); Add<ScratchCardScript>(); Add<ObviRixStoreScript>();
@@ -64,8 +65,9 @@ public static class Scenes
         transactions.RecordScroller = Scroller(transactions.TransationListPanel);
         transactions.TransactionsRecord = Row<TransactionsHistoryItemScript>(transactions.transform);
         transactions.NoRecordsText.text = "No Records Found";
-        foreach (var f in Fields(transactions).Where(f => f.FieldType == typeof(GameObject) && f.Name != "Arrow" && f.Name != "TypeOptions" && f.GetValue(transactions) == null))
-            f.SetValue(transactions, UI(typeof(Image), f.Name, transactions.TransationListPanel.transform.GetChild(0)).gameObject);
+        var filters = transactions.TransationListPanel.transform.GetChild(0);
+        foreach (var f in Fields(transactions).Where(f => f.FieldType == typeof(GameObject) && f.GetValue(transactions) == null && f.Name != "Arrow" && f.Name != "TypeOptions"))
+            f.SetValue(transactions, UI(typeof(Image), f.Name, filters).gameObject);
         Add<TwoPlayerWinHistoryScript>();
         Add<FourPlayerWinHistoryScript>(); Add<PrivateTableWinHistoryScript>(); Add<PlayOnlineScript>();
         Add<ObviRixPrivateScript>(); Add<JoinGameInfoScript>(); Add<LocalGameScript>(); Add<VSComputerScript>();
