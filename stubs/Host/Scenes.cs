@@ -46,7 +46,11 @@ public static class Scenes
         var registration = Add<RegistrationScript>();
         Set(registration.Password.gameObject.AddComponent<PasswordController>(), "input", registration.Password);
         Set(registration.Otp.gameObject.AddComponent<OtpController>(), "input", registration.Otp);
-        Add<MobileVerificationScript>(); Add<GoogleSignInScript>(); var home = Add<HomeScript>(); Add<ProfileScript>();
+        // The OTP form's resend object holds its countdown label.
+        var verification = Add<MobileVerificationScript>();
+        verification.ResendObj = Child("ResendObj", verification.MobileVerificationPanel.transform.GetChild(0)).gameObject;
+        UI(typeof(Text), "ResendTimer", verification.ResendObj.transform);
+        Add<GoogleSignInScript>(); var home = Add<HomeScript>(); Add<ProfileScript>();
         Add<SettingsScript>(); Add<RuleScript>(); Add<NoticeScript>();
         // Home's play buttons, which HomeButtonAnimation punches now and then once Home is shown.
         var homeContent = home.Panel.transform.GetChild(0);
@@ -64,7 +68,18 @@ public static class Scenes
         // So does the withdraw form's number field.
         withdraw.phoneController = withdraw.MobileNumber.gameObject.AddComponent<PhoneController>();
         Set(withdraw.phoneController, "WithdrawPaytmInputField", withdraw.MobileNumber);
-        Add<WithdrawListScript>(); Add<TransationListScript>(); Add<TwoPlayerWinHistoryScript>();
+        // The withdraw and transaction lists: their rows go on a scroller inside the panel, copied from a
+        // row prefab that carries its row script; the type and period buttons are images.
+        var withdrawals = Add<WithdrawListScript>();
+        List<WithdrawHistoryItem>(withdrawals, withdrawals.WithdrawListPanel, "RecordScroller", "WithdrawRecord");
+        withdrawals.NoRecordsText.text = "No Records Found";
+        var transactions = Add<TransationListScript>();
+        List<TransactionsHistoryItemScript>(transactions, transactions.TransationListPanel, "RecordScroller", "TransactionsRecord");
+        transactions.NoRecordsText.text = "No Records Found";
+        var filters = transactions.TransationListPanel.transform.GetChild(0);
+        foreach (var f in Fields(transactions).Where(f => f.FieldType == typeof(GameObject) && f.GetValue(transactions) == null && f.Name != "Arrow" && f.Name != "TypeOptions"))
+            f.SetValue(transactions, UI(typeof(Image), f.Name, filters).gameObject);
+        Add<TwoPlayerWinHistoryScript>();
         Add<FourPlayerWinHistoryScript>(); Add<PrivateTableWinHistoryScript>(); Add<PlayOnlineScript>();
         Add<ObviRixPrivateScript>(); Add<JoinGameInfoScript>(); Add<LocalGameScript>(); Add<VSComputerScript>();
         Add<PassAndPlayScript>(); Add<ColorSelectionHandler>(); Add<OBTATIAHud>();

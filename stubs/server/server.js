@@ -58,7 +58,7 @@ const ctx = { api, io: null, state, ok, fail, auth, byToken, newToken, endSessio
 const game = http.createServer();
 ctx.io = new Server(game);
 
-for (const part of ['accounts', 'history', 'signin', 'home']) require('./' + part)(ctx);
+for (const part of ['accounts', 'history', 'signin', 'home', 'wallet']) require('./' + part)(ctx);
 
 // An endpoint the stand-in does not serve answers as the API does for a failed request.
 api.use((req, res) => res.status(404).json({ status: 0, message: 'Not found' }));
@@ -70,3 +70,4 @@ api.listen(3012, HOST);
 media.listen(3011, HOST);
 game.listen(3013, HOST);
 console.log(`server stand-in listening on ${HOST}: api 3012, media 3011, socket.io 3013`);
+module.exports = ctx;

@@ -15,20 +15,28 @@ public class ServerFixture : IDisposable
 {
     public static readonly string Root = FindRoot();
     public static readonly System.Collections.Generic.List<string> ConsoleLines = new System.Collections.Generic.List<string>();
-    readonly Process server;
+    static Process server;
 
     public ServerFixture()
     {
         Environment.SetEnvironmentVariable("LUDO_SERVER_HOST", "127.0.0.1");
         var dir = Path.Combine(Root, "stubs", "server");
         if (!Directory.Exists(Path.Combine(dir, "node_modules"))) Run("npm", "ci --no-audit --no-fund", dir);
-        var info = new ProcessStartInfo("node", "server.js") { WorkingDirectory = dir, RedirectStandardOutput = true, RedirectStandardError = true };
+        var info = new ProcessStartInfo("node", Path.Combine(Root, "tests", "Ludo.Tests", "TestServer.js")) { WorkingDirectory = dir, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
         info.Environment["LUDO_SERVER_HOST"] = "127.0.0.1";
         server = Process.Start(info);
         // The server's console is the SMS gateway: its lines are the phones' messages.
         server.OutputDataReceived += (s, e) => { if (e.Data != null) lock (ConsoleLines) ConsoleLines.Add(e.Data); };
         server.BeginOutputReadLine();
         for (int i = 0; i < 100 && !Listening(3012); i++) Thread.Sleep(100);
+    }
+
+    /// <summary>What only tests may do on the server (TestServer.js): mark a deposit paid, fill a win wallet.</summary>
+    public static void Ledger(string line)
+    {
+        server.StandardInput.WriteLine(line);
+        for (int i = 0; i < 100; i++, Thread.Sleep(20))
+            lock (ConsoleLines) if (ConsoleLines.Contains("done " + line)) return;
     }
 
     static bool Listening(int port)

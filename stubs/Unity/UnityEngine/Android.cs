@@ -1,7 +1,8 @@
 // Stand-in for Unity's Android bridge (AndroidJavaObject, AndroidJavaClass, AndroidJavaProxy,
 // AndroidJavaRunnable). There is no Java VM here: every call does nothing and returns nothing, but
-// for the phone's share sheet: an Intent keeps its action, type and extras, Intent.createChooser
-// wraps it, UnityPlayer.currentActivity is there, and what it starts is recorded in Started.
+// for the phone's share sheet (an Intent keeps its action, type and extras, Intent.createChooser
+// wraps it, UnityPlayer.currentActivity is there, and what it starts is recorded in Started) and
+// for the Java plug-ins that have a stand-in (UpiPaymentPlugin).
 using System;
 using System.Collections.Generic;
 
@@ -27,6 +28,7 @@ namespace UnityEngine
         public void Call(string methodName, params object[] args)
         {
             if (this == activity && methodName == "startActivity") Started.Add((AndroidJavaObject)args[0]);
+            if (className == UpiPaymentPlugin.ClassName) UpiPaymentPlugin.Call(methodName, args);
         }
 
         /// <summary>An Intent's setters keep what they are given and return the Intent.</summary>
@@ -70,5 +72,11 @@ namespace UnityEngine
     public class AndroidJavaProxy
     {
         public AndroidJavaProxy(string javaInterface) { }
+        /// <summary>Java calls the interface's method: the C# method of that name.</summary>
+        public virtual AndroidJavaObject Invoke(string methodName, object[] args)
+        {
+            GetType().GetMethod(methodName).Invoke(this, args);
+            return null;
+        }
     }
 }
