@@ -59,6 +59,18 @@ public static class Scenes
         Add<LoadingScript>().Sprites = Sprites("coin", 6);
         // The built-in avatars; a user's Avatar indexes them.
         Add<ProfileSelection>().profile = Sprites("avatar", 6).Select(sprite => Image(sprite)).ToArray();
+        // The fee rows of the public and private table lists.
+        UnityEngine.Object.FindObjectOfType<PlayOnlineScript>().GamePricePrefab = Prefab<GamePriceModelScript>("GamePrice");
+        UnityEngine.Object.FindObjectOfType<ObviRixPrivateScript>().GamePricePrefab = Prefab<GamePriceModelScript>("PrivatePrice");
+    }
+
+    /// <summary>A row prefab: a hidden object with its row script, whose fields the deserializer fills.</summary>
+    static GameObject Prefab<T>(string name) where T : Component
+    {
+        var go = new GameObject(name);
+        go.AddComponent<T>();
+        go.SetActive(false);
+        return go;
     }
 
     static Sprite[] Sprites(string name, int count) =>

@@ -58,7 +58,7 @@ const ctx = { api, io: null, state, ok, fail, auth, byToken, newToken, endSessio
 const game = http.createServer();
 ctx.io = new Server(game);
 
-for (const part of ['accounts']) require('./' + part)(ctx);
+for (const part of ['accounts', 'game', 'gateway']) require('./' + part)(ctx);
 
 // An endpoint the stand-in does not serve answers as the API does for a failed request.
 api.use((req, res) => res.status(404).json({ status: 0, message: 'Not found' }));

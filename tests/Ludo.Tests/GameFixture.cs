@@ -23,6 +23,8 @@ public class ServerFixture : IDisposable
         if (!Directory.Exists(Path.Combine(dir, "node_modules"))) Run("npm", "ci --no-audit --no-fund", dir);
         var info = new ProcessStartInfo("node", "server.js") { WorkingDirectory = dir, RedirectStandardOutput = true, RedirectStandardError = true };
         info.Environment["LUDO_SERVER_HOST"] = "127.0.0.1";
+        // The game server's clock runs as fast as the online tests' Time.timeScale.
+        info.Environment["LUDO_GAME_SPEED"] = OnlineTests.Speed.ToString();
         server = Process.Start(info);
         for (int i = 0; i < 100 && !Listening(3012); i++) Thread.Sleep(100);
     }
@@ -89,10 +91,11 @@ public abstract class GameTest
         return mobile;
     }
 
-    /// <summary>Logs a fresh account in through the login form and waits for Home; returns its mobile number.</summary>
-    protected string LogIn()
+    /// <summary>Logs a fresh account in through the login form (after prepare, given its number) and waits for Home; returns its mobile number.</summary>
+    protected string LogIn(Action<string> prepare = null)
     {
         var mobile = NewAccount();
+        prepare?.Invoke(mobile);
         Run($"wait 2\ntype LoginScript.MobileNumber {mobile}\ntype LoginScript.Password secret1\ncall LoginScript.LoginBtn\nwait 2");
         return mobile;
     }
