@@ -15,7 +15,7 @@ public static class Scenes
         SceneManager.AddToBuild("Splash", Splash);
         SceneManager.AddToBuild("MainScene", MainScene);
         SceneManager.AddToBuild("OfflineGame", OfflineGame);
-        SceneManager.AddToBuild("MultiPlayerGame", () => { });
+        SceneManager.AddToBuild("MultiPlayerGame", MultiPlayerGame);
         SceneManager.AddToBuild("PassAndPlayScene", () => { });
     }
 
@@ -90,6 +90,61 @@ public static class Scenes
         // The names the scene gives: the user at seat 0, the computer at the others.
         for (int i = 0; i < 4; i++) game.UIPlayer[i].txtPlayerName.text = i == 0 ? "You" : "Computer";
         game.ExitUI = Hidden("ExitUI", game.transform);
+    }
+
+    static void MultiPlayerGame()
+    {
+        Add<UnityEngine.EventSystems.EventSystem>();
+        var game = GameScene<OnLineGameManager>();
+        // The seats' panels by the scene's names: P0, the local player's after SetMySeat, then round the board.
+        for (int i = 0; i < 4; i++) game.UIPlayer[i].gameObject.name = "P" + i;
+        // The lobbies, hidden until a table is joined; an empty seat shows "???".
+        var two = WithPopup<TwoPlayerJoinUi>("UI");
+        two.OtherPlayerName.text = "???";
+        var four = WithPopup<FourPlayerJoinUi>("UI");
+        four.SecondPlayerName.text = four.ThirdPlayerName.text = four.FourthPlayerName.text = "???";
+        four.CoinStartPositions = Enumerable.Range(0, 4).Select(i => Hidden("CoinStart" + i, four.UI.transform)).ToArray();
+        game.joinProfiles = Enumerable.Range(0, 4).Select(i => new GameObject("JoinProfile" + i).AddComponent<JoinProfile>()).ToList();
+        game.JoinedPlayers_ = Enumerable.Range(0, 4).Select(i => Hidden("JoinedPlayer" + i, game.transform)).ToList();
+        // The room code line of the lobby sits in its own row, which a public table hides.
+        game.txtjoincode = (Text)UI(typeof(Text), "txtjoincode", UI(typeof(RectTransform), "JoinCode", game.transform).transform);
+        game.StartGameBtn = (Button)UI(typeof(Button), "StartGameBtn", game.transform);
+        game.StartGameBtn.gameObject.SetActive(false);
+        game.JoinfaliedUI = Hidden("JoinfaliedUI", game.transform);
+        game.txtJoinfaliedInfo = (Text)UI(typeof(Text), "txtJoinfaliedInfo", game.JoinfaliedUI.transform);
+        game.ExitUI = Hidden("ExitUI", game.transform);
+        game.OtherPlayerProfilePanel = Hidden("OtherPlayerProfilePanel", game.transform);
+        game.PlayerProfile = Add<MultiplayerProfile>();
+        game.ProfileTextures = Enumerable.Range(0, 7).Select(i => new Texture2D(1, 1) { name = "avatar" + i }).ToList();
+        // Emoji: the picker's animated ones and the ones thrown at a player; chat: the ready messages.
+        game.EmojiUI = Hidden("EmojiUI", game.transform);
+        game.Emojis = Enumerable.Range(0, 6).Select(i => new Emoji { sprites = Sprites("emoji" + i + "_", 3).ToList() }).ToList();
+        game.EmojiPrefab = Prefab<EmojiAnimation>("EmojiPrefab");
+        game.EmojiObjects = Enumerable.Range(0, 6).Select(i => Hidden("ThrowEmoji" + i, game.transform)).ToList();
+        var chat = UI(typeof(RectTransform), "Chat", game.transform).transform;
+        game.ChatPrefab = Hidden("ChatPrefab", chat);
+        UI(typeof(Text), "Text", game.ChatPrefab.transform);
+        game.ChatMessages = new[] { "Hello!", "Good luck!", "Well played!", "Hurry up!" }.Select((m, i) =>
+        {
+            var text = (Text)UI(typeof(Text), "Message" + i, game.EmojiUI.transform);
+            text.text = m;
+            return text;
+        }).ToList();
+        // The connection watch: a ping every 2 seconds, offline after 3 unanswered.
+        game.waitTime = 2;
+        game.pingDropCount = 3;
+        game.onInternetConnected = new UnityEngine.Events.UnityEvent();
+        game.onInternetDisconnected = new UnityEngine.Events.UnityEvent();
+    }
+
+    /// <summary>A script whose popup (the GameObject field of that name, hidden) holds its texts and pictures.</summary>
+    static T WithPopup<T>(string popup) where T : Component
+    {
+        var script = Add<T>();
+        var ui = ((GameObject)Fields(script).First(f => f.Name == popup).GetValue(script)).transform;
+        foreach (var f in Fields(script).Where(f => f.GetValue(script) == null && (f.FieldType == typeof(Text) || f.FieldType == typeof(RawImage))))
+            f.SetValue(script, UI(f.FieldType, f.Name, ui));
+        return script;
     }
 
     /// <summary>
@@ -181,5 +236,5 @@ public static class Scenes
     }
 
     static void Set(object target, string field, object value) =>
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.SetValue(target, value);
 }

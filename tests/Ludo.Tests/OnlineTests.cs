@@ -54,6 +54,46 @@ public class OnlineTests : GameTest, IDisposable
         throw new TimeoutException("no " + name);
     }
 
+    /// <summary>From Home, the host sits down at a public table of that size and fee.</summary>
+    void SitDown(int players, int fee)
+    {
+        Run($"call HomeScript.{(players == 2 ? "Two" : "Four")}PlayerBtn\nwait 0.3");
+        Row(fee.ToString()).PriceButton.onClick.Invoke();
+        Run("wait 1");
+    }
+
+    static OnLineGameManager Game => OnLineGameManager.Instance;
+    static int Me => Game.LOCALPLAYERID;
+
+    /// <summary>Runs the game until the condition holds.</summary>
+    void Until(Func<bool> condition, float seconds = 5)
+    {
+        for (float waited = 0; !condition(); waited += 0.05f)
+        {
+            if (waited > seconds) throw new TimeoutException("the game did not get there");
+            Run("wait 0.05");
+        }
+    }
+
+    /// <summary>On the host's turn: rolls the die (with the given face) and, where it asks, taps the token to move.</summary>
+    void HostRoll(int dice, int pick = -1)
+    {
+        Until(() => Game.CurrentTurn == Me && Game.Game[Me].Dice.image.raycastTarget);
+        Run($"call OnLineGameManager.SetTestDice {dice}\ncall OnLineGameManager.DiceThrow {Me + 1}");
+        if (pick < 0) return;
+        Until(() => Game.Game[Me].Player[pick].Spinner.GetComponent<UnityEngine.UI.Image>().enabled);
+        Run($"call OnLineGameManager.Action_MovePlayer {pick}");
+    }
+
+    /// <summary>On the peer's turn: rolls and moves its token.</summary>
+    void PeerRoll(Peer peer, int dice, int token)
+    {
+        Await(peer, "make_diceroll", e => (int)e["position"] == peer.Position);
+        peer.Roll(dice);
+        Await(peer, "make_move");
+        peer.Move(token, dice);
+    }
+
     static GamePriceModelScript Row(string fee) =>
         PlayOnlineScript.instance.RecordScroller.Cast<Transform>().Select(t => t.GetComponent<GamePriceModelScript>()).First(r => r.EntryFee.text == fee);
 
@@ -76,5 +116,56 @@ public class OnlineTests : GameTest, IDisposable
         Row("50").PriceButton.onClick.Invoke();
         Assert.Contains("Toast: Insufficient Balance to Play This Game!", Run("wait 0.2\nshow"));
         Assert.Equal("MainScene", Run("scene").Trim());
+    }
+
+    [Fact]
+    public void BothPlayersSeeEachOtherInTheLobbyAndTheFullTableStarts()
+    {
+        LogIn(mobile => Fund(mobile, 200));
+        SitDown(2, 10);
+        Assert.Equal("MultiPlayerGame", Run("scene").Trim());
+        Assert.True(Game.JoinUi2P.UI.activeSelf);
+        Assert.Equal("???", Game.JoinUi2P.OtherPlayerName.text);
+
+        var peer = NewPeer();
+        var reply = peer.JoinPublic(2, 10);
+        Assert.Equal(2, peer.Position);
+        var host = (string)reply["table"]["users"][0]["name"];
+        Assert.Equal(Game.JoinUi2P.CurrentPlayerName.text, host);
+        Await(peer, "startGame");
+        Run("wait 0.3");
+        Assert.Equal((string)reply["table"]["users"][2]["name"], Game.JoinUi2P.OtherPlayerName.text);
+        Assert.False(Game.JoinUi2P.UI.activeSelf);
+        Assert.True(Game.ISGameStarted);
+        Assert.Equal(0, Game.CurrentTurn);
+    }
+
+    [Fact]
+    public void PlayersTakeTurnsSeeEachOthersDiceAndMovesAndACaptureSendsTheTokenHome()
+    {
+        LogIn(mobile => Fund(mobile, 200));
+        SitDown(2, 50);
+        var peer = NewPeer();
+        peer.JoinPublic(2, 50);
+        Await(peer, "startGame");
+
+        // The host takes its token out with a six and walks it to 25; the peer sees each die and move.
+        HostRoll(6, 0);
+        Assert.Equal(6, (int)Await(peer, "dice_rolled")["dice_value"]);
+        Assert.Equal(0, (int)Await(peer, "move_made")["token_index"]);
+        foreach (var dice in new[] { 6, 6, 6, 6 }) HostRoll(dice, 0);
+        HostRoll(1);
+        Until(() => Game.Game[0].Player[0].Index == 25);
+
+        // The peer's token leaves its yard at the board's square 26 and walks 3 on; the host sees both.
+        PeerRoll(peer, 6, 0);
+        PeerRoll(peer, 3, 0);
+        Until(() => Game.Game[2].Player[0].Index == 3 && Game.Game[2].Dice.image.sprite.name == "3");
+
+        // A 4 brings the host's token onto the peer's: it goes home on both screens.
+        HostRoll(4);
+        Assert.Equal(new Newtonsoft.Json.Linq.JArray(new Newtonsoft.Json.Linq.JObject { ["user"] = 2, ["token"] = 0 }), Await(peer, "token_killed")["dead_tokens"]);
+        Until(() => Game.Game[2].Player[0].Index == -1 && !Game.Game[2].Player[0].IsActive);
+        Assert.Equal(29, Game.Game[0].Player[0].Index);
     }
 }

@@ -80,7 +80,7 @@ public sealed class Peer : IDisposable
         return ack.Task.Wait(5000) ? ack.Task.Result : throw new TimeoutException("no ack for " + name);
     }
 
-    /// <summary>Takes the first kept event of that name that matches, or null.</summary>
+    /// <summary>Takes the first kept event of that name that matches (dropping the earlier ones of that name), or null.</summary>
     public JToken Take(string name, Func<JToken, bool> match = null)
     {
         lock (events)
@@ -88,7 +88,7 @@ public sealed class Peer : IDisposable
             var i = events.FindIndex(e => e.name == name && (match == null || match(e.data)));
             if (i < 0) return null;
             var data = events[i].data;
-            events.RemoveRange(0, i + 1);
+            events.RemoveAll(e => e.name == name && events.IndexOf(e) <= i);
             return data;
         }
     }
