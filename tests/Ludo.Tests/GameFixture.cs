@@ -104,7 +104,6 @@ public abstract class GameTest
     {
         foreach (var line in commands.Split('\n')) Host.Execute(line);
         var text = Output.ToString();
-        if (Environment.GetEnvironmentVariable("DEBUGLOG") != null) File.AppendAllText(Environment.GetEnvironmentVariable("DEBUGLOG"), text); // TEMP
         Output.GetStringBuilder().Clear();
         return text;
     }

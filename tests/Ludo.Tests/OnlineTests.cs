@@ -11,7 +11,7 @@ using Xunit;
 [Collection("game")]
 public class OnlineTests : GameTest, IDisposable
 {
-    public const int Speed = 5;
+    public const int Speed = 10;
     readonly List<Peer> peers = new List<Peer>();
 
     public OnlineTests()
@@ -167,5 +167,31 @@ public class OnlineTests : GameTest, IDisposable
         Assert.Equal(new Newtonsoft.Json.Linq.JArray(new Newtonsoft.Json.Linq.JObject { ["user"] = 2, ["token"] = 0 }), Await(peer, "token_killed")["dead_tokens"]);
         Until(() => Game.Game[2].Player[0].Index == -1 && !Game.Game[2].Player[0].IsActive);
         Assert.Equal(29, Game.Game[0].Player[0].Index);
+    }
+
+    [Fact]
+    public void AllFourTokensHomeEndTheGameForBothAndPayTheWinner()
+    {
+        LogIn(mobile => Fund(mobile, 200));
+        SitDown(2, 100);
+        var peer = NewPeer();
+        peer.JoinPublic(2, 100);
+        Await(peer, "startGame");
+
+        // Sixes keep the turn: each token leaves its yard, walks nine sixes to 54, and a two brings it home.
+        for (int token = 0; token < 4; token++)
+        {
+            for (int six = 0; six < 10; six++) HostRoll(6, token < 3 ? token : -1);
+            HostRoll(2);
+        }
+        var end = Await(peer, "end_game", seconds: 10)["game_data"];
+        Assert.Equal(new[] { (0, 1, 180f), (2, 2, 0f) }, end.Select(p => ((int)p["player_index"], (int)p["rank"], (float)p["amount"])));
+        Until(() => WinLossScreen.Instance.WinUI.activeSelf);
+        Assert.Equal("+180", WinLossScreen.Instance.winners[0].txtWinamount.text);
+        Assert.Equal((string)end[1]["name"], WinLossScreen.Instance.winners[1].txtName.text);
+
+        // Back home, the wallet holds the win: 200 paid in, 100 for the table, 180 won.
+        Run("call ExitLobbyScript.ExitBtn\nwait 2");
+        Assert.Equal("280", HomeScript.instance.Balance.text);
     }
 }
