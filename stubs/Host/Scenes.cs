@@ -65,6 +65,8 @@ public static class Scenes
         // The fee rows of the public and private table lists.
         UnityEngine.Object.FindObjectOfType<PlayOnlineScript>().GamePricePrefab = Prefab<GamePriceModelScript>("GamePrice");
         UnityEngine.Object.FindObjectOfType<ObviRixPrivateScript>().GamePricePrefab = Prefab<GamePriceModelScript>("PrivatePrice");
+        // The private table panel's tabs and player counts show the choice on their Image.
+        WithImages(UnityEngine.Object.FindObjectOfType<ObviRixPrivateScript>(), "Join", "Create", "Two", "Three", "Four");
     }
 
     /// <summary>A row prefab: a hidden object with its row script, whose fields the deserializer fills.</summary>

@@ -219,14 +219,15 @@ module.exports = (ctx) => {
     if (t.current_turn === u.position) nextRoll(t, nextSeat(t, u.position));
   };
 
-  // Ranks every seated player (finished ones first, then those still playing, those who left
-  // last), pays the winner and records the finished game.
+  // Ranks every seated player (finished ones first, then those still playing, then those who
+  // left, the last to leave first), pays the winner and records the finished game.
   const endGame = (t) => {
     if (t.over) return;
     t.over = true;
     clearTimeout(t.turnTimer);
     const rank = t.users.filter((s) => s.rank > 0).length;
-    playing(t).forEach((u, i) => { u.rank = rank + i + 1; });
+    const unranked = playing(t).concat(seated(t).filter((u) => u.is_left && !u.rank).reverse());
+    unranked.forEach((u, i) => { u.rank = rank + i + 1; });
     const prize = (t.room_fee * t.no_of_players * setting('winning_bonus', 90)) / 100;
     const game_data = seated(t).map((u) => ({ player_index: u.position, name: u.name, numeric_id: u.numeric_id, rank: u.rank, amount: u.rank === 1 ? prize : 0 }));
     for (const row of game_data) {

@@ -194,4 +194,54 @@ public class OnlineTests : GameTest, IDisposable
         Run("call ExitLobbyScript.ExitBtn\nwait 2");
         Assert.Equal("280", HomeScript.instance.Balance.text);
     }
+
+    [Fact]
+    public void APrivateTableIsCreatedSharedJoinedByCodeAndStartedByItsCreator()
+    {
+        LogIn(mobile => Fund(mobile, 200));
+        Run("call HomeScript.PrivateBtn\nwait 0.5\ncall ObviRixPrivateScript.Select CREATE\ncall ObviRixPrivateScript.ChangePlayersCount 3");
+        ObviRixPrivateScript.instance.RecordScroller.GetChild(1).GetComponent<GamePriceModelScript>().PriceButton.onClick.Invoke();
+        Run("call ObviRixPrivateScript.CreateGameRoom\nwait 0.5");
+        var info = JoinGameInfoScript.instance;
+        Assert.True(info.JoinGameInfoPanel.activeSelf);
+        Assert.Matches("^[0-9]+$", info.RoomCode.text);
+        Assert.Equal(("3", "20"), (info.TotalPlayers.text, info.BetAmount.text));
+
+        // The creator waits at the table; a friend joins with the code and takes the next seat.
+        Run("call JoinGameInfoScript.StartPrivateGameBtn\nwait 1");
+        var peer = NewPeer();
+        var reply = peer.Emit("joinTable", new { token = peer.Token, room = info.RoomCode.text, color = "1" });
+        (peer.Room, peer.Position) = (info.RoomCode.text, (int)reply["position"]);
+        Assert.Equal(1, peer.Position);
+        Until(() => Game.StartGameBtn.gameObject.activeSelf);
+        Assert.Equal((string)reply["table"]["users"][1]["name"], Game.JoinUi4P.SecondPlayerName.text);
+
+        // Start: the game begins with the two seated.
+        Run("call OnLineGameManager.SkipWaitingStartGame");
+        Assert.Equal(0, (int)Await(peer, "startGame")["position"]);
+        Until(() => Game.ISGameStarted);
+    }
+
+    [Fact]
+    public void TheKeypadJoinsAPrivateTableByItsCodeAndAnUnknownCodeIsRefused()
+    {
+        LogIn(mobile => Fund(mobile, 200));
+        var peer = NewPeer();
+        var room = (string)peer.Emit("createTable", new { token = peer.Token, no_of_players = "2", room_fee = "10" })["room"];
+        peer.Emit("joinTable", new { token = peer.Token, room, color = "1" });
+        peer.Room = room;
+
+        Run("call HomeScript.PrivateBtn\nwait 0.5\ncall ObviRixPrivateScript.Select JOIN\ncall ObviRixPrivateScript.SaveNumber 9\ncall ObviRixPrivateScript.AllClearNumbers");
+        foreach (var digit in room + "7") Run("call ObviRixPrivateScript.SaveNumber " + digit);
+        Run("call ObviRixPrivateScript.SingleClearNumbers");
+        Assert.Equal(room, ObviRixPrivateScript.instance.JoinRoomCode.text);
+        Run("call ObviRixPrivateScript.JoinGameRoom\nwait 1.5");
+        Assert.Equal(2, (int)Await(peer, "playerJoin")["position"]);
+        Assert.Equal(Game.rootObject.table.users[0].name, Game.JoinUi2P.OtherPlayerName.text);
+
+        // A code no table has: the join-failed panel with the server's message.
+        Run("call OnLineGameManager.Action_Exit_Yes\nwait 1.5\ncall HomeScript.PrivateBtn\nwait 0.5\ncall ObviRixPrivateScript.Select JOIN\ncall ObviRixPrivateScript.SaveNumber 9\ncall ObviRixPrivateScript.JoinGameRoom\nwait 1.5");
+        Assert.True(Game.JoinfaliedUI.activeSelf);
+        Assert.Equal("Room not found.", Game.txtJoinfaliedInfo.text);
+    }
 }
