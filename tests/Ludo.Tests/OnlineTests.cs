@@ -85,11 +85,12 @@ public class OnlineTests : GameTest, IDisposable
         Run($"call OnLineGameManager.Action_MovePlayer {pick}");
     }
 
-    /// <summary>On the peer's turn: rolls and moves its token.</summary>
-    void PeerRoll(Peer peer, int dice, int token)
+    /// <summary>On the peer's turn: rolls, and moves that token if one is given.</summary>
+    void PeerRoll(Peer peer, int dice, int token = -1)
     {
         Await(peer, "make_diceroll", e => (int)e["position"] == peer.Position);
         peer.Roll(dice);
+        if (token < 0) return;
         Await(peer, "make_move");
         peer.Move(token, dice);
     }
@@ -243,5 +244,43 @@ public class OnlineTests : GameTest, IDisposable
         Run("call OnLineGameManager.Action_Exit_Yes\nwait 1.5\ncall HomeScript.PrivateBtn\nwait 0.5\ncall ObviRixPrivateScript.Select JOIN\ncall ObviRixPrivateScript.SaveNumber 9\ncall ObviRixPrivateScript.JoinGameRoom\nwait 1.5");
         Assert.True(Game.JoinfaliedUI.activeSelf);
         Assert.Equal("Room not found.", Game.txtJoinfaliedInfo.text);
+    }
+
+    [Fact]
+    public void FourPlayersFillTheSeatsTakeTurnsRoundTheTableAndAreAllRanked()
+    {
+        LogIn(mobile => Fund(mobile, 200));
+        SitDown(4, 10);
+        var peers = Enumerable.Range(0, 3).Select(i => NewPeer()).ToList();
+        var first = peers[0].JoinPublic(4, 10);
+        Run("wait 0.3");
+        Assert.Equal(((string)first["table"]["users"][1]["name"], "???"), (Game.JoinUi4P.SecondPlayerName.text, Game.JoinUi4P.ThirdPlayerName.text));
+        peers[1].JoinPublic(4, 10);
+        peers[2].JoinPublic(4, 10);
+        Assert.Equal(new[] { 1, 2, 3 }, peers.Select(p => p.Position));
+        Await(peers[0], "startGame");
+        Until(() => Game.ISGameStarted);
+
+        // A three moves nothing from the yard: the turn goes round all four seats.
+        HostRoll(3);
+        foreach (var peer in peers) PeerRoll(peer, 3);
+        Until(() => Game.CurrentTurn == 0);
+
+        // The first peer brings its four tokens home and gets the first rank's badge.
+        HostRoll(3);
+        for (int token = 0; token < 4; token++)
+        {
+            for (int six = 0; six < 10; six++) PeerRoll(peers[0], 6, token);
+            PeerRoll(peers[0], 2, token);
+        }
+        Assert.Equal(1, (int)Await(peers[0], "complete_turn")["rank"]);
+        Until(() => Game.UIPlayer[1].LeftImage.gameObject.activeSelf && Game.UIPlayer[1].LeftImage.sprite.name == "winner0");
+
+        // The other two leave: the game ends with everyone ranked, the last to leave above the first.
+        peers[1].Dispose();
+        peers[2].Dispose();
+        var end = Await(peers[0], "end_game")["game_data"];
+        Assert.Equal(new[] { (0, 2), (1, 1), (2, 4), (3, 3) }, end.Select(p => ((int)p["player_index"], (int)p["rank"])));
+        Until(() => WinLossScreen.Instance.LossUI.activeSelf);
     }
 }

@@ -26,7 +26,8 @@ public sealed class Peer : IDisposable
     public Peer(string token)
     {
         Token = token;
-        ws.ConnectAsync(new Uri("ws://127.0.0.1:3013/socket.io/?EIO=4&transport=websocket"), CancellationToken.None).Wait(5000);
+        // Off the game's thread (and its SynchronizationContext), as the phone's own socket would be.
+        Task.Run(() => ws.ConnectAsync(new Uri("ws://127.0.0.1:3013/socket.io/?EIO=4&transport=websocket"), CancellationToken.None)).Wait(5000);
         Task.Run(Receive);
         connected.Task.Wait(5000);
         Emit("join", new { token });
@@ -67,7 +68,7 @@ public sealed class Peer : IDisposable
 
     void Send(string packet)
     {
-        lock (ws) ws.SendAsync(Encoding.UTF8.GetBytes(packet), WebSocketMessageType.Text, true, CancellationToken.None).Wait();
+        lock (ws) Task.Run(() => ws.SendAsync(Encoding.UTF8.GetBytes(packet), WebSocketMessageType.Text, true, CancellationToken.None)).Wait(5000);
     }
 
     /// <summary>Emits an event and returns its ack.</summary>
@@ -108,8 +109,10 @@ public sealed class Peer : IDisposable
     public JToken Move(int token, int dice) =>
         Emit("move_made", new { room = Room, player_index = Position.ToString(), token_index = token.ToString(), dice_value = dice.ToString(), pending_dices = "[" + dice + "]" });
 
+    /// <summary>Leaves its table and hangs up.</summary>
     public void Dispose()
     {
+        if (ws.State != WebSocketState.Open) return;
         if (Room != null) Emit("leaveTable", new { token = Token, room = Room });
         ws.Abort();
         ws.Dispose();
