@@ -99,7 +99,7 @@ public static class Scenes
         Add<UnityEngine.EventSystems.EventSystem>();
         var game = GameScene<OnLineGameManager>();
         // The seats' panels by the scene's names: P0, the local player's after SetMySeat, then round the board.
-        for (int i = 0; i < 4; i++) game.UIPlayer[i].gameObject.name = "P" + i;
+        for (int i = 0; i < 4; i++) game.UIPlayer[i].name = game.UIPlayer[i].gameObject.name = "P" + i;
         // The lobbies, hidden until a table is joined; an empty seat shows "???".
         var two = WithPopup<TwoPlayerJoinUi>("UI");
         two.OtherPlayerName.text = "???";
@@ -124,8 +124,8 @@ public static class Scenes
         game.EmojiPrefab = Prefab<EmojiAnimation>("EmojiPrefab");
         game.EmojiObjects = Enumerable.Range(0, 6).Select(i => Hidden("ThrowEmoji" + i, game.transform)).ToList();
         var chat = UI(typeof(RectTransform), "Chat", game.transform).transform;
-        game.ChatPrefab = Hidden("ChatPrefab", chat);
-        UI(typeof(Text), "Text", game.ChatPrefab.transform);
+        // The chat bubble is a prefab, active as a prefab is; its text is empty until a copy is filled.
+        game.ChatPrefab = UI(typeof(Text), "Text", UI(typeof(RectTransform), "ChatPrefab", chat).transform).transform.parent.gameObject;
         game.ChatMessages = new[] { "Hello!", "Good luck!", "Well played!", "Hurry up!" }.Select((m, i) =>
         {
             var text = (Text)UI(typeof(Text), "Message" + i, game.EmojiUI.transform);

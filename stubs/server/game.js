@@ -148,9 +148,10 @@ module.exports = (ctx) => {
   };
 
   // After a move: the seat's finish, the end of the game, or the next roll once the boards have
-  // walked the token (0.2 s a step, 0.3 s before it, 1 s for a token home).
+  // walked the token (0.2 s on each square from the start one, 0.3 s before, 1 s for a token
+  // home, 0.03 s a square for a captured one), with room for the phones' frames.
   const afterMove = (t, u, result, dice) => {
-    const wait = 0.5 + 0.2 * result.steps + (result.home ? 1 : 0) + (result.killed.length ? 0.1 * Math.max(...result.killed.map((k) => k.from + 1)) : 0);
+    const wait = 1 + 0.3 * (result.steps + 1) + (result.home ? 1 : 0) + (result.killed.length ? 0.05 * Math.max(...result.killed.map((k) => k.from + 1)) : 0);
     if (u.tokens.every((s) => s === HOME) && !u.is_done) {
       u.is_done = true;
       u.rank = t.users.filter((s) => s.rank > 0).length + 1;

@@ -62,6 +62,18 @@ public class OnlineTests : GameTest, IDisposable
         Run("wait 1");
     }
 
+    /// <summary>The host at seat 0 and a peer at seat 2 of a running two-player public game; returns the peer.</summary>
+    Peer TwoPlayerGame(int fee)
+    {
+        LogIn(mobile => Fund(mobile, 200));
+        SitDown(2, fee);
+        var peer = NewPeer();
+        peer.JoinPublic(2, fee);
+        Await(peer, "startGame");
+        Until(() => Game.ISGameStarted);
+        return peer;
+    }
+
     static OnLineGameManager Game => OnLineGameManager.Instance;
     static int Me => Game.LOCALPLAYERID;
 
@@ -144,11 +156,7 @@ public class OnlineTests : GameTest, IDisposable
     [Fact]
     public void PlayersTakeTurnsSeeEachOthersDiceAndMovesAndACaptureSendsTheTokenHome()
     {
-        LogIn(mobile => Fund(mobile, 200));
-        SitDown(2, 50);
-        var peer = NewPeer();
-        peer.JoinPublic(2, 50);
-        Await(peer, "startGame");
+        var peer = TwoPlayerGame(50);
 
         // The host takes its token out with a six and walks it to 25; the peer sees each die and move.
         HostRoll(6, 0);
@@ -173,11 +181,7 @@ public class OnlineTests : GameTest, IDisposable
     [Fact]
     public void AllFourTokensHomeEndTheGameForBothAndPayTheWinner()
     {
-        LogIn(mobile => Fund(mobile, 200));
-        SitDown(2, 100);
-        var peer = NewPeer();
-        peer.JoinPublic(2, 100);
-        Await(peer, "startGame");
+        var peer = TwoPlayerGame(100);
 
         // Sixes keep the turn: each token leaves its yard, walks nine sixes to 54, and a two brings it home.
         for (int token = 0; token < 4; token++)
@@ -282,5 +286,96 @@ public class OnlineTests : GameTest, IDisposable
         var end = Await(peers[0], "end_game")["game_data"];
         Assert.Equal(new[] { (0, 2), (1, 1), (2, 4), (3, 3) }, end.Select(p => ((int)p["player_index"], (int)p["rank"])));
         Until(() => WinLossScreen.Instance.LossUI.activeSelf);
+    }
+
+    [Fact]
+    public void EmojiAndChatReachTheOtherPlayerAndShowOnTheSendersSeat()
+    {
+        var peer = TwoPlayerGame(10);
+        Run("call OnLineGameManager.Action_Emoji_Open\ncall OnLineGameManager.Action_Emoji_Send 2");
+        var emoji = Await(peer, "received_emoji");
+        Assert.Equal(("0", "2", Game.rootObject.table.users[0].numeric_id), ((string)emoji["position"], (string)emoji["emoji_index"], (string)emoji["emoji_send_to"]));
+        Assert.False(Game.EmojiUI.activeSelf);
+        Run("call OnLineGameManager.SendMessage 3");
+        Assert.Equal("3", (string)Await(peer, "received_message")["message_index"]);
+        Assert.Contains("OnLineGameManager/Chat/ChatPrefab(Clone)/Text Hurry up!", Run("wait 0.1\nshow"));
+
+        // The other player's message shows on its seat; an emoji thrown from its profile reaches it.
+        peer.Emit("send_message", new { room = peer.Room, position = "2", message_index = "1", message_send_to = "1" });
+        Until(() => Game.ChatPrefab.transform.parent.Cast<Transform>().Any(t => t.GetComponentInChildren<UnityEngine.UI.Text>().text == "Good luck!"));
+        Run("call OnLineGameManager.ProfileButtonClick 2\nwait 0.2\ncall MultiplayerProfile.SendEmoji 4");
+        Assert.Equal(Game.rootObject.table.users[2].numeric_id, (string)Await(peer, "received_emoji", e => (string)e["emoji_index"] == "4")["emoji_send_to"]);
+    }
+
+    [Fact]
+    public void AnotherPlayersProfileShowsTheirWalletAndWins()
+    {
+        var peer = TwoPlayerGame(20);
+        Run("call OnLineGameManager.ProfileButtonClick 2\nwait 0.5");
+        var profile = Game.PlayerProfile;
+        Assert.True(profile.Panel.activeSelf);
+        Assert.Equal(Game.rootObject.table.users[2].name + " (" + Game.rootObject.table.users[2].numeric_id + ")", profile.Name.text);
+        Assert.Equal(("80", "0", "0%"), (profile.Balance.text, profile.TotalEarning.text, profile.WinRate.text));
+        Assert.Equal(("0", "0", "0"), (profile.TwoPlayerWin.text, profile.FourPlayerWin.text, profile.PrivateTableWin.text));
+    }
+
+    [Fact]
+    public void LeavingReturnsHomeAndEndsATwoPlayerGameForTheOther()
+    {
+        var peer = TwoPlayerGame(10);
+        Run("call OnLineGameManager.Action_Open_Exit\nwait 0.2\ncall OnLineGameManager.Action_Exit_Yes\nwait 1");
+        Assert.Equal("MainScene", Run("scene").Trim());
+        Assert.Equal(0, (int)Await(peer, "playerLeft")["position"]);
+        var winner = Await(peer, "end_game")["game_data"].First(p => (int)p["rank"] == 1);
+        Assert.Equal((2, 18f), ((int)winner["player_index"], (float)winner["amount"]));
+    }
+
+    [Fact]
+    public void APublicLobbyThatDoesNotFillIsAbortedWithTheFeeBack()
+    {
+        LogIn(mobile => Fund(mobile, 200));
+        SitDown(2, 20);
+        Assert.True(Game.JoinUi2P.UI.activeSelf);
+        Until(() => Run("scene").Trim() == "MainScene", 10);
+        Run("wait 2");
+        Assert.Equal("200", HomeScript.instance.Balance.text);
+    }
+
+    [Fact]
+    public void ATurnNotPlayedInTimeCostsALifeAndIsPlayedByTheServerUntilNoLifeIsLeft()
+    {
+        var peer = TwoPlayerGame(50);
+        Assert.Equal(0, (int)Await(peer, "life_deduct", seconds: 4)["position"]);
+        Assert.NotNull(Await(peer, "auto_move_dice"));
+        Until(() => Game.rootObject.table.users[0].life == 2 && Game.UIPlayer[0].Health[2].sprite.name == "LifeOff");
+
+        // The peer plays its turns at once; the host's third missed turn puts it out of the game.
+        for (float waited = 0; peer.Take("playerLeft") == null; waited += 0.05f)
+        {
+            Assert.True(waited < 15, "the host was not put out");
+            if (peer.Take("make_diceroll", e => (int)e["position"] == 2) != null) peer.Roll(3);
+            Run("wait 0.05");
+        }
+        Assert.Equal(2, (int)Await(peer, "end_game")["game_data"].First(p => (int)p["rank"] == 1)["player_index"]);
+        Until(() => Run("scene").Trim() == "MainScene");
+    }
+
+    [Fact]
+    public void AReturningPlayerIsTakenBackToTheRunningGameWithItsBoard()
+    {
+        var peer = TwoPlayerGame(100);
+        HostRoll(6, 0);
+        HostRoll(3);
+        PeerRoll(peer, 6, 0);
+
+        // To the background and back: the game tells the server and takes the table from it again.
+        Run("pause\nresume\nwait 1");
+        Assert.Equal((3, 0, 2), (Game.Game[0].Player[0].Index, Game.Game[2].Player[0].Index, Game.CurrentTurn));
+
+        // The game started afresh (as a new process: its statics fresh) goes from Home straight back to the table.
+        typeof(HomeScript).GetField("isSocketRegistered", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+        Host.Start(DataPath);
+        Until(() => Run("scene").Trim() == "MultiPlayerGame" && Game != null && Game.ISGameStarted, 10);
+        Assert.Equal((3, 0, 2), (Game.Game[0].Player[0].Index, Game.Game[2].Player[0].Index, Game.CurrentTurn));
     }
 }
