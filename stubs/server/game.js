@@ -115,7 +115,7 @@ module.exports = (ctx) => {
   };
 
   const startGame = (t) => {
-    if (t.started) return;
+    if (t.started || t.over) return;
     clearTimeout(t.lobbyTimer);
     t.started = true;
     t.current_turn = seated(t)[0].position;

@@ -20,6 +20,8 @@ public class ServerFixture : IDisposable
     public ServerFixture()
     {
         Environment.SetEnvironmentVariable("LUDO_SERVER_HOST", "127.0.0.1");
+        // Replies and socket events arrive on pool threads; tests block on some, so keep spare threads.
+        ThreadPool.SetMinThreads(32, 32);
         var dir = Path.Combine(Root, "stubs", "server");
         if (!Directory.Exists(Path.Combine(dir, "node_modules"))) Run("npm", "ci --no-audit --no-fund", dir);
         var info = new ProcessStartInfo("node", Path.Combine(Root, "tests", "Ludo.Tests", "TestServer.js")) { WorkingDirectory = dir, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
@@ -30,10 +32,13 @@ public class ServerFixture : IDisposable
         // The server's console is the SMS gateway: its lines are the phones' messages.
         server.OutputDataReceived += (s, e) => { if (e.Data != null) lock (ConsoleLines) ConsoleLines.Add(e.Data); };
         server.BeginOutputReadLine();
+        // Its errors are read too, so that a full pipe never stops it.
+        server.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (ConsoleLines) ConsoleLines.Add(e.Data); };
+        server.BeginErrorReadLine();
         for (int i = 0; i < 100 && !Listening(3012); i++) Thread.Sleep(100);
     }
 
-    /// <summary>What only tests may do on the server (TestServer.js): mark a deposit paid, fill a win wallet.</summary>
+    /// <summary>What only tests may do on the server (TestServer.js): mark a deposit paid, fill a wallet.</summary>
     public static void Ledger(string line)
     {
         server.StandardInput.WriteLine(line);
@@ -127,7 +132,17 @@ public abstract class GameTest
 
     protected string Run(string commands)
     {
-        foreach (var line in commands.Split('\n')) Host.Execute(line);
+        foreach (var line in commands.Split('\n'))
+        {
+            Host.Execute(line);
+            // A busy machine may answer later than the wait: the game runs on until its requests are answered.
+            if (line.StartsWith("wait"))
+                for (int i = 0, idle = 0; i < 600 && idle < 5; i++)
+                {
+                    idle = UnityEngine.Networking.UnityWebRequest.InFlight > 0 ? 0 : idle + 1;
+                    Host.RunFrames(GameHost.FrameTime);
+                }
+        }
         var text = Output.ToString();
         Output.GetStringBuilder().Clear();
         return text;

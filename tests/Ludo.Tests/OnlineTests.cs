@@ -207,6 +207,9 @@ public class OnlineTests : GameTest, IDisposable
         Assert.True(info.JoinGameInfoPanel.activeSelf);
         Assert.Matches("^[0-9]+$", info.RoomCode.text);
         Assert.Equal(("3", "20"), (info.TotalPlayers.text, info.BetAmount.text));
+        Run("call JoinGameInfoScript.ShareBtn");
+        var shared = (AndroidJavaObject)AndroidJavaObject.Started.Last().Extras["EXTRA_INTENT"];
+        Assert.Contains("Room Code: " + info.RoomCode.text, (string)shared.Extras["EXTRA_TEXT"]);
 
         // The creator waits at the table; a friend joins with the code and takes the next seat.
         Run("call JoinGameInfoScript.StartPrivateGameBtn\nwait 1");

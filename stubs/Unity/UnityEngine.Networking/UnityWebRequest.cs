@@ -9,6 +9,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
@@ -88,9 +89,13 @@ namespace UnityEngine.Networking
         [Obsolete("Use SendWebRequest")]
         public UnityWebRequestAsyncOperation Send() => SendWebRequest();
 
+        /// <summary>Requests sent and not yet answered (tests wait for none).</summary>
+        public static int InFlight;
+
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             var operation = new UnityWebRequestAsyncOperation();
+            Interlocked.Increment(ref InFlight);
             var (target, verb, upload, handler) = (url, method, uploadHandler, downloadHandler);
             var sentHeaders = new Dictionary<string, string>(headers, StringComparer.OrdinalIgnoreCase);
             if (uploadHandler != null && !sentHeaders.ContainsKey("Content-Type"))
@@ -126,6 +131,7 @@ namespace UnityEngine.Networking
                     failure = e is HttpRequestException { HttpRequestError: HttpRequestError.NameResolutionError }
                         ? "Cannot resolve destination host" : "Cannot connect to destination host";
                 }
+                Interlocked.Decrement(ref InFlight);
                 Engine.Post(() =>
                 {
                     responseCode = code;
