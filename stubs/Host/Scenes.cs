@@ -116,10 +116,10 @@ public static class Scenes
         List<PrivateTableWinHistoryItemScript>(pvt, pvt.PrivateTableWinHistoryPanel, "RecordScroller", "TransactionsRecord");
         var win = UnityEngine.Object.FindObjectOfType<ReferAndWinScript>();
         List<Leaderboarditemscript>(win, win.RederAndWinPanel, "LeaderboardScroller", "LeaderboardRecord");
-        Tabs(win, win.RederAndWinPanel, "WinClicked", "ReferUnclicked", "DailyClicked", "WeeklyUnclicked", "MonthlyUnclicked", "AllTimeUnclicked", "CurrentMonthClicked", "LastMonthUnclicked");
+        WithImages(win, "WinClicked", "ReferUnclicked", "DailyClicked", "WeeklyUnclicked", "MonthlyUnclicked", "AllTimeUnclicked", "CurrentMonthClicked", "LastMonthUnclicked");
         var friends = UnityEngine.Object.FindObjectOfType<InvitedFriendsScript>();
         List<InvitedFriendsitemscript>(friends, friends.InvitedFriendsPanel, "InvitedFriendsScroller", "InvitedFriendsRecord");
-        Tabs(friends, friends.InvitedFriendsPanel, "LevelOneClicked", "LevelTwoUnclicked");
+        WithImages(friends, "LevelOneClicked", "LevelTwoUnclicked");
         var home = UnityEngine.Object.FindObjectOfType<HomeScript>();
         home.ScratchCardBadge = UI(typeof(Image), "ScratchCardBadge", home.Panel.transform.GetChild(0)).gameObject;
         UI(typeof(Text), "Count", home.ScratchCardBadge.transform);
@@ -150,12 +150,6 @@ public static class Scenes
     /// <summary>A prefab is not in the scene: an active object kept under a hidden one, copied as it is.</summary>
     static T Prefab<T>(Component owner, string name) where T : Component =>
         (T)UI(typeof(T), name, Hidden(name + "Prefab", owner.transform).transform);
-
-    /// <summary>Tabs show their selection in their Image.</summary>
-    static void Tabs(Component script, GameObject panel, params string[] tabs)
-    {
-        foreach (var tab in tabs) Set(script, tab, UI(typeof(Image), tab, panel.transform.GetChild(0)).gameObject);
-    }
 
     /// <summary>The small UI helpers, on the screens that use them.</summary>
     static void MainSceneHelpers()
@@ -264,8 +258,6 @@ public static class Scenes
         // The connection watch: a ping every 2 seconds, offline after 3 unanswered.
         game.waitTime = 2;
         game.pingDropCount = 3;
-        game.onInternetConnected = new UnityEngine.Events.UnityEvent();
-        game.onInternetDisconnected = new UnityEngine.Events.UnityEvent();
     }
 
     /// <summary>A script whose popup (the GameObject field of that name, hidden) holds its texts and pictures.</summary>
