@@ -23,6 +23,7 @@ module.exports = (ctx) => {
   const userOf = (socket, token) => byToken(token) || state.users.find((u) => u.numeric_id === socket.data.user) || null;
   // The table a user sits at and has not left, while its game runs or waits.
   const tableOf = (user) => user && Object.values(tables).find((t) => !t.over && t.users.some((u) => u.numeric_id === String(user.numeric_id) && !u.is_left));
+  const userById = (id) => state.users.find((u) => String(u.numeric_id) === String(id));
   const seatOf = (t, user) => t.users.find((u) => u.numeric_id === String(user.numeric_id));
 
   const emptySeat = (position) => ({
@@ -110,7 +111,7 @@ module.exports = (ctx) => {
     pushCounts();
   };
   const refund = (t, seatUser) => {
-    const user = state.users.find((u) => String(u.numeric_id) === seatUser.numeric_id);
+    const user = userById(seatUser.numeric_id);
     if (user) user.main_wallet += t.room_fee;
   };
 
@@ -232,7 +233,7 @@ module.exports = (ctx) => {
     const prize = (t.room_fee * t.no_of_players * setting('winning_bonus', 90)) / 100;
     const game_data = seated(t).map((u) => ({ player_index: u.position, name: u.name, numeric_id: u.numeric_id, rank: u.rank, amount: u.rank === 1 ? prize : 0 }));
     for (const row of game_data) {
-      const user = state.users.find((x) => String(x.numeric_id) === row.numeric_id);
+      const user = userById(row.numeric_id);
       if (!user) continue;
       user.total_match += 1;
       if (row.rank === 1) {
@@ -405,16 +406,12 @@ module.exports = (ctx) => {
     });
 
     socket.on('profile', (data, ack) => {
-      const user = state.users.find((u) => String(u.numeric_id) === String(data.user_id));
+      const user = userById(data.user_id);
       if (!user || !byToken(data.token)) return reply(ack, { status: 0, message: 'User not found.' });
-      const wins = state.games.filter((g) => g.players.some((p) => p.numeric_id === user.numeric_id && p.rank === 1));
       reply(ack, {
         status: 1, message: 'Success', data: {
           name: user.display_name || user.name, numeric_id: user.numeric_id, main_wallet: user.main_wallet, win_wallet: user.win_wallet,
-          winning_percentage: user.total_match ? Math.round((user.total_win * 10000) / user.total_match) / 100 : 0,
-          total_win_amount: wins.reduce((sum, g) => sum + g.players.find((p) => p.numeric_id === user.numeric_id).amount, 0),
-          player_wise_total: { 2: wins.filter((g) => g.type === '2').length, 4: wins.filter((g) => g.type === '4').length },
-          room_wise_total: { PVT: wins.filter((g) => g.type === 'PVT').length },
+          ...ctx.profileStats(user),
         },
       });
     });

@@ -23,13 +23,10 @@ module.exports = (ctx) => {
   };
 
   // The user's rows of finished games of a type, newest first.
-  const historyRows = (user, type) => state.games
-    .filter((g) => g.type === type && g.players.some((p) => p.numeric_id === user.numeric_id))
-    .sort((a, b) => b.created_at - a.created_at)
-    .map((g) => {
-      const p = g.players.find((x) => x.numeric_id === user.numeric_id);
-      return { no_of_players: g.no_of_players, room_fee: g.room_fee, rank: p.rank, win_amount: p.amount, created_at: date(g.created_at) };
-    });
+  const historyRows = (user, type) => ctx.gamesOf(user)
+    .filter(({ game }) => game.type === type)
+    .sort((a, b) => b.game.created_at - a.game.created_at)
+    .map(({ game: g, me: p }) => ({ no_of_players: g.no_of_players, room_fee: g.room_fee, rank: p.rank, win_amount: p.amount, created_at: date(g.created_at) }));
 
   const PAGE = 10;
   api.post('/player_wise_history', (req, res) => {

@@ -15,17 +15,25 @@ module.exports = (ctx) => {
   api.get('/get_banners', (req, res) =>
     ok(res, state.banners.map((b) => ({ ...b, image: `http://${HOST}:3011${b.image}` }))));
 
-  api.post('/profile', (req, res) => {
-    const user = auth(req, res);
-    if (!user) return;
-    const mine = state.games.map((g) => ({ game: g, me: g.players.find((p) => p.numeric_id === user.numeric_id) })).filter((x) => x.me);
+  // A player's stats from the games: wins by table, what was won and the win rate (also the game
+  // server's profile of another player).
+  ctx.profileStats = (user) => {
+    const mine = ctx.gamesOf(user);
     const wins = (type) => mine.filter((x) => x.game.type === type && x.me.rank === 1).length;
     const won = wins('2') + wins('4') + wins('PVT');
-    ok(res, {
+    return {
       player_wise_total: { 2: wins('2'), 4: wins('4') },
       room_wise_total: { PVT: wins('PVT') },
       total_win_amount: mine.reduce((sum, x) => sum + Math.max(0, x.me.amount), 0),
       winning_percentage: mine.length ? (won * 100) / mine.length : 0,
+    };
+  };
+
+  api.post('/profile', (req, res) => {
+    const user = auth(req, res);
+    if (!user) return;
+    ok(res, {
+      ...ctx.profileStats(user),
       state: user.state ? String(user.state) : '',
       referred_by: user.referred_by || null,
     });

@@ -53,7 +53,10 @@ const addTransaction = (user, txn_mode, txn_amount, is_status = 'S', extra = {})
   return txn;
 };
 
-const ctx = { api, io: null, state, ok, fail, auth, byToken, newToken, endSession, userData, addTransaction, HOST };
+// A user's finished games, each with the user's own row: [{ game, me }].
+const gamesOf = (user) => state.games.map((game) => ({ game, me: game.players.find((p) => p.numeric_id === user.numeric_id) })).filter((x) => x.me);
+
+const ctx = { api, io: null, state, ok, fail, auth, byToken, newToken, endSession, userData, addTransaction, gamesOf, HOST };
 
 const game = http.createServer();
 ctx.io = new Server(game);
