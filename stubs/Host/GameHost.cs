@@ -1,8 +1,9 @@
 // Stand-in for the engine's player and the phone's touch screen: sets up the application, the
 // build list of scenes, loads scene 0 and runs the frame loop; typed commands press buttons
-// (call), type into fields or pick a dropdown's option (type), let time pass (wait), read the
-// screen (show), send the game to the background and back (pause, resume), and place a script in
-// the scene (add).
+// (call, or touch one the screen shows), type into fields or pick a dropdown's option (type),
+// scratch the open scratch card (scratch), let time pass (wait), read the screen and what the phone
+// was handed (show), send the game to the background and back (pause, resume), and place a script
+// in the scene (add).
 using System;
 using System.Collections.Generic;
 using Stopwatch = System.Diagnostics.Stopwatch;
@@ -20,6 +21,8 @@ public class GameHost
     readonly TextWriter output;
     readonly List<string> toasts = new List<string>();
     readonly Stopwatch clock = new Stopwatch();
+    // How many of the links opened and intents started `show` has listed already.
+    int urlsShown, intentsShown;
     public bool Quit { get; private set; }
 
     public GameHost(TextWriter output)
@@ -39,6 +42,7 @@ public class GameHost
         PlayerPrefs.Reload();
         Scenes.Register();
         SceneManager.Load(0);
+        (urlsShown, intentsShown) = (Application.openedUrls.Count, AndroidJavaObject.Started.Count);
         clock.Restart();
     }
 
@@ -73,6 +77,8 @@ public class GameHost
             switch (parts[0])
             {
                 case "call": Call(parts[1], parts.Length > 2 ? parts[2] : null); break;
+                case "touch": Touch(parts[1], parts.Length > 2 ? int.Parse(parts[2]) : 1); break;
+                case "scratch": Scratch(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); break;
                 case "type": Type(parts[1], parts.Length > 2 ? parts[2] : ""); break;
                 case "wait": RunFrames(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); break;
                 case "show": output.Write(Show()); break;
@@ -130,6 +136,35 @@ public class GameHost
         RunFrames(FrameTime);
     }
 
+    /// <summary>
+    /// A finger on a button the screen shows, by its path in `show` (the nth of those sharing it, from
+    /// 1): its onClick, unless the button is disabled.
+    /// </summary>
+    void Touch(string path, int nth)
+    {
+        var button = UnityEngine.Object.FindObjectsOfType<Button>().Where(b => PathOf(b.transform) == path).ElementAtOrDefault(nth - 1)
+            ?? throw new ArgumentException("no button " + path + " on the screen");
+        UnityEngine.EventSystems.EventSystem.Select(button.gameObject);
+        try
+        {
+            if (button.interactable) button.onClick.Invoke();
+        }
+        catch (Exception e)
+        {
+            Debug.LogException(e);
+        }
+        RunFrames(FrameTime);
+    }
+
+    /// <summary>A finger drawn over the open scratch card: that part of its cover (0 to 1) is scratched off.</summary>
+    void Scratch(float part)
+    {
+        var card = UnityEngine.Object.FindObjectsOfType<ScratchCardAsset.ScratchCardManager>().FirstOrDefault()
+            ?? throw new InvalidOperationException("no scratch card on the screen");
+        card.scratched = part;
+        RunFrames(FrameTime);
+    }
+
     /// <summary>Typing into an InputField: the text changes, then editing ends. On a Dropdown: picking the option with that text.</summary>
     void Type(string target, string text)
     {
@@ -161,7 +196,10 @@ public class GameHost
         return (target.Substring(0, dot), target.Substring(dot + 1));
     }
 
-    /// <summary>The screen as text: each active Text, InputField and Button, then the toasts since the last look.</summary>
+    /// <summary>
+    /// The screen as text: each active Text, InputField and Button, then the toasts, the links opened
+    /// and the intents started (what the phone was handed) since the last look.
+    /// </summary>
     public string Show()
     {
         var lines = new List<string> { "[" + SceneManager.GetActiveScene().name + "]" };
@@ -177,6 +215,9 @@ public class GameHost
         }
         lines.AddRange(toasts.Select(t => "Toast: " + t));
         toasts.Clear();
+        lines.AddRange(Application.openedUrls.Skip(urlsShown).Select(url => "Opened: " + url));
+        lines.AddRange(AndroidJavaObject.Started.Skip(intentsShown).Select(intent => "Started: " + System.Text.RegularExpressions.Regex.Replace(intent.ToString(), "\r\n?|\n", " / ")));
+        (urlsShown, intentsShown) = (Application.openedUrls.Count, AndroidJavaObject.Started.Count);
         return string.Join(Environment.NewLine, lines) + Environment.NewLine;
     }
 

@@ -138,6 +138,9 @@ public class AccountTests : GameTest
         Assert.Contains("Download Successful, Installing...", screen);
         var file = Path.Combine(DataPath, "UpdatedApplication.apk");
         Assert.Equal(File.ReadAllText(Path.Combine(ServerFixture.Root, "stubs", "server", "media", "app.apk")), File.ReadAllText(file));
+        // The install intent with the apk's uri and type is started, and no failure shows.
+        Assert.Contains($"Started: Intent {{ action: ACTION_VIEW data: content://com.example.ludo.provider{file} type: application/vnd.android.package-archive }}", screen);
+        Assert.DoesNotContain("Failed", screen);
     }
 
     [Fact]

@@ -8,8 +8,8 @@ namespace ScratchCardAsset
     public class ScratchCardManager : MonoBehaviour
     {
         /// <summary>
-        /// The part of the cover scratched off, 0 to 1. The touch screen is not here: the host or a
-        /// test scratches by setting it.
+        /// The part of the cover scratched off, 0 to 1. The touch screen is not here: the host's
+        /// `scratch` command or a test scratches by setting it.
         /// </summary>
         public float scratched;
 
