@@ -44,7 +44,7 @@ public class AddMobileNumberScript : MonoBehaviour
         Otp.text = "";
 
         ResendObj.SetActive(false);
-        ResendObj.GetComponentInChildren<Text>().text = "Resend In 30s";
+        ResendObj.GetComponentInChildren<Text>(true).text = "Resend In 30s";
     }
     public void Hide()
     {

@@ -148,7 +148,7 @@ public class ScratchCardScript : MonoBehaviour
                 NoRecordsText.gameObject.SetActive(true);
             }
 
-            HomeScript.instance.ScratchCardBadge.GetComponentInChildren<Text>().text = UnscratchCount.ToString();
+            HomeScript.instance.ScratchCardBadge.GetComponentInChildren<Text>(true).text = UnscratchCount.ToString();
             HomeScript.instance.ScratchCardBadge.SetActive(UnscratchCount > 0);
         }
         else

@@ -52,7 +52,7 @@ public class StoreScript : MonoBehaviour
     IEnumerator AddMoney(int amount)
     {
         WWWForm form = new WWWForm();
-        form.AddField("token", GameDefaults.AUTH_KEY);
+        form.AddField("token", CurrentUser.Token);
         form.AddField("txn_id", "108346235827");
         form.AddField("payment_mode", "N/A");
         form.AddField("txn_amount", amount);

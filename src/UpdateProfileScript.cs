@@ -89,7 +89,7 @@ public class UpdateProfileScript : MonoBehaviour
         OBTATIAHud.Instance.ShowHud("Connecting...");
 
         var data = new WWWForm();
-        data.AddField("token", GameDefaults.AUTH_KEY);
+        data.AddField("token", CurrentUser.Token);
         data.AddField("name", NameField.text);
         if (imageTexture != null)
         {

@@ -59,8 +59,8 @@ public class WinLossScreen : MonoBehaviour
 
         txtwinuseramount.text = "you've won " + amount.ToString() + " coins";
 
-        txtwintotalwin.text = GameDefaults.TOTALWINMATCH.ToString();
-        int c = int.Parse(GameDefaults.TOTALMATCH.ToString()) - int.Parse(GameDefaults.TOTALWINMATCH.ToString());
+        txtwintotalwin.text = CurrentUser.TotalWin.ToString();
+        int c = int.Parse(CurrentUser.TotalMatch.ToString()) - int.Parse(CurrentUser.TotalWin.ToString());
         txtwintotalloss.text = c.ToString();
         
     }
@@ -71,8 +71,8 @@ public class WinLossScreen : MonoBehaviour
         txtwinuseramount.text = "";
         txtwinroomcode.text = "";
 
-        txtwintotalwin.text = GameDefaults.TOTALWINMATCH.ToString();
-        int c = int.Parse(GameDefaults.TOTALMATCH.ToString()) - int.Parse(GameDefaults.TOTALWINMATCH.ToString());
+        txtwintotalwin.text = CurrentUser.TotalWin.ToString();
+        int c = int.Parse(CurrentUser.TotalMatch.ToString()) - int.Parse(CurrentUser.TotalWin.ToString());
         txtwintotalloss.text = c.ToString();
 
         for (int i = 0; i < lossers.Count; i++)
@@ -87,7 +87,7 @@ public class WinLossScreen : MonoBehaviour
                 WinUI.SetActive(true);
                 if (noofplayer == 2|| noofplayer==3)
                 {
-                    txtwinuserrank.text = GameDefaults.FULLNAME + " is Winner";
+                    txtwinuserrank.text = CurrentUser.Name + " is Winner";
                 }
                 else
                 {
@@ -136,8 +136,8 @@ public class WinLossScreen : MonoBehaviour
         txtwinuseramount.text = "";
 
         txtwinroomcode.text = "Room Code : " + OnLineGameManager.Instance.rootObject.table.room;
-        txtwintotalwin.text = GameDefaults.TOTALWINMATCH.ToString();
-        int c = int.Parse(GameDefaults.TOTALMATCH.ToString()) - int.Parse(GameDefaults.TOTALWINMATCH.ToString());
+        txtwintotalwin.text = CurrentUser.TotalWin.ToString();
+        int c = int.Parse(CurrentUser.TotalMatch.ToString()) - int.Parse(CurrentUser.TotalWin.ToString());
         txtwintotalloss.text = c.ToString();
 
         if (noofplayer == 2)

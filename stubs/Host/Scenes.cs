@@ -41,15 +41,15 @@ public static class Scenes
         splash.SplashPanel.SetActive(true);
         // The version label is not part of the splash panel: it stays on screen.
         splash.AppVersionText = (Text)UI(typeof(Text), "AppVersionText", splash.transform);
-        Add<LoginScript>(); Add<ForgotPasswordScript>(); Add<AddMobileNumberScript>();
+        Add<LoginScript>(); Add<ForgotPasswordScript>(); var addMobile = Add<AddMobileNumberScript>();
         // The sign-up form's password and OTP fields carry their validators.
         var registration = Add<RegistrationScript>();
         Set(registration.Password.gameObject.AddComponent<PasswordController>(), "input", registration.Password);
         Set(registration.Otp.gameObject.AddComponent<OtpController>(), "input", registration.Otp);
-        // The OTP form's resend object holds its countdown label.
+        // The OTP forms' resend objects hold their countdown labels.
         var verification = Add<MobileVerificationScript>();
-        verification.ResendObj = Child("ResendObj", verification.MobileVerificationPanel.transform.GetChild(0)).gameObject;
-        UI(typeof(Text), "ResendTimer", verification.ResendObj.transform);
+        verification.ResendObj = ResendObj(verification.MobileVerificationPanel);
+        addMobile.ResendObj = ResendObj(addMobile.Panel);
         Add<GoogleSignInScript>(); var home = Add<HomeScript>(); Add<ProfileScript>();
         Add<SettingsScript>(); Add<RuleScript>(); Add<NoticeScript>();
         // Home's play buttons, which HomeButtonAnimation punches now and then once Home is shown.
@@ -72,10 +72,8 @@ public static class Scenes
         // row prefab that carries its row script; the type and period buttons are images.
         var withdrawals = Add<WithdrawListScript>();
         List<WithdrawHistoryItem>(withdrawals, withdrawals.WithdrawListPanel, "RecordScroller", "WithdrawRecord");
-        withdrawals.NoRecordsText.text = "No Records Found";
         var transactions = Add<TransationListScript>();
         List<TransactionsHistoryItemScript>(transactions, transactions.TransationListPanel, "RecordScroller", "TransactionsRecord");
-        transactions.NoRecordsText.text = "No Records Found";
         var filters = transactions.TransationListPanel.transform.GetChild(0);
         foreach (var f in Fields(transactions).Where(f => f.FieldType == typeof(GameObject) && f.GetValue(transactions) == null && f.Name != "Arrow" && f.Name != "TypeOptions"))
             f.SetValue(transactions, UI(typeof(Image), f.Name, filters).gameObject);
@@ -136,9 +134,10 @@ public static class Scenes
         card.ScratchCardManager = UI(typeof(ScratchCardAsset.ScratchCardManager), "ScratchCardManager", card.transform).gameObject;
     }
 
-    /// <summary>A list inside a panel's content and the prefab of its rows, with their row script.</summary>
+    /// <summary>A list inside a panel's content and the prefab of its rows, with their row script; its no-records line says so.</summary>
     static T List<T>(Component script, GameObject panel, string scroller, string prefab) where T : Component
     {
+        if (Fields(script).FirstOrDefault(f => f.Name == "NoRecordsText")?.GetValue(script) is Text none) none.text = "No Records Found";
         var list = new GameObject(scroller);
         list.transform.SetParent(panel.transform.GetChild(0), false);
         Set(script, scroller, list.transform);
@@ -150,6 +149,14 @@ public static class Scenes
     /// <summary>A prefab is not in the scene: an active object kept under a hidden one, copied as it is.</summary>
     static T Prefab<T>(Component owner, string name) where T : Component =>
         (T)UI(typeof(T), name, Hidden(name + "Prefab", owner.transform).transform);
+
+    /// <summary>An OTP form's resend object in its panel, with the label of its countdown.</summary>
+    static GameObject ResendObj(GameObject panel)
+    {
+        var resend = Child("ResendObj", panel.transform.GetChild(0)).gameObject;
+        UI(typeof(Text), "ResendTimer", resend.transform);
+        return resend;
+    }
 
     /// <summary>The small UI helpers, on the screens that use them.</summary>
     static void MainSceneHelpers()
@@ -180,6 +187,9 @@ public static class Scenes
         var games = Child("GameSelection", home).gameObject.AddComponent<GameSelectionManager>();
         games.gameMenuBtn = Enumerable.Range(0, 3).Select(i => Child("Game" + i, games.transform)).ToList();
         (games.PosLeft, games.PosCenter, games.PosRight) = (Child("PosLeft", games.transform, -1080), Child("PosCenter", games.transform), Child("PosRight", games.transform, 1080));
+        // It starts on its first card, with nothing before it.
+        (games.NextButton, games.PrvButton) = (Button("NextButton", games.transform), Button("PrvButton", games.transform));
+        games.PrvButton.interactable = false;
     }
 
     /// <summary>The scene's own instance of a script: the newest, as a kept one may come from an earlier load.</summary>
@@ -222,7 +232,7 @@ public static class Scenes
         Add<UnityEngine.EventSystems.EventSystem>();
         var game = GameScene<OnLineGameManager>();
         // The seats' panels by the scene's names: P0, the local player's after SetMySeat, then round the board.
-        for (int i = 0; i < 4; i++) game.UIPlayer[i].name = game.UIPlayer[i].gameObject.name = "P" + i;
+        for (int i = 0; i < 4; i++) game.UIPlayer[i].name = "P" + i;
         // The lobbies, hidden until a table is joined; an empty seat shows "???".
         var two = WithPopup<TwoPlayerJoinUi>("UI");
         two.OtherPlayerName.text = "???";
@@ -237,15 +247,14 @@ public static class Scenes
         game.StartGameBtn.gameObject.SetActive(false);
         game.JoinfaliedUI = Hidden("JoinfaliedUI", game.transform);
         game.txtJoinfaliedInfo = (Text)UI(typeof(Text), "txtJoinfaliedInfo", game.JoinfaliedUI.transform);
-        game.ExitUI = Hidden("ExitUI", game.transform);
+        game.ExitUI = Panel("ExitUI", game.transform);
         game.OtherPlayerProfilePanel = Hidden("OtherPlayerProfilePanel", game.transform);
         game.PlayerProfile = Add<MultiplayerProfile>();
-        game.ProfileTextures = Enumerable.Range(0, 7).Select(i => new Texture2D(1, 1) { name = "avatar" + i }).ToList();
         // Emoji: the picker's animated ones and the ones thrown at a player; chat: the ready messages.
         game.EmojiUI = Hidden("EmojiUI", game.transform);
         game.Emojis = Enumerable.Range(0, 6).Select(i => new Emoji { sprites = Sprites("emoji" + i + "_", 3).ToList() }).ToList();
         game.EmojiPrefab = Prefab<EmojiAnimation>(game, "EmojiPrefab").gameObject;
-        game.EmojiObjects = Enumerable.Range(0, 6).Select(i => Hidden("ThrowEmoji" + i, game.transform)).ToList();
+        game.EmojiObjects = Enumerable.Range(0, 6).Select(i => Prefab<Image>(game, "ThrowEmoji" + i).gameObject).ToList();
         var chat = UI(typeof(RectTransform), "Chat", game.transform).transform;
         // The chat bubble is a prefab, active as a prefab is; its text is empty until a copy is filled.
         game.ChatPrefab = UI(typeof(Text), "Text", UI(typeof(RectTransform), "ChatPrefab", chat).transform).transform.parent.gameObject;
@@ -280,7 +289,8 @@ public static class Scenes
 
     /// <summary>
     /// What the local game scenes hold besides their manager's own fields: the camera, the scripts the
-    /// game calls, the board (Board.Build), the menu and the profile panel with its fields, hidden.
+    /// game calls, the board (Board.Build), the menu, the avatar textures, and the profile panel with
+    /// its fields, hidden.
     /// </summary>
     static T GameScene<T>() where T : MonoBehaviour
     {
@@ -290,6 +300,7 @@ public static class Scenes
         var manager = new GameObject(typeof(T).Name).AddComponent<T>();
         Board.Build(manager);
         Set(manager, "MenuOption", Hidden("MenuOption", manager.transform));
+        Set(manager, "ProfileTextures", Enumerable.Range(0, 7).Select(i => new Texture2D(1, 1) { name = "avatar" + i }).ToList());
         var profile = Panel("ProfilePanel", manager.transform);
         Set(manager, "ProfilePanel", profile);
         foreach (var f in Fields(manager).Where(f => f.Name.StartsWith("Profile") && (f.FieldType == typeof(Text) || f.FieldType == typeof(InputField))))

@@ -67,7 +67,7 @@ module.exports = (ctx) => {
     const t = {
       room: String(++lastRoom), room_type, room_fee, no_of_players, created_by: '', numeric_created_by: '',
       current_turn: 0, users: [0, 1, 2, 3].map(emptySeat), started: false, over: false, dice: 0,
-      turn_type: 'roll', turnEnds: 0, created_at: Date.now(),
+      turn_type: 'roll', turnEnds: 0, created_at: Date.now(), leavers: [],
     };
     if (room_type === 'PVT') {
       t.created_by = String(user.numeric_id);
@@ -215,6 +215,7 @@ module.exports = (ctx) => {
     }
     u.is_left = true;
     u.is_done = true;
+    t.leavers.push(u);
     io.to(t.room).emit('playerLeft', { room: t.room, position: u.position });
     pushCounts();
     if (playing(t).length <= 1) return endGame(t);
@@ -228,7 +229,7 @@ module.exports = (ctx) => {
     t.over = true;
     clearTimeout(t.turnTimer);
     const rank = t.users.filter((s) => s.rank > 0).length;
-    const unranked = playing(t).concat(seated(t).filter((u) => u.is_left && !u.rank).reverse());
+    const unranked = playing(t).concat(t.leavers.filter((u) => !u.rank).reverse());
     unranked.forEach((u, i) => { u.rank = rank + i + 1; });
     const prize = (t.room_fee * t.no_of_players * setting('winning_bonus', 90)) / 100;
     const game_data = seated(t).map((u) => ({ player_index: u.position, name: u.name, numeric_id: u.numeric_id, rank: u.rank, amount: u.rank === 1 ? prize : 0 }));

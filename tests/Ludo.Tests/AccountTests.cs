@@ -98,10 +98,13 @@ public class AccountTests : GameTest
         Environment.SetEnvironmentVariable("LUDO_GOOGLE_EMAIL", "player" + Guid.NewGuid().ToString("N") + "@example.com");
         // A fresh start of the app holds no user from an earlier test of this process.
         CurrentUser.Reset();
+        Api("admin/settings", new { undermaintenance = "Y", note = "Back at noon." });
         try
         {
             Run("wait 2\ncall GoogleSignInScript.GoogleSignInBtn\nwait 2");
             Assert.True(AddMobileNumberScript.instance.Panel.activeInHierarchy);
+            // Home goes on past asking for the number: the maintenance note shows.
+            Assert.Contains("MaintenanceScript/Panel/Content/Message Back at noon.", Run("show"));
 
             var mobile = (nextMobile++).ToString();
             Run($"type AddMobileNumberScript.MobileNo {mobile}\ncall AddMobileNumberScript.SendOTP\nwait 1");
@@ -112,6 +115,7 @@ public class AccountTests : GameTest
         finally
         {
             Environment.SetEnvironmentVariable("LUDO_GOOGLE_EMAIL", null);
+            Api("admin/settings", new { undermaintenance = "N", note = "Play fair." });
         }
     }
 

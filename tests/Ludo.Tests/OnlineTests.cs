@@ -61,7 +61,8 @@ public class OnlineTests : GameTest, IDisposable
     /// <summary>The host at seat 0 and a peer at seat 2 of a running two-player public game; returns the peer.</summary>
     Peer TwoPlayerGame(int fee)
     {
-        LogIn(mobile => Fund(mobile, 200));
+        // The host's account has money and a record of 5 games, 3 of them won.
+        LogIn(mobile => { Fund(mobile, 200); ServerFixture.Ledger($"total_match {mobile} 5"); ServerFixture.Ledger($"total_win {mobile} 3"); });
         SitDown(2, fee);
         var peer = NewPeer();
         peer.JoinPublic(2, fee);
@@ -190,6 +191,10 @@ public class OnlineTests : GameTest, IDisposable
         Until(() => WinLossScreen.Instance.WinUI.activeSelf);
         Assert.Equal("+180", WinLossScreen.Instance.winners[0].txtWinamount.text);
         Assert.Equal((string)end[1]["name"], WinLossScreen.Instance.winners[1].txtName.text);
+        // The result screen shows the account's record: 3 wins and 2 losses.
+        var screen = Run("show");
+        Assert.Contains("WinUI/Content/txtwintotalwin 3", screen);
+        Assert.Contains("WinUI/Content/txtwintotalloss 2", screen);
 
         // Back home, the wallet holds the win: 200 paid in, 100 for the table, 180 won.
         Run("call ExitLobbyScript.ExitBtn\nwait 2");
@@ -279,11 +284,11 @@ public class OnlineTests : GameTest, IDisposable
         Assert.Equal(1, (int)Await(peers[0], "complete_turn")["rank"]);
         Until(() => Game.UIPlayer[1].LeftImage.gameObject.activeSelf && Game.UIPlayer[1].LeftImage.sprite.name == "winner0");
 
-        // The other two leave: the game ends with everyone ranked, the last to leave above the first.
-        peers[1].Dispose();
+        // The other two leave, the last seat first: the game ends with everyone ranked, the last to leave above the first.
         peers[2].Dispose();
+        peers[1].Dispose();
         var end = Await(peers[0], "end_game")["game_data"];
-        Assert.Equal(new[] { (0, 2), (1, 1), (2, 4), (3, 3) }, end.Select(p => ((int)p["player_index"], (int)p["rank"])));
+        Assert.Equal(new[] { (0, 2), (1, 1), (2, 3), (3, 4) }, end.Select(p => ((int)p["player_index"], (int)p["rank"])));
         Until(() => WinLossScreen.Instance.LossUI.activeSelf);
     }
 

@@ -16,6 +16,8 @@ namespace UnityEngine
         Color[] pixels;
         internal byte[] data;
         public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
+        /// <summary>A texture the scene sets and this project lacks: a blank 1×1 placeholder.</summary>
+        Texture2D() : this(1, 1) { }
 
         public bool LoadImage(byte[] bytes)
         {

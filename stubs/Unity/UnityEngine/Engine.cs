@@ -435,7 +435,6 @@ namespace UnityEngine
                 if (c is Transform || c.destroyed) continue;
                 var cc = (Component)Activator.CreateInstance(c.GetType(), true);
                 cc.gameObject = go;
-                cc.name = go.name;
                 go.components.Add(cc);
                 map[c] = cc;
             }
@@ -500,8 +499,8 @@ namespace UnityEngine
         /// <summary>
         /// Gives every serialized UnityEngine.Object field that the loader left null a blank object, as
         /// Unity's deserializer finds one in the scene: a child GameObject holding the component, or the
-        /// scene's existing instance of a script type. Null strings, arrays, lists and UnityEvents get
-        /// empty ones.
+        /// scene's existing instance of a script type. Null strings, arrays, lists and [Serializable]
+        /// classes get empty ones (Empty).
         /// </summary>
         internal static void FillSerializedFields(IEnumerable<GameObject> created)
         {
@@ -517,15 +516,28 @@ namespace UnityEngine
                         if (!IsSerialized(f)) continue;
                         var value = f.GetValue(c);
                         var ft = f.FieldType;
-                        if (value == null && ft == typeof(string)) f.SetValue(c, "");
-                        else if (value == null && ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
-                        else if (value == null && ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
-                        // A serialized UnityEvent is never null after loading: the serializer creates it.
-                        else if (value == null && (typeof(Events.UnityEvent).IsAssignableFrom(ft) || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(Events.UnityEvent<>))) f.SetValue(c, Activator.CreateInstance(ft));
+                        if (value == null && !typeof(Object).IsAssignableFrom(ft)) f.SetValue(c, Empty(ft, 0));
                         if (value != null || !typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract) continue;
                         f.SetValue(c, Blank(ft, f.Name, c.transform, work));
                     }
             }
+        }
+
+        /// <summary>
+        /// What the serializer leaves in a field that the scene does not set: an empty string, array or
+        /// list, or an instance of a [Serializable] class (a UnityEvent among them) whose fields are
+        /// filled the same way, down to Unity's depth of 10; null for anything else.
+        /// </summary>
+        static object Empty(Type ft, int depth)
+        {
+            if (ft == typeof(string)) return "";
+            if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
+            if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);
+            if (depth > 10 || !ft.IsClass || ft.IsAbstract || !ft.IsSerializable || ft.Namespace?.StartsWith("System") == true || ft.GetConstructor(Type.EmptyTypes) == null) return null;
+            var value = Activator.CreateInstance(ft);
+            foreach (var f in ft.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(IsSerialized))
+                if (f.GetValue(value) == null && !typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(value, Empty(f.FieldType, depth + 1));
+            return value;
         }
 
         /// <summary>Places a script on a new object of the current scene, as a scene author would.</summary>

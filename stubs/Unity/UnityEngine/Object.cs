@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name;
+        public virtual string name { get; set; }
         public HideFlags hideFlags;
         internal bool destroyed;
 
@@ -129,7 +129,6 @@ namespace UnityEngine
                 if (GetComponent(required.m_Type0) == null) AddComponent(required.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
-            c.name = name;
             components.Add(c);
             Engine.ComponentAdded(c);
             return c;
@@ -172,6 +171,8 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject { get; internal set; }
+        /// <summary>A component's name is its GameObject's.</summary>
+        public override string name { get => gameObject.name; set => gameObject.name = value; }
         public Transform transform => gameObject?.transform;
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
