@@ -25,7 +25,7 @@ namespace UnityEngine
 
         readonly string className;
 
-        /// <summary>An Intent's action, type and extras; a chooser's intent is its EXTRA_INTENT.</summary>
+        /// <summary>An Intent's action, data, type and extras; a chooser's intent is its EXTRA_INTENT.</summary>
         public readonly Dictionary<string, object> Extras = new Dictionary<string, object>();
 
         readonly object[] args;
