@@ -524,11 +524,9 @@ public class GameManagerPassAndPlay : MonoBehaviour
                 GameDefaults.MyLog("PredefineMove " + samePositionCounter + " Canmove " + CanMoveCounter.Count);
                 GameDefaults.MyLog("Manual Turn");
                 int anotherCounter = 0;
-                // This reads LOCALPLAYERID, not CurrentTurn. SetMySeat always sets LOCALPLAYERID
-                // to 0, so this counts seat 0's tokens still in the yard (index -1).
                 for (int i = 0; i < 4; i++)
                 {
-                    if (Game[LOCALPLAYERID].Player[i].Index == -1)
+                    if (Game[CurrentTurn].Player[i].Index == -1)
                         anotherCounter++;
                 }
 
@@ -543,8 +541,8 @@ public class GameManagerPassAndPlay : MonoBehaviour
                         StartCoroutine(MovePlayerAuto(CanMoveCounter[0], value));
                         DiceArray.Remove(value);
                         for (int j = 0; j < 4; j++)
-                            Game[LOCALPLAYERID].Player[j].DeActiveMe();
-                        CloseReminingDice(value, LOCALPLAYERID);
+                            Game[CurrentTurn].Player[j].DeActiveMe();
+                        CloseReminingDice(value, CurrentTurn);
                         yield break;
                     }
                 }

@@ -23,8 +23,7 @@ public class WithdrawScript : MonoBehaviour
     private int MaxWithdraw = 9999;
     public Text MinMaxWithdrawText;
     /// <summary>
-    /// Starts at 3 because the panel opens on the bank method, and HideOrShow shows the bank
-    /// objects without calling Select.
+    /// 3 because the panel opens on the bank method; HideOrShow resets it with the bank objects.
     /// </summary>
     private int Selected = 3;
 
@@ -76,6 +75,7 @@ public class WithdrawScript : MonoBehaviour
     public void HideOrShow(bool visible)
     {
         AnimationHandler.instance.SlideAnimation(WithdrawPanel, visible, AnimationType.SlideLeftToRight, 0.7f);
+        Selected = 3;
         Bank.SetActive(true);
         BankDetails.SetActive(true);
         UPI.SetActive(false);

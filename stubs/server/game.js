@@ -365,8 +365,9 @@ module.exports = (ctx) => {
       const user = userOf(socket, data.token);
       const t = tables[String(data.room)];
       const u = t && user && seatOf(t, user);
-      if (u && !t.over && !u.is_left) leave(t, u);
+      // The leaver is out of the room first: the others are told, and its own reply takes it home.
       socket.leave(String(data.room));
+      if (u && !t.over && !u.is_left) leave(t, u);
       reply(ack, { status: 1, message: 'Left the table' });
     });
 

@@ -51,14 +51,15 @@ module.exports = (ctx) => {
     const user = auth(req, res);
     if (!user) return;
     const { name, display_name, state: stateCode, referral_code, avatar } = req.body;
-    if (!name || !display_name) return fail(res, 'Name and display name are required.');
+    // The older form (UpdateProfileScript) sends no display name: the player's own stays.
+    if (!name) return fail(res, 'Name is required.');
     if (referral_code && !user.referred_by) {
       const referrer = state.users.find((u) => u.referral_code === referral_code && u !== user);
       if (!referrer) return fail(res, 'Invalid referral code.');
       user.referred_by = referral_code;
     }
     user.name = name;
-    user.display_name = display_name;
+    if (display_name) user.display_name = display_name;
     if (stateCode !== undefined) user.state = Number(stateCode) || 0;
     if (req.file) {
       const path = `uploads/${user.numeric_id}-${crypto.randomBytes(4).toString('hex')}.png`;

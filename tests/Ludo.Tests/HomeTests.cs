@@ -105,6 +105,17 @@ public class HomeTests : GameTest
     }
 
     [Fact]
+    public void OlderProfileFormSavesNameAndAvatarAndKeepsTheDisplayName()
+    {
+        var mobile = LogIn();
+        var screen = Run("add UpdateProfileScript\ncall UpdateProfileScript.ShowUpdateProfile\ntype UpdateProfileScript.NameField Ravi K\n"
+            + "call UpdateProfileScript.SelectAvatar 3\ncall UpdateProfileScript.PerfoormUpdate\nwait 1\nshow");
+        Assert.Contains("HomeScript/Panel/Content/DisplayName Ravi K", screen);
+        var data = Api("auto_login", new { token = CurrentUser.Token })["data"];
+        Assert.Equal(("Ravi K", "Player" + mobile.Substring(6), 3), ((string)data["name"], (string)data["display_name"], (int)data["avatar"]));
+    }
+
+    [Fact]
     public void EditProfileRefusesAnUnknownReferralCodeAndLocksAKnownOne()
     {
         var code = (string)Api("login", new { mobile_no = NewAccount(), password = "secret1" })["data"]["referral_code"];

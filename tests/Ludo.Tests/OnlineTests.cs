@@ -327,8 +327,9 @@ public class OnlineTests : GameTest, IDisposable
     public void LeavingReturnsHomeAndEndsATwoPlayerGameForTheOther()
     {
         var peer = TwoPlayerGame(10);
-        Run("call OnLineGameManager.Action_Open_Exit\nwait 0.2\ncall OnLineGameManager.Action_Exit_Yes\nwait 1");
+        var screen = Run("call OnLineGameManager.Action_Open_Exit\nwait 0.2\ncall OnLineGameManager.Action_Exit_Yes\nwait 1\nshow");
         Assert.Equal("MainScene", Run("scene").Trim());
+        Assert.DoesNotContain("You loss your all life", screen);
         Assert.Equal(0, (int)Await(peer, "playerLeft")["position"]);
         var winner = Await(peer, "end_game")["game_data"].First(p => (int)p["rank"] == 1);
         Assert.Equal((2, 18f), ((int)winner["player_index"], (float)winner["amount"]));

@@ -112,6 +112,24 @@ public class PassAndPlayTests : LocalGameTest
     }
 
     [Fact]
+    public void ASeatWithFourTokensOutPicksWhichMovesWhileSeatZerosAreInTheYard()
+    {
+        var game = Start(3, "Ann", "Bob", "Cat");
+        Roll(0, 2);
+        Turn(1);
+        Roll(1, 2);
+        Turn(2);
+        var yellow = game.Game[2].Player;
+        for (int token = 0; token < 4; token++) Place(game.Game, 2, token, 3 + 5 * token);
+        Roll(2, 1);
+        Run("wait 0.5");
+        Assert.Equal(new[] { 3, 8, 13, 18 }, yellow.Select(p => p.Index));
+        Run("call GameManagerPassAndPlay.Action_MovePlayer 2");
+        Until(() => yellow[2].Index == 14);
+        Assert.Equal(new[] { 3, 8, 14, 18 }, yellow.Select(p => p.Index));
+    }
+
+    [Fact]
     public void AllTokensHomeRanksPlayersByPointsThenExitReturnsToMainScene()
     {
         var game = Start(3, "Ann", "Bob", "Cat");

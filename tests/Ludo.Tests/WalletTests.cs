@@ -93,6 +93,20 @@ public class WalletTests : GameTest
     }
 
     [Fact]
+    public void ReopenedOnTheBankFormAfterUpiAWithdrawalGoesToTheBank()
+    {
+        LogInWithWinnings(500);
+        Run("call HomeScript.WithdrawBtn\nwait 0.5\ncall WithdrawScript.Select UPI\ncall WithdrawScript.HideOrShow false\ncall HomeScript.WithdrawBtn\nwait 0.5\n" +
+            "type WithdrawScript.Amount 200\ntype WithdrawScript.AccountHolderName Ann\ntype WithdrawScript.AccountNumber 12345\n" +
+            "type WithdrawScript.ConfirmAccountNumber 12345\ntype WithdrawScript.IFSC BANK0001\ncall WithdrawScript.WithdrawBtn\n" +
+            "wait 0.5\ncall MobileVerificationScript.send_withdraw_otp\nwait 0.5");
+        var otp = Api("send_withdraw_otp", new { token = Token })["data"]["otp"];
+        var screen = Run($"type MobileVerificationScript.Otp {otp}\ncall MobileVerificationScript.withdrawal_request\nwait 0.5\n" +
+            "call HomeScript.WithdrawHistoryBtn\nwait 0.5\nshow");
+        Shows(screen, "Toast: Your Money Successfully Withdraw", "TxnSource BANK");
+    }
+
+    [Fact]
     public void WithdrawRefusesOutOfRangeAmountsWrongOtpsAndUnverifiedDetails()
     {
         LogInWithWinnings(150);
