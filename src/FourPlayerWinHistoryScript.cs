@@ -40,6 +40,11 @@ public class FourPlayerWinHistoryScript : MonoBehaviour
     private void OnFourPlayerWinsHistoryRequestProcessed(string json, bool success)
     {
         LoadingScript.Hide();
+        if (!success)
+        {
+            Toast.Show("Something went wrong.");
+            return;
+        }
         PlayerWiseHistoryModelScript.PlayerWiseHistoryResponse response = PlayerWiseHistoryModelScript.PlayerWiseHistoryResponse.FromJson(json);
         if (response.Status == 1)
         { 
@@ -47,12 +52,12 @@ public class FourPlayerWinHistoryScript : MonoBehaviour
             {
                 foreach (Transform item in RecordScroller)
                 {
-                    item.gameObject.SetActive(false);
+                    Destroy(item.gameObject);
                 }
             }
             if (response.Data.Count == 0)
             {
-                NoRecordsText.gameObject.SetActive(true);
+                NoRecordsText.gameObject.SetActive(CurrentPage == 1);
             }
             else
             {
@@ -78,7 +83,7 @@ public class FourPlayerWinHistoryScript : MonoBehaviour
             }
             else
             {
-                NoRecordsText.gameObject.SetActive(true);
+                NoRecordsText.gameObject.SetActive(CurrentPage == 1);
             }
             CurrentPage++;
             TotalPages = response.TotalPages;

@@ -38,14 +38,17 @@ public class PrivateTableWinHistoryScript : MonoBehaviour
     void OnPrivateTableWinHistoryRequestProcessed(string json, bool success)
     {
         LoadingScript.Hide();
+        if (!success)
+        {
+            Toast.Show("Something went wrong.");
+            return;
+        }
         PrivateTableWinHistoryModel.PrivateTableWinHistoryResponse response = PrivateTableWinHistoryModel.PrivateTableWinHistoryResponse.FromJson(json);
         if (response.Status == 1)
         {
-            // Old rows are hidden rather than destroyed, so they accumulate under the scroller
-            // over repeated loads.
             foreach (Transform record in RecordScroller)
             {
-                record.gameObject.SetActive(false);
+                Destroy(record.gameObject);
             }
             if (response.Data.Count == 0)
             {

@@ -46,6 +46,11 @@ public class TwoPlayerWinHistoryScript : MonoBehaviour
     private void OnTwoPlayerWinsHistoryRequestProcessed(string json, bool success)
     {
         LoadingScript.Hide();
+        if (!success)
+        {
+            Toast.Show("Something went wrong.");
+            return;
+        }
 
         PlayerWiseHistoryModelScript.PlayerWiseHistoryResponse playerWiseHistoryResponse = PlayerWiseHistoryModelScript.PlayerWiseHistoryResponse.FromJson(json);
         if (playerWiseHistoryResponse.Status == 1)
@@ -54,14 +59,14 @@ public class TwoPlayerWinHistoryScript : MonoBehaviour
             if (CurrentPage == 1)
                 foreach (Transform child in RecordScroller)
                 {
-                    child.gameObject.SetActive(false);
+                    Destroy(child.gameObject);
                 }
 
-            // Checked per page, so an empty last page shows "no records" even if earlier pages had
-            // rows.
+            // Only an empty first page shows "no records"; an empty later page keeps the rows of the
+            // pages before it.
             if (playerWiseHistoryResponse.Data.Count == 0)
             {
-                NoRecordsText.gameObject.SetActive(true);
+                NoRecordsText.gameObject.SetActive(CurrentPage == 1);
             }
             else
             {
@@ -94,7 +99,7 @@ public class TwoPlayerWinHistoryScript : MonoBehaviour
             }
             else
             {
-                NoRecordsText.gameObject.SetActive(true);
+                NoRecordsText.gameObject.SetActive(CurrentPage == 1);
             }
 
             // Requests the next page at once while it is within TotalPages; a failed page ends the
