@@ -77,14 +77,19 @@ public class InvitedFriendsScript : MonoBehaviour
     void OnInvitedFriendsRequestProcessed(string json, bool success)
     {
         LoadingScript.Hide();
+        if (!success)
+        {
+            Toast.Show("Something went wrong.");
+            return;
+        }
         InvitedFriendsModel.InvitedFriendsResponse model = InvitedFriendsModel.InvitedFriendsResponse.FromJson(json);
 
         if (model.Status == 1)
         {
-            //Hide old instances
+            //Destroy old instances
             foreach (Transform item in InvitedFriendsScroller)
             {
-                item.gameObject.SetActive(false);
+                Destroy(item.gameObject);
             }
 
             //Toal Commission
@@ -104,7 +109,7 @@ public class InvitedFriendsScript : MonoBehaviour
                 InvitedFriendsitemscript model1 = item.GetComponent<InvitedFriendsitemscript>();
                 model1.SrNo.text = (i+1).ToString();
                 
-                if (model.Data[i].Name.ToString() != "")
+                if (!string.IsNullOrEmpty(model.Data[i].Name))
                     model1.Name.text = model.Data[i].Name.ToString();
                 else 
                     model1.Name.text = "Unnamed";

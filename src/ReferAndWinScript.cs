@@ -154,6 +154,11 @@ public class ReferAndWinScript : MonoBehaviour
     void OnLeaderboardRequestProcessed(string json, bool success)
     {
         LoadingScript.Hide();
+        if (!success)
+        {
+            Toast.Show("Something went wrong.");
+            return;
+        }
         var resp = LeaderboardModelScript.LeaderboardResponse.FromJson(json);
         if (resp.Status == 1)
         {
@@ -172,7 +177,7 @@ public class ReferAndWinScript : MonoBehaviour
                 view.BG.sprite = (i == 0) ? Gold : (i == 1) ? Silver : (i == 2) ? Bronze : Wrost;
                 if(CurrentUser.NumericId == resp.Data[i].NumericId) { view.BG.sprite = Self; SelfCheck = true; }
                 view.SetSrNo(resp.Data[i].Rank);
-                if (resp.Data[i].Name.ToString() != "")
+                if (!string.IsNullOrEmpty(resp.Data[i].Name))
                 {
                     view.Name.text = resp.Data[i].Name.ToString();
                 }
@@ -220,6 +225,11 @@ public class ReferAndWinScript : MonoBehaviour
     void OnReferListRequestProcessed(string json, bool success)
     {
         LoadingScript.Hide();
+        if (!success)
+        {
+            Toast.Show("Something went wrong.");
+            return;
+        }
         var resp = ReferListModel.ReferListResponse.FromJson(json);
         if (resp.Status == 1)
         {
@@ -235,13 +245,13 @@ public class ReferAndWinScript : MonoBehaviour
                 Leaderboarditemscript view = NewObj.GetComponent<Leaderboarditemscript>() as Leaderboarditemscript;
                 view.BG.sprite = (i == 0) ? Gold : (i == 1) ? Silver : (i == 2) ? Bronze : Wrost;
                 view.SetSrNo(i + 1);
-                if (resp.Data[i].Name.ToString() != "")
+                if (!string.IsNullOrEmpty(resp.Data[i].Name))
                 {
                     view.Name.text = resp.Data[i].Name.ToString();
                 }
                 else
                 {
-                    view.Name.text = "User_" + CurrentUser.UserName;
+                    view.Name.text = "Unnamed";
                 }
                 view.Balance.text = resp.Data[i].Amount.ToString();
                 if (resp.Data[i].Profile == "")

@@ -66,7 +66,6 @@ public class ScratchCardScript : MonoBehaviour
             if (SCManager.Progress.GetProgress() > 0.3)
             {
                 SCManager.Card.FillInstantly();
-                LoadScratchCardList();
                 CurrentUser.MainWallet += float.Parse(Amount);
                 HomeScript.instance.Balance.text = CurrentUser.Balance.ToString();
                 CardScratch(Id);
@@ -91,6 +90,11 @@ public class ScratchCardScript : MonoBehaviour
     void OnScratchCardListRequestProcessed(string json, bool success)
     {
         LoadingScript.Hide();
+        if (!success)
+        {
+            Toast.Show("Something went wrong.");
+            return;
+        }
         var resp = ScratchCardListModel.ScratchCardListResponse.FromJson(json);
         string myString = resp.Total.ToString();
         TotalEarnings.text = myString;
@@ -99,7 +103,7 @@ public class ScratchCardScript : MonoBehaviour
         {
             foreach (Transform item in RecordScroller)
             {
-                item.gameObject.SetActive(false);
+                Destroy(item.gameObject);
             }
 
 
@@ -169,6 +173,13 @@ public class ScratchCardScript : MonoBehaviour
 
     void OnScratchRewardRequestProcessed(string json, bool success)
     {
+        // The list is reloaded once the server has the scratch, so the card shows scratched.
+        LoadScratchCardList();
+        if (!success)
+        {
+            Toast.Show("Something went wrong.");
+            return;
+        }
         var resp = ScratchRewardModel.ScratchRewardResponse.FromJson(json);
         if (resp.Status != 1)
         {

@@ -41,6 +41,23 @@ public class HistoryTests : GameTest
     }
 
     [Fact]
+    public void AWinHistoryThatCannotBeLoadedSaysSo()
+    {
+        LogInAs(Aarav);
+        var hosts = System.Environment.GetEnvironmentVariable("LUDO_HOSTS");
+        // The API's port is closed: the request fails with a connection error.
+        System.Environment.SetEnvironmentVariable("LUDO_HOSTS", "127.0.0.1:3012=127.0.0.1:9");
+        try
+        {
+            Assert.Contains("Toast: Something went wrong.", Run("call ProfileScript.FourPlayerWinsBtn\nwait 1\nshow"));
+        }
+        finally
+        {
+            System.Environment.SetEnvironmentVariable("LUDO_HOSTS", hosts);
+        }
+    }
+
+    [Fact]
     public void PrivateTableHistoryShowsItsGames()
     {
         LogInAs(Aarav);
@@ -109,6 +126,19 @@ public class HistoryTests : GameTest
         Shows(screen, rows, "Total ₹5", "Name Meera");
         Assert.DoesNotContain(rows + "Total ₹25", screen);
         Assert.DoesNotContain(rows + "Name Diya", screen);
+    }
+
+    [Fact]
+    public void AnInvitedFriendWithoutANameIsListedAsUnnamed()
+    {
+        var mobile = NewAccount();
+        var code = (string)Api("login", new { mobile_no = mobile, password = "secret1" })["data"]["referral_code"];
+        var friend = NewAccount();
+        Api("profile_update", new { token = LogInToken(friend), name = "Friend", referral_code = code });
+        ServerFixture.Ledger($"unnamed {friend}");
+        LogInAs(mobile);
+        var screen = Run("call InvitedFriendsScript.HideOrShow True\nwait 1\nshow");
+        Assert.Contains("InvitedFriendsPanel/Content/InvitedFriendsScroller/InvitedFriendsRecord(Clone)/Name Unnamed", screen);
     }
 
     [Fact]
