@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Server reply listing entry fees; Fee arrives as a string and must be parsed before arithmetic.
 /// </summary>
-public class EntryFeeModel : MonoBehaviour
+public class EntryFeeModel
 {
     [JsonProperty("status")]
     public int Status;

@@ -141,6 +141,7 @@ public class ObviRixPrivateScript : MonoBehaviour
             Destroy(t.gameObject);
         }
 
+        SelectedIndex = 0;
         int i = 0;
         foreach (var item in LiveUsersModel.Private)
         {
@@ -251,6 +252,11 @@ public class ObviRixPrivateScript : MonoBehaviour
     public void LoadPrices(string json, bool success)
     {
         LoadingScript.Hide();
+        if (!success)
+        {
+            Toast.Show("Something went wrong.");
+            return;
+        }
 
         EntryFeeModel entryFeeRequest = EntryFeeModel.FromJson(json);
 
@@ -263,6 +269,7 @@ public class ObviRixPrivateScript : MonoBehaviour
                     Destroy(t.gameObject);
                 }
 
+                SelectedIndex = 0;
                 int i = 0;
                 // Fees arrive as strings and are sorted by numeric value so that "100" comes after
                 // "20".

@@ -232,6 +232,17 @@ public class OnlineTests : GameTest, IDisposable
     }
 
     [Fact]
+    public void AnotherPlayerCountSelectsTheFirstFeeAndThePrivateTableIsCreatedAtIt()
+    {
+        LogIn(mobile => Fund(mobile, 200));
+        Run("call HomeScript.PrivateBtn\nwait 0.5\ncall ObviRixPrivateScript.Select CREATE");
+        ObviRixPrivateScript.instance.RecordScroller.GetChild(1).GetComponent<GamePriceModelScript>().PriceButton.onClick.Invoke();
+        // The list is rebuilt for three players with its first fee selected: the table is made at that fee.
+        Run("call ObviRixPrivateScript.ChangePlayersCount 3\nwait 0.2\ncall ObviRixPrivateScript.CreateGameRoom\nwait 0.5");
+        Assert.Equal(("3", "10"), (JoinGameInfoScript.instance.TotalPlayers.text, JoinGameInfoScript.instance.BetAmount.text));
+    }
+
+    [Fact]
     public void TheKeypadJoinsAPrivateTableByItsCodeAndAnUnknownCodeIsRefused()
     {
         LogIn(mobile => Fund(mobile, 200));
