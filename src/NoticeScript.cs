@@ -37,7 +37,7 @@ public class NoticeScript : MonoBehaviour
         {
             LoadingScript.Hide();
             NoticeModel response = NoticeModel.FromJson(json);
-            if (response.Status == 1)
+            if (status && response.Status == 1 && response.Data.Count > 0)
             {
                 NoticeText.text = response.Data.First().Notice;
                 // The badge stays lit only while the newest notice differs from the one last

@@ -50,9 +50,12 @@ public class PromotionalPopup : MonoBehaviour
         WWW www = new WWW(imageUrl);
 
         yield return www;
-        // The texture is shown whether or not the download succeeded; no error check is made.
-        tex = www.texture;
-
-        ShowPromotionalPopup(tex);
+        // Only a downloaded image is shown; a failed download leaves the popup for a later one.
+        if (string.IsNullOrEmpty(www.error))
+        {
+            tex = www.texture;
+            ShowPromotionalPopup(tex);
+        }
+        www.Dispose();
     }
 }

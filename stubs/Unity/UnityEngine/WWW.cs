@@ -10,7 +10,7 @@ using UnityEngine.Networking;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, System.IDisposable
     {
         readonly UnityWebRequest request;
 
@@ -28,6 +28,8 @@ namespace UnityEngine
         public string error => !isDone || request.result == UnityWebRequest.Result.Success ? null : request.error.Replace("HTTP/1.1 ", "");
         public string text => isDone ? request.downloadHandler.text : "";
         public byte[] bytes => (isDone ? request.downloadHandler.data : null) ?? new byte[0];
+
+        public void Dispose() => request.Dispose();
 
         public Texture2D texture
         {
