@@ -44,9 +44,9 @@ public class AppUpdateScript : MonoBehaviour
 
     public void CheckForUpdate()
     {
-        try
+        WebRequestHandler.instance.Get(Constants.UpdateCheck, (json, success) =>
         {
-            WebRequestHandler.instance.Get(Constants.UpdateCheck, (json, success) =>
+            try
             {
                 UpdateResponse response = JsonConvert.DeserializeObject<UpdateResponse>(json);
                 if (response.status == 1)
@@ -73,12 +73,12 @@ public class AppUpdateScript : MonoBehaviour
                 {
                     OnFailed("Failed to check for updates. \nError: " + response.message);
                 }
-            });
-        }
-        catch (Exception e)
-        {
-            OnFailed("Something went wrong! \nError: " + e.Message);
-        }
+            }
+            catch (Exception e)
+            {
+                OnFailed("Something went wrong! \nError: " + e.Message);
+            }
+        });
     }
 
     private IEnumerator StartDownloading()

@@ -157,6 +157,11 @@ public class AccountTests : GameTest
             var screen = Run("wait 2\nshow");
             Assert.Contains("FailedUiText Failed to check for updates.  / Error: Not found", screen);
             Assert.Equal("Splash", Run("scene").Trim());
+
+            // No server answers: the failure shows too.
+            Constants.UpdateCheck = "http://127.0.0.1:1/update_app";
+            Host.Start(DataPath);
+            Assert.Contains("FailedUiText Something went wrong!", Run("wait 2\nshow"));
         }
         finally
         {
