@@ -85,6 +85,11 @@ public class ForgotPasswordScript : MonoBehaviour
     void OnOTPRequestProcessed(string json, bool success)
     {
         LoadingScript.Hide();
+        if (!success)
+        {
+            Toast.Show("Something went wrong!");
+            return;
+        }
         OtpResponse OTPResponse = OtpResponse.FromJson(json);
         if (OTPResponse.Status == 1)
         {

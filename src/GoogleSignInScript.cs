@@ -24,7 +24,7 @@ public class GoogleSignInScript : MonoBehaviour
 
     public void GoogleSignInBtn()
     {
-        GoogleSignIn.DefaultInstance.SignIn().ContinueWith(OnSignInFinished);
+        GoogleSignIn.DefaultInstance.SignIn().ContinueWith(OnSignInFinished, System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext());
     }
 
     internal void OnSignInFinished(System.Threading.Tasks.Task<GoogleSignInUser> task)
@@ -67,6 +67,11 @@ public class GoogleSignInScript : MonoBehaviour
     void OnSignInRequestProcessed(string json, bool success)
     {
         LoadingScript.Hide();
+        if (!success)
+        {
+            Toast.Show("Something went wrong!");
+            return;
+        }
         LoginModel.LoginResponse model = LoginModel.LoginResponse.FromJson(json);
         if(model.Status == 1 || model.Status == 2)
         {
@@ -116,7 +121,7 @@ public class GoogleSignInScript : MonoBehaviour
 
     public void SilentGoogleSignIn()
     {
-        GoogleSignIn.DefaultInstance.SignInSilently().ContinueWith(OnSignInFinished);
+        GoogleSignIn.DefaultInstance.SignInSilently().ContinueWith(OnSignInFinished, System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext());
     }
 
     public void GoogleSignOut()

@@ -97,6 +97,11 @@ public class RegistrationScript : MonoBehaviour
     void OnSendOtpRequestProcessed(string json, bool success)
     {
         LoadingScript.Hide();
+        if (!success)
+        {
+            Toast.Show("Something went wrong!");
+            return;
+        }
         var resp = SendOtpModelScript.SendOtpResponse.FromJson(json);
         if (resp.Status == 1)
         {
@@ -165,6 +170,11 @@ public class RegistrationScript : MonoBehaviour
     void OnSignUpRequestProcessed(string json, bool success)
     {
         LoadingScript.Hide();
+        if (!success)
+        {
+            Toast.Show("Something went wrong!");
+            return;
+        }
         var resp = SignUpModelScript.SignUpResponse.FromJson(json);
         if (resp.Status == 1)
         {

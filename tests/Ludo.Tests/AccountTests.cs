@@ -120,6 +120,25 @@ public class AccountTests : GameTest
     }
 
     [Fact]
+    public void UnreachableServerOnSignInOrOtpRequestShowsAFailure()
+    {
+        var (signIn, sendOtp) = (Constants.GoogleSignIn, Constants.SendOtp);
+        Constants.GoogleSignIn = "http://127.0.0.1:1/google_login";
+        Constants.SendOtp = "http://127.0.0.1:1/send_otp";
+        try
+        {
+            Assert.Contains("Toast: Something went wrong!", Run("wait 2\ncall GoogleSignInScript.GoogleSignInBtn\nwait 1\nshow"));
+            Assert.True(LoginScript.instance.LoginPanel.activeInHierarchy);
+
+            Assert.Contains("Toast: Something went wrong!", Run($"call LoginScript.SignUpBtn\nwait 1\ntype RegistrationScript.MobileNumber {nextMobile++}\ncall RegistrationScript.SendOtpBtn\nwait 1\nshow"));
+        }
+        finally
+        {
+            (Constants.GoogleSignIn, Constants.SendOtp) = (signIn, sendOtp);
+        }
+    }
+
+    [Fact]
     public void MaintenanceNoteShowsOnHome()
     {
         Api("admin/settings", new { undermaintenance = "Y", note = "Back at noon." });
