@@ -148,14 +148,20 @@ public class ForgotPasswordScript : MonoBehaviour
     }
     void OnResetPasswordRequestProcessed(string json, bool success)
     {
+        if (!success)
+        {
+            LoadingScript.Hide();
+            Toast.Show("Something went wrong!");
+            return;
+        }
         ResetPasswordModel.ResetPasswordResponse OTPResponse = ResetPasswordModel.ResetPasswordResponse.FromJson(json);
         LoadingScript.Hide();
         if (OTPResponse.Status == 1)
         {
-            HideOrShow(false);
             PlayerPrefs.SetString("MobileNum", MobileNumber.text);
             PlayerPrefs.SetString("password", Password.text);
             PlayerPrefs.Save();
+            HideOrShow(false);
             LoginScript.instance.HideOrShow(true);
         }
         else

@@ -64,6 +64,7 @@ public class AccountTests : GameTest
         Run($"wait 2\ncall LoginScript.ForgotPasswordBtn\nwait 1\ntype ForgotPasswordScript.MobileNumber {mobile}\ncall ForgotPasswordScript.OtpBtn\nwait 1");
         Run($"type ForgotPasswordScript.Otp {Sms(mobile)}\ntype ForgotPasswordScript.Password newpass1\ncall ForgotPasswordScript.SubmitBtn\nwait 1");
         Assert.False(ForgotPasswordScript.instance.ForgotPasswordPanel.activeInHierarchy);
+        Assert.Equal(mobile, PlayerPrefs.GetString("MobileNum"));
 
         Assert.Equal(0, (int)Api("login", new { mobile_no = mobile, password = "secret1" })["status"]);
         Run($"type LoginScript.MobileNumber {mobile}\ntype LoginScript.Password newpass1\ncall LoginScript.LoginBtn\nwait 2");
