@@ -316,7 +316,7 @@ public class ProfileSelection : MonoBehaviour
     }
 
     /// <summary>
-    /// Starts at 1 so a user who never picks an avatar still sends avatar 1 on save.
+    /// Starts at 0, no avatar, so a save sends an avatar only when one is loaded or picked.
     /// </summary>
-    int selectedIndex = 1;
+    int selectedIndex = 0;
 }

@@ -93,6 +93,14 @@ public class HomeTests : GameTest
             Assert.Equal(640, HomeScript.instance.userProfile.sprite.texture.width);
             Assert.Same(HomeScript.instance.userProfile.sprite, ProfileScript.Instance.userProfile.sprite);
 
+            // After a game MainScene loads afresh; saving only a new name keeps the photo.
+            var photo = CurrentUser.ProfilePic;
+            Run("call HomeScript.LocalGameBtn\ncall LocalGameScript.ComputerGameBtn\nwait 0.8\ncall VSComputerScript.PlayBtn\nwait 1\n"
+                + "call GameManager.MainSceneBtn\nwait 0.1\ncall ExitLobbyScript.ExitBtn\nwait 3");
+            Run("call HomeScript.ProfileBtn\nwait 1\ncall ProfileScript.EditBtn\nwait 1\ntype ProfileSelection.Name Asha R\ncall ProfileSelection.SaveBtn\nwait 1");
+            Assert.Equal("Asha R", CurrentUser.Name);
+            Assert.Equal(photo, CurrentUser.ProfilePic);
+
             Run("call ProfileScript.EditBtn\nwait 1\ncall ProfileSelection.SelectImage 3\ncall ProfileSelection.SaveBtn\nwait 1");
             Assert.Equal("", CurrentUser.ProfilePic);
             Assert.Equal("avatar3", HomeScript.instance.userProfile.sprite.name);
