@@ -109,7 +109,7 @@ public class UpdateProfileScript : MonoBehaviour
         if (www.text != null && www.text != "")
         {
             var dict = Json.Deserialize(www.text) as Dictionary<string, object>;
-            int TStatus = int.Parse(dict["status"].ToString());
+            int TStatus = dict != null && dict.ContainsKey("status") ? int.Parse(dict["status"].ToString()) : 0;
 
             if (TStatus == 1)
             {

@@ -121,6 +121,20 @@ public class HomeTests : GameTest
         Assert.Contains("HomeScript/Panel/Content/DisplayName Ravi K", screen);
         var data = Api("auto_login", new { token = CurrentUser.Token })["data"];
         Assert.Equal(("Ravi K", "Player" + mobile.Substring(6), 3), ((string)data["name"], (string)data["display_name"], (int)data["avatar"]));
+
+        // A reply that is not JSON (the media server's page) leaves the form open and hides the loading screen.
+        var update = Constants.UpdateProfile;
+        Constants.UpdateProfile = Constants.MediaURL + "/profile_update";
+        try
+        {
+            Run("call UpdateProfileScript.ShowUpdateProfile\ncall UpdateProfileScript.PerfoormUpdate\nwait 2.5");
+            Assert.False(LoadingScript.instance.Panel.activeSelf);
+            Assert.True(UpdateProfileScript.instance.Panel.activeSelf);
+        }
+        finally
+        {
+            Constants.UpdateProfile = update;
+        }
     }
 
     [Fact]
