@@ -100,17 +100,16 @@ public class LoginScript : MonoBehaviour
     }
 
     /// <summary>
-    /// The response is parsed before the try block, so a body that cannot be parsed is not caught
-    /// by the catch below.
+    /// The response is parsed inside the try block, so an empty body or one that cannot be parsed
+    /// ends in the catch below.
     /// </summary>
     void OnLoginRequestProcessed(string json, bool success)
     {
         LoadingScript.Hide();
 
-        LoginModel.LoginResponse loginResponse = LoginModel.LoginResponse.FromJson(json);
-
         try
         {
+            LoginModel.LoginResponse loginResponse = LoginModel.LoginResponse.FromJson(json);
             // Both status 1 and status 2 count as a successful sign-in.
             if (loginResponse.Status == 1 || loginResponse.Status == 2)
             {
