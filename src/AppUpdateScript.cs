@@ -107,6 +107,7 @@ public class AppUpdateScript : MonoBehaviour
         {
             OnFailed("Failed to download update. \nError: " + www.error);
         }
+        www.Dispose();
     }
 
     public void InstallAPK()

@@ -93,6 +93,7 @@ public class GameApiManager : MonoBehaviour
                 Debug.Log("### Failed Scu " + www.error);
                 Debug.Log("### Data : " + Mystring);
             }
+            www.Dispose();
         }
 
         yield return new WaitForSeconds(1);
@@ -123,5 +124,6 @@ public class GameApiManager : MonoBehaviour
             Debug.Log("### Failed Scu " + www.error);
             Debug.Log("### Data : " + MyString);
         }
+        www.Dispose();
     }
 }

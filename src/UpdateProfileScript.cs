@@ -132,6 +132,7 @@ public class UpdateProfileScript : MonoBehaviour
                 CloseUpdateProfile();
             }
         }
+        www.Dispose();
         OBTATIAHud.Instance.HudHide();
     }
 
@@ -157,10 +158,12 @@ public class UpdateProfileScript : MonoBehaviour
 
         yield return www;
 
+        Texture2D texture = www.texture;
         foreach (RawImage image in ProfileImages)
         {
-            image.texture = www.texture;
+            image.texture = texture;
         }
+        www.Dispose();
     }
 
 }
