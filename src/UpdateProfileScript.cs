@@ -65,6 +65,7 @@ public class UpdateProfileScript : MonoBehaviour
     {
         SelectedAvatar = avatar;
 
+        if (imageTexture != null) Destroy(imageTexture);
         imageTexture = null;
         ProfileImage.texture = AddTexture;
 
