@@ -14,6 +14,11 @@ public class WebCamPhotoCamera : MonoBehaviour
         webCamTexture.Play();
     }
 
+    void OnDestroy()
+    {
+        if (webCamTexture != null) webCamTexture.Stop();
+    }
+
     IEnumerator TakePhoto()
     {
         yield return new WaitForEndOfFrame();
