@@ -65,6 +65,7 @@ public class UpdateProfileScript : MonoBehaviour
     {
         SelectedAvatar = avatar;
 
+        if (imageTexture != null) Destroy(imageTexture);
         imageTexture = null;
         ProfileImage.texture = AddTexture;
 
@@ -109,7 +110,7 @@ public class UpdateProfileScript : MonoBehaviour
         if (www.text != null && www.text != "")
         {
             var dict = Json.Deserialize(www.text) as Dictionary<string, object>;
-            int TStatus = int.Parse(dict["status"].ToString());
+            int TStatus = dict != null && dict.ContainsKey("status") ? int.Parse(dict["status"].ToString()) : 0;
 
             if (TStatus == 1)
             {
@@ -132,6 +133,7 @@ public class UpdateProfileScript : MonoBehaviour
                 CloseUpdateProfile();
             }
         }
+        www.Dispose();
         OBTATIAHud.Instance.HudHide();
     }
 
@@ -157,10 +159,12 @@ public class UpdateProfileScript : MonoBehaviour
 
         yield return www;
 
+        Texture2D texture = www.texture;
         foreach (RawImage image in ProfileImages)
         {
-            image.texture = www.texture;
+            image.texture = texture;
         }
+        www.Dispose();
     }
 
 }

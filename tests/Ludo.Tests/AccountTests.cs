@@ -64,6 +64,7 @@ public class AccountTests : GameTest
         Run($"wait 2\ncall LoginScript.ForgotPasswordBtn\nwait 1\ntype ForgotPasswordScript.MobileNumber {mobile}\ncall ForgotPasswordScript.OtpBtn\nwait 1");
         Run($"type ForgotPasswordScript.Otp {Sms(mobile)}\ntype ForgotPasswordScript.Password newpass1\ncall ForgotPasswordScript.SubmitBtn\nwait 1");
         Assert.False(ForgotPasswordScript.instance.ForgotPasswordPanel.activeInHierarchy);
+        Assert.Equal(mobile, PlayerPrefs.GetString("MobileNum"));
 
         Assert.Equal(0, (int)Api("login", new { mobile_no = mobile, password = "secret1" })["status"]);
         Run($"type LoginScript.MobileNumber {mobile}\ntype LoginScript.Password newpass1\ncall LoginScript.LoginBtn\nwait 2");
@@ -120,6 +121,25 @@ public class AccountTests : GameTest
     }
 
     [Fact]
+    public void UnreachableServerOnSignInOrOtpRequestShowsAFailure()
+    {
+        var (signIn, sendOtp) = (Constants.GoogleSignIn, Constants.SendOtp);
+        Constants.GoogleSignIn = "http://127.0.0.1:1/google_login";
+        Constants.SendOtp = "http://127.0.0.1:1/send_otp";
+        try
+        {
+            Assert.Contains("Toast: Something went wrong!", Run("wait 2\ncall GoogleSignInScript.GoogleSignInBtn\nwait 1\nshow"));
+            Assert.True(LoginScript.instance.LoginPanel.activeInHierarchy);
+
+            Assert.Contains("Toast: Something went wrong!", Run($"call LoginScript.SignUpBtn\nwait 1\ntype RegistrationScript.MobileNumber {nextMobile++}\ncall RegistrationScript.SendOtpBtn\nwait 1\nshow"));
+        }
+        finally
+        {
+            (Constants.GoogleSignIn, Constants.SendOtp) = (signIn, sendOtp);
+        }
+    }
+
+    [Fact]
     public void MaintenanceNoteShowsOnHome()
     {
         Api("admin/settings", new { undermaintenance = "Y", note = "Back at noon." });
@@ -157,6 +177,11 @@ public class AccountTests : GameTest
             var screen = Run("wait 2\nshow");
             Assert.Contains("FailedUiText Failed to check for updates.  / Error: Not found", screen);
             Assert.Equal("Splash", Run("scene").Trim());
+
+            // No server answers: the failure shows too.
+            Constants.UpdateCheck = "http://127.0.0.1:1/update_app";
+            Host.Start(DataPath);
+            Assert.Contains("FailedUiText Something went wrong!", Run("wait 2\nshow"));
         }
         finally
         {

@@ -93,6 +93,14 @@ public class HomeTests : GameTest
             Assert.Equal(640, HomeScript.instance.userProfile.sprite.texture.width);
             Assert.Same(HomeScript.instance.userProfile.sprite, ProfileScript.Instance.userProfile.sprite);
 
+            // After a game MainScene loads afresh; saving only a new name keeps the photo.
+            var photo = CurrentUser.ProfilePic;
+            Run("call HomeScript.LocalGameBtn\ncall LocalGameScript.ComputerGameBtn\nwait 0.8\ncall VSComputerScript.PlayBtn\nwait 1\n"
+                + "call GameManager.MainSceneBtn\nwait 0.1\ncall ExitLobbyScript.ExitBtn\nwait 3");
+            Run("call HomeScript.ProfileBtn\nwait 1\ncall ProfileScript.EditBtn\nwait 1\ntype ProfileSelection.Name Asha R\ncall ProfileSelection.SaveBtn\nwait 1");
+            Assert.Equal("Asha R", CurrentUser.Name);
+            Assert.Equal(photo, CurrentUser.ProfilePic);
+
             Run("call ProfileScript.EditBtn\nwait 1\ncall ProfileSelection.SelectImage 3\ncall ProfileSelection.SaveBtn\nwait 1");
             Assert.Equal("", CurrentUser.ProfilePic);
             Assert.Equal("avatar3", HomeScript.instance.userProfile.sprite.name);
@@ -113,6 +121,20 @@ public class HomeTests : GameTest
         Assert.Contains("HomeScript/Panel/Content/DisplayName Ravi K", screen);
         var data = Api("auto_login", new { token = CurrentUser.Token })["data"];
         Assert.Equal(("Ravi K", "Player" + mobile.Substring(6), 3), ((string)data["name"], (string)data["display_name"], (int)data["avatar"]));
+
+        // A reply that is not JSON (the media server's page) leaves the form open and hides the loading screen.
+        var update = Constants.UpdateProfile;
+        Constants.UpdateProfile = Constants.MediaURL + "/profile_update";
+        try
+        {
+            Run("call UpdateProfileScript.ShowUpdateProfile\ncall UpdateProfileScript.PerfoormUpdate\nwait 2.5");
+            Assert.False(LoadingScript.instance.Panel.activeSelf);
+            Assert.True(UpdateProfileScript.instance.Panel.activeSelf);
+        }
+        finally
+        {
+            Constants.UpdateProfile = update;
+        }
     }
 
     [Fact]
