@@ -23,7 +23,6 @@ namespace UnityEngine
         }
 
         public override bool keepWaiting => !request.isDone;
-        public void Dispose() => request.Dispose();
         public bool isDone => request.isDone;
         /// <summary>Null on success; "404 Not Found" for an HTTP error, as in Unity.</summary>
         public string error => !isDone || request.result == UnityWebRequest.Result.Success ? null : request.error.Replace("HTTP/1.1 ", "");
