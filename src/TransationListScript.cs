@@ -216,15 +216,19 @@ public class TransationListScript : MonoBehaviour
     {
         // Hidden before parsing so the overlay is gone even when the server reports an error.
         LoadingScript.Hide();
+        if (!success)
+        {
+            Toast.Show("Cannot Process Your Request, Please Try Again Later...");
+            return;
+        }
 
         TransactionsHistoryModel.TransactionsHistoryResponse transactionsHistoryResponse = TransactionsHistoryModel.TransactionsHistoryResponse.FromJson(json);
         if (transactionsHistoryResponse.Status == 1)
         {
-            // Old rows are only deactivated, not destroyed, so each reload adds new rows under the
-            // scroller.
+            // Old rows are destroyed, so each reload leaves only its own rows under the scroller.
             foreach (Transform child in RecordScroller)
             {
-                child.gameObject.SetActive(false);
+                Destroy(child.gameObject);
             }
 
             if (transactionsHistoryResponse.Data.Count == 0)

@@ -1,7 +1,7 @@
 /*
  * Shows the player's withdrawal history. Opening the panel posts the user's token to the history
  * endpoint behind a loading overlay. The callback parses the reply with WithdrawListModel. On
- * status 1 it hides the earlier rows and builds one row per record, filling in status, reference,
+ * status 1 it destroys the earlier rows and builds one row per record, filling in status, reference,
  * method, amount and time; otherwise it toasts the server message.
  */
 using UnityEngine;
@@ -38,18 +38,22 @@ public class WithdrawListScript : MonoBehaviour
 
     private void OnWithdrawHistoryRequestProcessed(string json, bool success)
     {
-        // The overlay is dropped first so it closes whatever the outcome; the success flag is not
-        // read, and the body is parsed either way.
+        // The overlay is dropped first so it closes whatever the outcome; a request that failed has
+        // no reply to parse.
         LoadingScript.Hide();
+        if (!success)
+        {
+            Toast.Show("Cannot Process Your Request, Please Try Again Later...");
+            return;
+        }
 
         WithdrawListModel.WithdrawListResponse withdrawListResponse = WithdrawListModel.WithdrawListResponse.FromJson(json);
         if (withdrawListResponse.Status == 1)
         {
-            // Earlier rows are only deactivated, not destroyed; each refresh instantiates a fresh
-            // set after them.
+            // Earlier rows are destroyed; each refresh instantiates a fresh set.
             foreach (Transform child in RecordScroller)
             {
-                child.gameObject.SetActive(false);
+                Destroy(child.gameObject);
             }
             if (withdrawListResponse.Data.Count == 0)
             {
@@ -84,7 +88,7 @@ public class WithdrawListScript : MonoBehaviour
                         item.TxnStatus.text = "Rejected";
                         item.TxnStatus.color = Color.red;
                     }
-                    item.UTRNumber.text = dt.UtrId.ToString();
+                    item.UTRNumber.text = dt.UtrId;
                     item.TxnSource.text = dt.Mode.ToString().ToUpper();
                     // Amount is a whole number, so 500 shows as ₹500.
                     item.TxnAmount.text = "₹"+ dt.Amount.ToString();

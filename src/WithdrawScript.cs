@@ -274,6 +274,11 @@ public class WithdrawScript : MonoBehaviour
     private void OnSendWithdrawOtpRequestProcessed(string json, bool success)
     {
         LoadingScript.Hide();
+        if (!success)
+        {
+            Toast.Show("Cannot Process Your Request, Please Try Again Later...");
+            return;
+        }
         var response = SendWithdrawOtpModel.SendWithdrawOtpResponse.FromJson(json);
         if (response.Status == 1)
         {
@@ -343,21 +348,27 @@ public class WithdrawScript : MonoBehaviour
 
     private void OnWithdrawRequestProcessed(string json, bool success)
     {
-        // Parsing happens before anything else, so a body that fails to parse stops the loading
-        // spinner from being hidden.
+        // A request that failed has no reply to parse. Otherwise parsing happens before anything
+        // else, so a body that fails to parse stops the loading spinner from being hidden.
+        if (!success)
+        {
+            LoadingScript.Hide();
+            Toast.Show("Cannot Process Your Request, Please Try Again Later...");
+            return;
+        }
         var response = WithdrawRequestModel.WithdrawRequestResponse.FromJson(json);
         LoadingScript.Hide();
-        // The entered payout details become the user's saved details whether or not the request
-        // succeeded. Because of this, a retry after a failure skips OTP.
-        if (Selected == 1)
+        // The entered payout details become the user's saved details only when the request
+        // succeeded, so a retry after a failure asks for the OTP again.
+        if (response.Status == 1 && Selected == 1)
         {
             CurrentUser.UPI = UPIID.text;
         }
-        if (Selected == 2)
+        if (response.Status == 1 && Selected == 2)
         {
             CurrentUser.PaytmNumber = MobileNumber.text;
         }
-        if (Selected == 3)
+        if (response.Status == 1 && Selected == 3)
         {
             CurrentUser.AccountHolderName = AccountHolderName.text;
             CurrentUser.AccountNumber = AccountNumber.text;

@@ -89,7 +89,7 @@ module.exports = (ctx) => {
       if (!user.payouts.includes(key)) user.payouts.push(key);
     } else if (!user.payouts.includes(key)) return fail(res, 'Please verify these payout details with an OTP.');
     user.win_wallet -= amount;
-    addTransaction(user, 'withdraw', amount, 'P', { ...details, utr_id: '' });
+    addTransaction(user, 'withdraw', amount, 'P', { ...details, utr_id: null });
     ok(res, wallets(user), 'Withdrawal request submitted');
   });
 

@@ -120,8 +120,10 @@ public class WalletTests : GameTest
         screen = Run("type WithdrawScript.Amount 120\ncall MobileVerificationScript.withdrawal_request\nwait 0.5\n" +
             "call WithdrawScript.WithdrawBtn\nwait 0.5\nshow");
         Assert.Contains("Toast: Invalid OTP.", screen);
-        // The game keeps the details it tried, so it now skips the OTP; the server does not.
-        Shows(screen, "Toast: Please verify these payout details with an OTP.", "HomeScript/Panel/Content/Balance 150");
+        // The details were not verified, so the game asks for the OTP again instead of sending them.
+        Assert.DoesNotContain("Toast: Please verify these payout details with an OTP.", screen);
+        Shows(screen, "MobileVerificationScript/MobileVerificationPanel/Content/Otp [InputField] " + System.Environment.NewLine,
+            "HomeScript/Panel/Content/Balance 150");
     }
 
     [Fact]
@@ -132,8 +134,15 @@ public class WalletTests : GameTest
         WithdrawElsewhere(150);
         var screen = Run("call WithdrawListScript.ShowWithdrawHistory\nwait 0.5\nshow");
         Assert.DoesNotContain("No Records Found", screen);
+        // A pending withdrawal has no UTR yet.
         Shows(screen, "TxnStatus Pending", "TxnSource UPI", "TxnAmount ₹150",
             "DateAndTime " + System.DateTime.Now.ToString("dd/MM/yyyy"));
+
+        var url = Constants.WithdrawHistory;
+        Constants.WithdrawHistory = "http://127.0.0.1:1/withdrawl_history";
+        try { screen = Run("call WithdrawListScript.ShowWithdrawHistory\nwait 0.5\nshow"); }
+        finally { Constants.WithdrawHistory = url; }
+        Assert.Contains("Toast: Cannot Process Your Request, Please Try Again Later...", screen);
     }
 
     [Fact]
