@@ -1,5 +1,5 @@
 /*
- * Logs the data string and parses it with JsonUtility into a list of objects, then logs the item
+ * Logs the data string and parses it with MiniJSON into a list of objects, then logs the item
  * count. It casts the first item to a string-keyed dictionary and logs its Code entry.
  */
 using System.Collections.Generic;
@@ -15,7 +15,7 @@ public class ArrayTes : MonoBehaviour {
 	void Start ()
     {
         Debug.Log(  data);
-        var s = JsonUtility.FromJson<JsonArray>(data);
+        var s = (JsonArray)MiniJSON.Json.Deserialize(data);
         Debug.Log(s.Count);
         var x = (JsonObject)s[0];
         Debug.Log("Code     " + x["Code"]?.ToString());

@@ -214,7 +214,7 @@ public static class ExtensionMethods
     {
         int a = (int)amount;
         string money = a.ToString();
-        if (amount < 0)
+        if (a < 0)
         {
             money = money.Substring(1);
         }
@@ -245,7 +245,7 @@ public static class ExtensionMethods
 
             convertedAmount = convertedAmount + "," + revString[i] + revString[i + 1] + revString[i + 2];
 
-            if (amount < 0)
+            if (a < 0)
             {
                 return "-" + convertedAmount;
             }
@@ -256,7 +256,7 @@ public static class ExtensionMethods
         }
         else
         {
-            if (amount < 0)
+            if (a < 0)
             {
                 return "-" + money;
             }

@@ -1,8 +1,8 @@
 /*
  * Shows and hides a persistent loading overlay. The default ShowHud resets the loader, spins the
  * dice and arms a 20-second timeout; the hide methods stop that timeout before hiding. The spin
- * coroutine polls shouldStopDiceAnim, which HudHide and the timeout set to end it. Only the first
- * instance survives scene loads; later copies destroy themselves in Awake.
+ * coroutine polls shouldStopDiceAnim, which the hide methods and the timeout set to end it. Only
+ * the first instance survives scene loads; later copies destroy themselves in Awake.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -31,6 +31,7 @@ public class OBTATIAHud : MonoBehaviour
     public GameObject Hud;
     public Text HudMessage;
     Coroutine coroutine;
+    Coroutine diceCoroutine;
 
     private void Awake()
     {
@@ -54,7 +55,8 @@ public class OBTATIAHud : MonoBehaviour
         shouldStopDiceAnim = false;
         SoundManager.Instance.TimerSoundoff();
         Loader.fillAmount = 0;
-        StartCoroutine(StartDiceAnimation());
+        if (diceCoroutine != null) StopCoroutine(diceCoroutine);
+        diceCoroutine = StartCoroutine(StartDiceAnimation());
         extraMessage.gameObject.SetActive(false);
         HudMessage.text = Msg;
         Loader.DOFillAmount(1, 4);
@@ -112,6 +114,8 @@ public class OBTATIAHud : MonoBehaviour
     /// </summary>
     public void ShowHud(string Msg, bool shouldShowExtraMessage = false, string extraText = "")
     {
+        // Reset so that a HudHide still pending from before leaves this overlay up.
+        shouldStopDiceAnim = false;
         Loader.fillAmount = 0;
         Loader.DOFillAmount(1, 5.5f);
         if (coroutine != null) StopCoroutine(coroutine);
@@ -131,6 +135,7 @@ public class OBTATIAHud : MonoBehaviour
 
     public void HudHideFailed()
     {
+        shouldStopDiceAnim = true;
         Loader.fillAmount = 0;
         HudMessage.text = "Failed";
         LoadingScript.Hide();
@@ -143,6 +148,8 @@ public class OBTATIAHud : MonoBehaviour
         // The 1 s pause lets the spin loop see the flag and begin settling before the overlay is
         // hidden.
         await Task.Delay(1000);
+        // A ShowHud during the pause reset the flag: that overlay is not this hide's to close.
+        if (!shouldStopDiceAnim) return;
         Loader.DOFillAmount(0, 0);
         Loader.fillAmount = 0;
         LoadingScript.Hide();
@@ -151,6 +158,7 @@ public class OBTATIAHud : MonoBehaviour
 
     public void HudHideSuccess()
     {
+        shouldStopDiceAnim = true;
         Loader.DOFillAmount(0, 0);
         Loader.fillAmount = 0;
         HudMessage.text = "Sccuess";

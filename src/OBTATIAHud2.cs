@@ -52,7 +52,7 @@ public class OBTATIAHud2 : MonoBehaviour
     {
         Loader.fillAmount = 0;
         Loader.DOFillAmount(1, 5.5f);
-        StopCoroutine(coroutine);
+        if (coroutine != null) StopCoroutine(coroutine);
         HudMessage.text = Msg;
         if (shouldShowExtraMessage)
         {

@@ -32,6 +32,7 @@ public class OnlyOneEdgeModifier : ProceduralImageModifier
         set
         {
             side = value;
+            _Graphic.SetVerticesDirty();
         }
     }
 

@@ -118,6 +118,7 @@ public class TweenController : MonoBehaviour
         }
         Vector3 startNumbers = Vector3.zero;
         Loops = 0;
+        isAnimationGoingReverse = false;
         switch (animationMode)
         {
             case OBTATIA.Animation2D.AnimationMode.Position:

@@ -248,6 +248,10 @@ namespace OBTATIA
             {
                 PlayerPrefs.SetString(key, Encrypt(data, key));
             }
+            else
+            {
+                PlayerPrefs.SetString(key, Encrypt("", key));
+            }
         }
     }
 }

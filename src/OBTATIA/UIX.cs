@@ -35,7 +35,7 @@ namespace OBTATIA {
             r.x = (pos.x - r.width * 0.5f);
             r.y = (pos.y - r.height * 0.5f);
 
-            if (transform.eulerAngles.z != 0)
+            if (transform.eulerAngles.z % 180 != 0)
             {
                 float temp = r.width;
                 r.width = r.height;

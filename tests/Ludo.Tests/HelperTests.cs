@@ -3,7 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class HelperTests
+[Collection("game")]
+public class HelperTests : GameTest
 {
     /// <summary>A layout slot as the board has them: a rect with the token's two parts inside.</summary>
     static RectTransform Slot(float x, float y, float size)
@@ -62,5 +63,37 @@ public class HelperTests
         Assert.Equal(new Vector3(-20, -16, 0), tokens[1].localPosition);
         Assert.Equal(new Vector3(-20, -21, 0), tokens[4].localPosition);
         Assert.All(tokens, t => Assert.Equal(new Vector2(40, 40), t.sizeDelta));
+    }
+
+    [Fact]
+    public void TheArrayTestScriptReadsItsArrayOfItems()
+    {
+        Run("wait 2\nadd ArrayTes");
+        UnityEngine.Object.FindObjectOfType<ArrayTes>().data = "[{\"Code\":\"LD7\",\"Name\":\"Board\"},{\"Code\":\"LD8\"}]";
+        var log = new List<string>();
+        Engine.OnLog += log.Add;
+        try { Run("wait 0.1"); }
+        finally { Engine.OnLog -= log.Add; }
+        Assert.Contains("2", log);
+        Assert.Contains("Code     LD7", log);
+    }
+
+    [Fact]
+    public void TheHudsDiceStopsWhenItIsHiddenAndAHudShownWhileAHideWaitsStaysUp()
+    {
+        Run("wait 2");
+        var dice = UnityEngine.Object.FindObjectOfType<OBTATIAHud>().Dice.transform;
+        foreach (var hide in new[] { "HudHideSuccess", "HudHideFailed" })
+        {
+            Run($"call OBTATIAHud.ShowHud Connecting...\nwait 0.5\ncall OBTATIAHud.{hide}\nwait 1.5");
+            var settled = dice.rotation;
+            Run("wait 0.5");
+            Assert.Equal(settled, dice.rotation);
+        }
+
+        // HudHide waits a second before it closes the overlay; a HUD shown in that second stays up.
+        Run("call OBTATIAHud.ShowHud Connecting...\nwait 0.5\ncall OBTATIAHud.HudHide\nwait 0.3\n" +
+            "call OBTATIAHud.ShowHud Connecting...\nwait 1.5");
+        Assert.True(LoadingScript.instance.Panel.activeSelf);
     }
 }
