@@ -1,8 +1,8 @@
 /*
  * Shows the player's withdrawal history. Opening the panel posts the user's token to the history
  * endpoint behind a loading overlay. The callback parses the reply with WithdrawListModel. On
- * status 1 it destroys the earlier rows and builds one row per record, filling in status, reference,
- * method, amount and time; otherwise it toasts the server message.
+ * status 1 it destroys the earlier rows and builds one row per record, filling in status,
+ * reference, method, amount and time; otherwise it toasts the server message.
  */
 using UnityEngine;
 using UnityEngine.UI;
