@@ -828,7 +828,7 @@ public class GameManagerPassAndPlay : MonoBehaviour
             {
                 AdjustValueContainerPopup();
             }));
-            ValueSelectionPanel.SetActive(false);
+            ValueSelectionPanel.SetActive(true);
         }
         else if (DiceArray.Count == 1)
         {
@@ -882,6 +882,7 @@ public class GameManagerPassAndPlay : MonoBehaviour
         {
             Game[CurrentTurn].Player[i].DeActiveMe();
         }
+        ValueSelectionPanel.SetActive(false);
 
         // With no lives left, the seat is taken out of rotation: its tokens are hidden and removed
         // from their squares. Otherwise one life is used.

@@ -100,6 +100,7 @@ public class PassAndPlayTests : LocalGameTest
         var screen = Run("call GameManagerPassAndPlay.Action_MovePlayer 0\nwait 0.05\nshow");
         Assert.Contains("ValueSelection/Value0/Text 6", screen);
         Assert.Contains("ValueSelection/Value1/Text 2", screen);
+        Assert.True(game.ValueSelectionPanel.activeSelf);
         Run("call GameManagerPassAndPlay.Action_DButton_Move 6");
         Until(() => red[0].Index == -1 && !red[0].IsActive && yellow[0].Index == 30);
         // The capture gives yellow another roll: a four onto the safe square leaves both tokens there.
