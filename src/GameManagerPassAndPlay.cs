@@ -1988,7 +1988,7 @@ public class GameManagerPassAndPlay : MonoBehaviour
             // uploaded picture.
             ProfileAvatar.texture = ProfileTextures[CurrentUser.Avatar-1];
         }
-        ProfileName.text = CurrentUser.ProfilePic;
+        ProfileName.text = CurrentUser.Name;
         ProfileBalance.text = CurrentUser.Balance.ToString();
         ProfileMobile.text = CurrentUser.MobileNo;
         ProfileEmail.text = CurrentUser.Email;

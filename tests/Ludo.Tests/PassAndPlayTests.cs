@@ -131,6 +131,15 @@ public class PassAndPlayTests : LocalGameTest
     }
 
     [Fact]
+    public void TheProfilePanelShowsTheUsersName()
+    {
+        Open(2, "Ann", "Bob");
+        var screen = Run("call GameManagerPassAndPlay.ShowProfile\nshow");
+        Assert.Contains("ProfileName " + CurrentUser.Name + "\n", screen);
+        Assert.StartsWith("Player", CurrentUser.Name);
+    }
+
+    [Fact]
     public void AllTokensHomeRanksPlayersByPointsThenExitReturnsToMainScene()
     {
         var game = Start(3, "Ann", "Bob", "Cat");
