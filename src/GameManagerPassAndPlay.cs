@@ -718,18 +718,28 @@ public class GameManagerPassAndPlay : MonoBehaviour
                 return true;
             }
 
-            // A single dropped-out seat ends the game here. Only seats 0 and 2 are listed as
-            // winners.
-            if (LeftCount() == 1)
+            // The game ends here once every seat but one has dropped out. The seat still in play
+            // is listed as the winner.
+            if (LeftCount() == PassPlayGameConfig.NumberOfPlayers - 1)
             {
                 if (Game[0].ISAvailable)
                 {
                     Winner.Add(0);
                 }
 
+                if (Game[1].ISAvailable)
+                {
+                    Winner.Add(1);
+                }
+
                 if (Game[2].ISAvailable)
                 {
                     Winner.Add(2);
+                }
+
+                if (Game[3].ISAvailable)
+                {
+                    Winner.Add(3);
                 }
 
                 WinLossScreen.Instance.ShowLocalWinnerLosser(Winner, LOCALPLAYERID, UIPlayer, 2);

@@ -131,6 +131,25 @@ public class PassAndPlayTests : LocalGameTest
     }
 
     [Fact]
+    public void ASeatOutOfLivesDropsOutAndTheLastSeatInPlayWins()
+    {
+        var game = Start(3, "Ann", "Bob", "Cat");
+        // Red and yellow skip every turn, green rolls: three skips use a seat's lives, the fourth takes it out.
+        for (int round = 0; round < 4; round++)
+        {
+            Turn(0);
+            Run("call GameManagerPassAndPlay.Action_Skip");
+            Turn(1);
+            Roll(1, 2);
+            Turn(2);
+            Run("call GameManagerPassAndPlay.Action_Skip");
+        }
+        Assert.False(game.Game[0].ISAvailable);
+        Until(() => WinLossScreen.Instance.LossUI.activeSelf);
+        Assert.Contains("LossUI/Content/Losser0/txtName Bob", Run("show"));
+    }
+
+    [Fact]
     public void TheProfilePanelShowsTheUsersName()
     {
         Open(2, "Ann", "Bob");
