@@ -445,7 +445,7 @@ public class GameManagerPassAndPlay : MonoBehaviour
             Game[index].Dice.image.raycastTarget = false;
 
             // special case when player earn three 6 value
-            if (DICECOUNTER == 3 && DiceArray[0] == 6)
+            if (DICECOUNTER == 3 && DiceValue == 6)
             {
                 yield return new WaitForSeconds(2f);
                 DiceArray.Clear();
@@ -479,7 +479,7 @@ public class GameManagerPassAndPlay : MonoBehaviour
                 }
             }
 
-            if (CanMoveCounter.Count == 1)
+            if (CanMoveCounter.Count == 1 && Game[CurrentTurn].Player[ActivePlayerID].IsActive)
             {
                 GameDefaults.MyLog("ActivePlayerID:- " + ActivePlayerID);
                 int PreIndex = Game[CurrentTurn].Player[ActivePlayerID].Index;
@@ -500,7 +500,7 @@ public class GameManagerPassAndPlay : MonoBehaviour
                     }
 
                     SoundManager.Instance.PlayTokenTurn();
-                    if (HintManager.Instance != null)
+                    if (HintManager.Instance != null && DiceArray.Count > 0)
                         HintManager.Instance.ShowHint(CurrentTurn, CanMoveCounter1, DiceArray[0]);
                 }
                 else
@@ -509,8 +509,8 @@ public class GameManagerPassAndPlay : MonoBehaviour
                     GetActiveTurn();
                 }
             }
-            // 2 Token to move with current value
-            else if (CanMoveCounter.Count > 1)
+            // 2 Token to move with current value, or one still in the yard: the player taps it
+            else if (CanMoveCounter.Count > 0)
             {
                 int samePositionCounter = 0;
                 for (int i = 0; i < CanMoveCounter.Count; i++)
@@ -600,11 +600,11 @@ public class GameManagerPassAndPlay : MonoBehaviour
 
             if (CanMoveCounter.Count > 0)
             {
-                if (CanMoveCounter.Count == 1)
+                if (CanMoveCounter.Count == 1 && (Game[CurrentTurn].Player[ActivePlayerID].IsActive || GetSixOrOne() == 6))
                 {
                     if (DiceArray.Count > 0)
                     {
-                        if ((GetSixOrOne() == 1) || (GetSixOrOne() == 6))
+                        if (((GetSixOrOne() == 1) || (GetSixOrOne() == 6)) && Game[CurrentTurn].Player[CanMoveCounter[0]].IsWalk(GetSixOrOne()))
                         {
                             int value = GetSixOrOne();
                             DiceArray.Remove(value);
@@ -615,26 +615,25 @@ public class GameManagerPassAndPlay : MonoBehaviour
                         }
                         else
                         {
-                            // Plays every die value this single token can use in turn. Each
-                            // MovePlayer checks again afterwards and may start another DiceAction.
+                            // Plays the first die value this single token can use. MovePlayer then
+                            // checks the values left and starts another DiceAction for them.
                             for (int i = 0; i < DiceArray.Count; i++)
                             {
                                 int tempvalue = DiceArray[i];
                                 Debug.Log(tempvalue + "Hhhhhhhhhhhhhhhhhh : " + Game[CurrentTurn].Player[ActivePlayerID].IsWalk(tempvalue));
                                 if (Game[CurrentTurn].Player[ActivePlayerID].IsWalk(tempvalue))
                                 {
-                                    // RemoveAt inside the ascending loop shifts the next value
-                                    // into slot i, and i++ then skips it.
                                     DiceArray.RemoveAt(i);
                                     int startvalue = Game[CurrentTurn].Player[ActivePlayerID].Index;
                                     Game[CurrentTurn].Player[ActivePlayerID].Index = Game[CurrentTurn].Player[ActivePlayerID].Index + tempvalue;
                                     yield return StartCoroutine(MovePlayer(Game[CurrentTurn].Player[ActivePlayerID], CurrentTurn, startvalue, tempvalue));
+                                    yield break;
                                 }
                             }
                         }
                     }
                 }
-                else  // If there are more than 1 tokesn to be played with more than 1 moves with overlapping
+                else  // If there are more than 1 tokesn to be played with more than 1 moves with overlapping, or one in the yard that needs a six
                 {
                     // Here we have to if the token is complete avail and we can move then thor the privillege!
                     if (CanMoveCounter.Count == 4 && anotherCounter == 4)
@@ -1113,9 +1112,8 @@ public class GameManagerPassAndPlay : MonoBehaviour
                 List<int> CanMoveCounter = new List<int>();
                 for (int i = 0; i < 4; i++)
                 {
-                    // Only the first remaining die value is tested here, unlike MovePlayerAuto,
-                    // which tests all of them.
-                    if (Game[CurrentTurn].Player[i].IsWalk(DiceArray[0]))
+                    // Every remaining die value is tested, as in MovePlayerAuto.
+                    if (DiceArray.Any(value => Game[CurrentTurn].Player[i].IsWalk(value)))
                     {
                         CanMoveCounter.Add(i);
                     }
@@ -1207,8 +1205,7 @@ public class GameManagerPassAndPlay : MonoBehaviour
                 break;
         }
 
-        // This path tests the third value for a six, while the manual path tests the first. Either
-        // way, three rolls end the turn with no move.
+        // As on the manual path, a third six ends the turn with no move.
         if (DICECOUNTER == 3 && DiceArray[2] == 6)
         {
             SoundManager.Instance.PlayYouMissIt();

@@ -131,6 +131,55 @@ public class PassAndPlayTests : LocalGameTest
     }
 
     [Fact]
+    public void TwoSixesAndAThreeArePlayedWithTheValuesTheOnlyTokenLeftCanUse()
+    {
+        var game = Start(2, "Ann", "Bob");
+        var red = game.Game[0].Player;
+        // Three red tokens home; the fourth can use the first six, and then only the three.
+        for (int token = 0; token < 3; token++) Place(game.Game, 0, token, 56);
+        Place(game.Game, 0, 3, 45);
+        Roll(0, 6);
+        Roll(0, 6);
+        Until(() => game.DICECOUNTER == 2);
+        Roll(0, 3);
+        Until(() => red[3].Index == 54);
+        Turn(2);
+        Assert.Equal(54, red[3].Index);
+    }
+
+    [Fact]
+    public void ASixLeftThatOnlyAYardTokenCanUseBringsItOutWhenTapped()
+    {
+        var game = Start(2, "Ann", "Bob");
+        var red = game.Game[0].Player;
+        // Two red tokens home, one on step 50, one in the yard: six and three, the three moves the token on the board.
+        Place(game.Game, 0, 2, 56);
+        Place(game.Game, 0, 3, 56);
+        Place(game.Game, 0, 0, 50);
+        Roll(0, 6);
+        Roll(0, 3);
+        Run("call GameManagerPassAndPlay.Action_MovePlayer 0\ncall GameManagerPassAndPlay.Action_DButton_Move 3");
+        Until(() => red[0].Index == 53 && red[1].Spinner.GetComponent<UnityEngine.UI.Image>().enabled);
+        Run("call GameManagerPassAndPlay.Action_MovePlayer 1");
+        Until(() => red[1].IsActive && red[1].Index == 0);
+        Turn(2);
+    }
+
+    [Fact]
+    public void ASixAndAOneWithOnlyAYardTokenToMoveOfferTheSixForIt()
+    {
+        var game = Start(2, "Ann", "Bob");
+        var red = game.Game[0].Player;
+        for (int token = 1; token < 4; token++) Place(game.Game, 0, token, 56);
+        Roll(0, 6);
+        Roll(0, 1);
+        Until(() => red[0].Spinner.GetComponent<UnityEngine.UI.Image>().enabled);
+        Run("call GameManagerPassAndPlay.Action_MovePlayer 0\ncall GameManagerPassAndPlay.Action_DButton_Move 6");
+        Until(() => red[0].Index == 1);
+        Turn(2);
+    }
+
+    [Fact]
     public void ASeatOutOfLivesDropsOutAndTheLastSeatInPlayWins()
     {
         var game = Start(3, "Ann", "Bob", "Cat");
