@@ -100,6 +100,7 @@ public class PassAndPlayTests : LocalGameTest
         var screen = Run("call GameManagerPassAndPlay.Action_MovePlayer 0\nwait 0.05\nshow");
         Assert.Contains("ValueSelection/Value0/Text 6", screen);
         Assert.Contains("ValueSelection/Value1/Text 2", screen);
+        Assert.True(game.ValueSelectionPanel.activeSelf);
         Run("call GameManagerPassAndPlay.Action_DButton_Move 6");
         Until(() => red[0].Index == -1 && !red[0].IsActive && yellow[0].Index == 30);
         // The capture gives yellow another roll: a four onto the safe square leaves both tokens there.
@@ -127,6 +128,83 @@ public class PassAndPlayTests : LocalGameTest
         Run("call GameManagerPassAndPlay.Action_MovePlayer 2");
         Until(() => yellow[2].Index == 14);
         Assert.Equal(new[] { 3, 8, 14, 18 }, yellow.Select(p => p.Index));
+    }
+
+    [Fact]
+    public void TwoSixesAndAThreeArePlayedWithTheValuesTheOnlyTokenLeftCanUse()
+    {
+        var game = Start(2, "Ann", "Bob");
+        var red = game.Game[0].Player;
+        // Three red tokens home; the fourth can use the first six, and then only the three.
+        for (int token = 0; token < 3; token++) Place(game.Game, 0, token, 56);
+        Place(game.Game, 0, 3, 45);
+        Roll(0, 6);
+        Roll(0, 6);
+        Until(() => game.DICECOUNTER == 2);
+        Roll(0, 3);
+        Until(() => red[3].Index == 54);
+        Turn(2);
+        Assert.Equal(54, red[3].Index);
+    }
+
+    [Fact]
+    public void ASixLeftThatOnlyAYardTokenCanUseBringsItOutWhenTapped()
+    {
+        var game = Start(2, "Ann", "Bob");
+        var red = game.Game[0].Player;
+        // Two red tokens home, one on step 50, one in the yard: six and three, the three moves the token on the board.
+        Place(game.Game, 0, 2, 56);
+        Place(game.Game, 0, 3, 56);
+        Place(game.Game, 0, 0, 50);
+        Roll(0, 6);
+        Roll(0, 3);
+        Run("call GameManagerPassAndPlay.Action_MovePlayer 0\ncall GameManagerPassAndPlay.Action_DButton_Move 3");
+        Until(() => red[0].Index == 53 && red[1].Spinner.GetComponent<UnityEngine.UI.Image>().enabled);
+        Run("call GameManagerPassAndPlay.Action_MovePlayer 1");
+        Until(() => red[1].IsActive && red[1].Index == 0);
+        Turn(2);
+    }
+
+    [Fact]
+    public void ASixAndAOneWithOnlyAYardTokenToMoveOfferTheSixForIt()
+    {
+        var game = Start(2, "Ann", "Bob");
+        var red = game.Game[0].Player;
+        for (int token = 1; token < 4; token++) Place(game.Game, 0, token, 56);
+        Roll(0, 6);
+        Roll(0, 1);
+        Until(() => red[0].Spinner.GetComponent<UnityEngine.UI.Image>().enabled);
+        Run("call GameManagerPassAndPlay.Action_MovePlayer 0\ncall GameManagerPassAndPlay.Action_DButton_Move 6");
+        Until(() => red[0].Index == 1);
+        Turn(2);
+    }
+
+    [Fact]
+    public void ASeatOutOfLivesDropsOutAndTheLastSeatInPlayWins()
+    {
+        var game = Start(3, "Ann", "Bob", "Cat");
+        // Red and yellow skip every turn, green rolls: three skips use a seat's lives, the fourth takes it out.
+        for (int round = 0; round < 4; round++)
+        {
+            Turn(0);
+            Run("call GameManagerPassAndPlay.Action_Skip");
+            Turn(1);
+            Roll(1, 2);
+            Turn(2);
+            Run("call GameManagerPassAndPlay.Action_Skip");
+        }
+        Assert.False(game.Game[0].ISAvailable);
+        Until(() => WinLossScreen.Instance.LossUI.activeSelf);
+        Assert.Contains("LossUI/Content/Losser0/txtName Bob", Run("show"));
+    }
+
+    [Fact]
+    public void TheProfilePanelShowsTheUsersName()
+    {
+        Open(2, "Ann", "Bob");
+        var screen = Run("call GameManagerPassAndPlay.ShowProfile\nshow");
+        Assert.Contains("ProfileName " + CurrentUser.Name + "\n", screen);
+        Assert.StartsWith("Player", CurrentUser.Name);
     }
 
     [Fact]
