@@ -40,9 +40,16 @@ public class TurnTimer : MonoBehaviour
 
     public void StopAnimation()
     {
+        StopAllCoroutines();
         for(int i=0;i<images.Count;i++)
         {
             images[i].color = C2;
+        }
+
+        if (image != null)
+        {
+            image.DOKill();
+            image.color = C2;
         }
     }
     IEnumerator TurnAniamtion()

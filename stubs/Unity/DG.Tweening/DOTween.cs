@@ -1,8 +1,8 @@
 // Stand-in for DOTween (DG.Tweening): the shortcuts, sequences and settings that src/ calls.
 // Tweens run in the engine's frame loop (Engine.OnFrame): after their delay they move the value
 // over the duration with their ease, land exactly on the target and then call OnComplete; a punch
-// swings around the start and comes back to it. A tween whose target is destroyed stops quietly,
-// as in DOTween's safe mode.
+// swings around the start and comes back to it. DOKill stops a target's tweens where they are; a
+// tween whose target is destroyed stops quietly, as in DOTween's safe mode.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,6 +34,8 @@ namespace DG.Tweening
         internal static void Remove(Tween t) => running.Remove(t);
         /// <summary>Stops the running tweens with this target and id (iTween's one tween of a kind per object).</summary>
         internal static void Kill(UnityEngine.Object target, string id) => running.RemoveAll(t => ReferenceEquals(t.target, target) && t.id == id);
+        /// <summary>Stops every running tween of this target.</summary>
+        internal static int Kill(UnityEngine.Object target) => running.RemoveAll(t => ReferenceEquals(t.target, target));
 
         static void Update(float deltaTime)
         {
@@ -267,5 +269,7 @@ namespace DG.Tweening
 
         public static Tweener DOFillAmount(this Image image, float endValue, float duration) =>
             Tweens.Float(image, () => image.fillAmount, f => image.fillAmount = f, endValue, duration);
+
+        public static int DOKill(this Component target) => DOTween.Kill(target);
     }
 }
