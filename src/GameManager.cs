@@ -314,6 +314,12 @@ public class GameManager : MonoBehaviour
         // Sorting only fixes the scan order; any collision anywhere forces a redraw, so the
         // accepted value is the same either way.
         LaserList.Sort();
+        // When every value from 1 to 6 collides somewhere, no redraw can help: the roll stands.
+        if (Enumerable.Range(1, 6).All(v => LaserList.Any(p => LaserList.Contains(p + v))))
+        {
+            return diceval;
+        }
+
         for (int i = 0; i < LaserList.Count; i++)
         {
             if (LaserList.Contains(LaserList[i] + diceval))
@@ -324,8 +330,8 @@ public class GameManager : MonoBehaviour
                 } while (LaserList.Contains(LaserList[i] + diceval));
 
                 // Resetting to -1 restarts the scan from the first token after a redraw, because
-                // the new value may collide with a token already checked. If every value 1 to 6
-                // collides for some token, the do-while never ends.
+                // the new value may collide with a token already checked. A value that collides
+                // nowhere exists (checked above), so the scan ends.
                 i = -1;
             }
         }
@@ -474,13 +480,8 @@ public class GameManager : MonoBehaviour
                 // passes after a pause.
                 if ((Game[CurrentTurn].Player[activeplayerid].Index + DiceArray[0]) <= 56)
                 {
-                    int Dpoints = DiceArray[0];
-                    DiceArray.RemoveAt(0);
-                    Game[CurrentTurn].Player[activeplayerid].Index =
-                        Game[CurrentTurn].Player[activeplayerid].Index + Dpoints;
-
-                    yield return StartCoroutine(MovePlayer(Game[CurrentTurn].Player[activeplayerid], CurrentTurn,
-                        currentindex, Dpoints));
+                    // The hint shows the move's path while it runs: the move uses the die, and
+                    // the turn change at its end clears the dice and the hint.
                     List<int> GetHints = new List<int>();
 
                     for (int i = 0; i < CanMoveCounter.Count; i++)
@@ -488,11 +489,19 @@ public class GameManager : MonoBehaviour
                         GetHints.Add(Game[CurrentTurn].Player[CanMoveCounter[i]].Index);
                     }
 
-                    SoundManager.Instance.PlayTokenTurn();
                     if (HintManager.Instance != null)
                     {
                         HintManager.Instance.ShowHint(CurrentTurn, GetHints, DiceArray[0]);
                     }
+
+                    int Dpoints = DiceArray[0];
+                    DiceArray.RemoveAt(0);
+                    Game[CurrentTurn].Player[activeplayerid].Index =
+                        Game[CurrentTurn].Player[activeplayerid].Index + Dpoints;
+
+                    yield return StartCoroutine(MovePlayer(Game[CurrentTurn].Player[activeplayerid], CurrentTurn,
+                        currentindex, Dpoints));
+                    SoundManager.Instance.PlayTokenTurn();
                 }
                 else
                 {
@@ -736,17 +745,16 @@ public class GameManager : MonoBehaviour
                 return true;
             }
 
-            // A game ends when one seat has dropped out. In two-player mode this means either seat
-            // 0 or seat 2 is no longer available.
-            if (LeftCount() == 1)
+            // A game ends when a single seat is left in play: in two-player mode once seat 0 or
+            // seat 2 is no longer available, in four-player mode once three seats have dropped out.
+            if (LeftCount() == ComputerPlayConfig.NumberOfPlayers - 1)
             {
-                if (Game[0].ISAvailable)
+                for (int j = 0; j < 4; j++)
                 {
-                    Winner.Add(0);
-                }
-                if (Game[2].ISAvailable)
-                {
-                    Winner.Add(2);
+                    if (Game[j].ISAvailable)
+                    {
+                        Winner.Add(j);
+                    }
                 }
 
                 WinLossScreen.Instance.ShowLocalWinnerLosser(Winner, LOCALPLAYERID, UIPlayer, 2);
@@ -800,9 +808,9 @@ public class GameManager : MonoBehaviour
 
         UIActivatedPlayer = index;
         GameDefaults.MyLog("Current Turn" + CurrentTurn + " Player " + index);
-        // Only the first die is checked against square 56; the other dice are checked through
-        // IsWalk when their buttons are built.
-        if (Game[CurrentTurn].Player[index].Index + DiceArray[0] > 56)
+        // A token that even the smallest die takes past square 56 cannot be chosen; the picker's
+        // buttons then turn off each die that this token cannot use (IsWalk).
+        if (Game[CurrentTurn].Player[index].Index + DiceArray.Min() > 56)
         {
             return;
         }
@@ -1795,9 +1803,8 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            // Unlike ShowProfile, the id is used as the index directly here, without subtracting
-            // one.
-            UIPlayer[0].ProfilePic.texture = ProfileTextures[CurrentUser.Avatar];
+            // As in ShowProfile, avatar ids 1 and up map to ProfileTextures starting at 0.
+            UIPlayer[0].ProfilePic.texture = ProfileTextures[CurrentUser.Avatar - 1];
         }
     }
 
