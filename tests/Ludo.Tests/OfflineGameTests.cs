@@ -34,10 +34,11 @@ public class OfflineGameTests : LocalGameTest
 {
     GameManager Game => GameManager.Instance;
 
-    /// <summary>Logs in, picks seats and colour in the menu, plays; waits (game time sped up) for the user's first turn.</summary>
-    GameManager Start(int seats, string colour = "BLUE")
+    /// <summary>Logs in (then runs the Home steps given), picks seats and colour in the menu, plays; waits (game time sped up) for the user's first turn.</summary>
+    GameManager Start(int seats, string colour = "BLUE", string onHome = null)
     {
         LogIn();
+        if (onHome != null) Run(onHome);
         Run($"call HomeScript.LocalGameBtn\ncall LocalGameScript.ComputerGameBtn\nwait 0.8\ncall VSComputerScript.SelectNumber {(seats == 2 ? 0 : 1)}\ncall ColorSelectionHandler.Select {colour}\ncall VSComputerScript.PlayBtn\nwait 0.1");
         Time.timeScale = 20;
         Until(() => Game != null && Game.CountDownPanel.transform.GetChild(0).GetComponent<Image>().sprite == Game.CountDownSprites.Last());
@@ -224,5 +225,102 @@ public class OfflineGameTests : LocalGameTest
 
         Run("call GameManager.Action_Exit_Yes\nwait 0.2");
         Assert.Equal("MainScene", Run("scene").Trim());
+    }
+
+    [Fact]
+    public void ChosenAvatarShowsOnTheSeatAsInTheProfile()
+    {
+        var game = Start(2, onHome: "call HomeScript.ProfileBtn\nwait 1\ncall ProfileScript.EditBtn\nwait 1\ntype ProfileSelection.DisplayName Ace\n"
+            + "type ProfileSelection.Name Asha K\ntype ProfileSelection.State Bihar\ncall ProfileSelection.SelectImage 3\ncall ProfileSelection.SaveBtn\nwait 1");
+        Assert.Equal(3, CurrentUser.Avatar);
+        Run("call GameManager.ShowProfile");
+        Assert.Equal("avatar2", game.ProfileAvatar.texture.name);
+        Assert.Same(game.ProfileAvatar.texture, game.UIPlayer[0].ProfilePic.texture);
+    }
+
+    [Fact]
+    public void OnlyMovableTokenMovesAtOnceWithItsPathHinted()
+    {
+        var game = Start(2);
+        // The hint manager, with its lines, as a scene places it.
+        Run("add HintManager\nwait 0.05");
+        var lines = HintManager.Instance.Lrs = Enumerable.Range(0, 4).Select(i =>
+        {
+            var line = new GameObject("Hint" + i).AddComponent<LineRenderer>();
+            line.gameObject.AddComponent<CurvedLineRenderer>();
+            return line;
+        }).ToList();
+        Place(0, 0, 10);
+        Time.timeScale = 1;
+
+        // A three for the only token out: it moves at once, its path from step 10 to 13 hinted while it walks.
+        Roll(3);
+        Assert.True(lines[0].gameObject.activeSelf);
+        var path = new Vector3[lines[0].positionCount];
+        lines[0].GetPositions(path);
+        var way = game.Game[0].Way;
+        Assert.Equal(new Vector3(way[10].transform.position.x, way[10].transform.position.y, 0), path.First());
+        Assert.Equal(new Vector3(way[13].transform.position.x, way[13].transform.position.y, 0), path.Last());
+        // The turn change clears it.
+        Until(() => game.Game[0].Player[0].Index == 13 && game.CurrentTurn == 2);
+        Assert.False(lines[0].gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void RollStandsWhenEveryValueLandsOnAnotherOwnToken()
+    {
+        var game = Start(2);
+        // The user's tokens at 10, 11, 14 and 16: between them, steps of every value from 1 to 6.
+        Place(0, 0, 10);
+        Place(0, 1, 11);
+        Place(0, 2, 14);
+        Place(0, 3, 16);
+        game.IsTesting = false;
+
+        Run("call GameManager.DiceThrow 1");
+        var value = Assert.Single(game.DiceArray);
+        Assert.InRange(value, 1, 6);
+        Until(() => game.Game[0].Dice.image.sprite.name == value.ToString());
+    }
+
+    [Fact]
+    public void StoppedTurnTimerLeavesTheBoardStill()
+    {
+        var game = Start(2);
+        Time.timeScale = 1;
+        // The timer's two colours, between which the board of the seat whose turn it is blinks.
+        var timer = game.turnTimer;
+        timer.C1 = Color.red;
+        timer.C2 = Color.white;
+        var board = game.UIPlayer[0].profileboard;
+        Until(() => board.color.g < 0.2f);
+
+        Run("call TurnTimer.StopAnimation");
+        for (int i = 0; i < 24; i++)
+        {
+            Assert.Equal(Color.white, board.color);
+            Run("wait 0.05");
+        }
+    }
+
+    [Fact]
+    public void FourPlayerGameGoesOnWhenTheUserIsOut()
+    {
+        var game = Start(4);
+        game.TestDiceVal = 3;
+        for (int life = 2; life >= 0; life--)
+        {
+            Run("call GameManager.Action_Skip");
+            Assert.Equal(life, game.Game[0].Life);
+            MyTurn();
+        }
+
+        Run("call GameManager.Action_Skip\nwait 0.1");
+        Assert.False(game.Game[0].ISAvailable);
+        // Three computers are still in: no result screen, and their turns go round past the user's seat.
+        Until(() => game.CurrentTurn == 3, 20);
+        Until(() => game.CurrentTurn == 1, 20);
+        Assert.False(WinLossScreen.Instance.LossUI.activeSelf);
+        Assert.False(WinLossScreen.Instance.WinUI.activeSelf);
     }
 }
