@@ -496,11 +496,8 @@ public class GameManager : MonoBehaviour
 
                     int Dpoints = DiceArray[0];
                     DiceArray.RemoveAt(0);
-                    Game[CurrentTurn].Player[activeplayerid].Index =
-                        Game[CurrentTurn].Player[activeplayerid].Index + Dpoints;
-
-                    yield return StartCoroutine(MovePlayer(Game[CurrentTurn].Player[activeplayerid], CurrentTurn,
-                        currentindex, Dpoints));
+                    // MovePlayerAuto brings a token in the yard out, or walks one on the way.
+                    yield return StartCoroutine(MovePlayerAuto(activeplayerid, Dpoints));
                     SoundManager.Instance.PlayTokenTurn();
                 }
                 else
@@ -636,13 +633,8 @@ public class GameManager : MonoBehaviour
                                 if (Game[CurrentTurn].Player[activeplayerid].IsWalk(value) == true)
                                 {
                                     DiceArray.RemoveAt(d);
-                                    int currentindex = Game[CurrentTurn].Player[activeplayerid].Index;
-                                    Game[CurrentTurn].Player[activeplayerid].Index =
-                                        Game[CurrentTurn].Player[activeplayerid].Index + value;
-
-                                    yield return StartCoroutine(MovePlayer(Game[CurrentTurn].Player[activeplayerid],
-                                        CurrentTurn,
-                                        currentindex, value));
+                                    // MovePlayerAuto brings a token in the yard out, or walks one on the way.
+                                    yield return StartCoroutine(MovePlayerAuto(activeplayerid, value));
                                 }
                             }
                         }

@@ -248,6 +248,7 @@ public class OfflineGameTests : LocalGameTest
         {
             var line = new GameObject("Hint" + i).AddComponent<LineRenderer>();
             line.gameObject.AddComponent<CurvedLineRenderer>();
+            line.gameObject.SetActive(false);
             return line;
         }).ToList();
         Place(0, 0, 10);
@@ -322,5 +323,21 @@ public class OfflineGameTests : LocalGameTest
         Until(() => game.CurrentTurn == 1, 20);
         Assert.False(WinLossScreen.Instance.LossUI.activeSelf);
         Assert.False(WinLossScreen.Instance.WinUI.activeSelf);
+    }
+
+    [Fact]
+    public void LastTokenInTheYardLeavesOnASixThenWalksTheOne()
+    {
+        var game = Start(2);
+        var mine = game.Game[0].Player;
+        Place(0, 0, 56);
+        Place(0, 1, 56);
+        Place(0, 2, 56);
+
+        // Six then one: the only token that can move is in the yard; it comes out and walks the one.
+        Roll(6);
+        Roll(1);
+        Until(() => mine[3].IsActive && mine[3].Index == 1 && game.Game[0].Way[1].Players.Contains(mine[3]));
+        Until(() => game.CurrentTurn == 2);
     }
 }
