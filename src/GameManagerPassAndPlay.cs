@@ -331,6 +331,11 @@ public class GameManagerPassAndPlay : MonoBehaviour
             }
 
             actv.Sort();
+            // When every value from 1 to 6 lands on another own token, no reroll can help: the roll stands.
+            if (Enumerable.Range(1, 6).All(v => actv.Any(p => actv.Contains(p + v))))
+            {
+                return Val;
+            }
 
             for (int i = 0; i < actv.Count; i++)
             {

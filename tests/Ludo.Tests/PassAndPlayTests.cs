@@ -131,6 +131,18 @@ public class PassAndPlayTests : LocalGameTest
     }
 
     [Fact]
+    public void RollStandsWhenEveryValueLandsOnAnotherOwnToken()
+    {
+        var game = Start(2, "Ann", "Bob");
+        // Red's tokens at 10, 11, 14 and 16: between them, steps of every value from 1 to 6.
+        foreach (var (token, index) in new[] { (0, 10), (1, 11), (2, 14), (3, 16) }) Place(game.Game, 0, token, index);
+        game.TestingDice = false;
+        Run("call GameManagerPassAndPlay.DiceThrow 1");
+        var value = Assert.Single(game.DiceArray);
+        Until(() => game.Game[0].Dice.image.sprite.name == value.ToString());
+    }
+
+    [Fact]
     public void TwoSixesAndAThreeArePlayedWithTheValuesTheOnlyTokenLeftCanUse()
     {
         var game = Start(2, "Ann", "Bob");
