@@ -3614,7 +3614,7 @@ public class OnLineGameManager : MonoBehaviour
 
     int GetSixOrOne()
     {
-        if (DiceArray.Contains(6))
+        if (DiceArray.Contains(6) && DiceArray.Contains(1))
         {
             return -1;
         }

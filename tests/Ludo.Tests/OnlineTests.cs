@@ -155,8 +155,9 @@ public class OnlineTests : GameTest, IDisposable
     {
         var peer = TwoPlayerGame(50);
 
-        // The host takes its token out with a six and walks it to 25; the peer sees each die and move.
-        HostRoll(6, 0);
+        // The host's first six takes a token out on its own (all four wait in the yard); it walks to 25.
+        // The peer sees each die and move.
+        HostRoll(6);
         Assert.Equal(6, (int)Await(peer, "dice_rolled")["dice_value"]);
         Assert.Equal(0, (int)Await(peer, "move_made")["token_index"]);
         foreach (var dice in new[] { 6, 6, 6, 6 }) HostRoll(dice, 0);
@@ -181,9 +182,10 @@ public class OnlineTests : GameTest, IDisposable
         var peer = TwoPlayerGame(100);
 
         // Sixes keep the turn: each token leaves its yard, walks nine sixes to 54, and a two brings it home.
+        // The first six (all four in the yard) and those of the last token move it on their own.
         for (int token = 0; token < 4; token++)
         {
-            for (int six = 0; six < 10; six++) HostRoll(6, token < 3 ? token : -1);
+            for (int six = 0; six < 10; six++) HostRoll(6, token == 3 || token + six == 0 ? -1 : token);
             HostRoll(2);
         }
         var end = Await(peer, "end_game", seconds: 10)["game_data"];
@@ -369,7 +371,7 @@ public class OnlineTests : GameTest, IDisposable
     public void AReturningPlayerIsTakenBackToTheRunningGameWithItsBoard()
     {
         var peer = TwoPlayerGame(100);
-        HostRoll(6, 0);
+        HostRoll(6);
         HostRoll(3);
         PeerRoll(peer, 6, 0);
 
