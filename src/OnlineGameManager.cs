@@ -3812,11 +3812,11 @@ public class OnLineGameManager : MonoBehaviour
         if (!ISGameStarted) return;
         if (!hasFocus)
         {
-            ExitTime = Time.fixedTime;
+            ExitTime = Time.realtimeSinceStartup;
         }
         else
         {
-            float diff = Time.fixedTime - ExitTime;
+            float diff = Time.realtimeSinceStartup - ExitTime;
             print("diff " + diff);
             if (diff > 90f)
             {
@@ -4014,6 +4014,8 @@ public class OnLineGameManager : MonoBehaviour
         if (!isApplicationPause)
         {
             pingCount = 0;
+            StopCoroutine(pingRoutine);
+            StopCoroutine(internetRoutine);
             pingRoutine = StartCoroutine(PingRoutine());
             internetRoutine = StartCoroutine(CheckInternetRoutine());
             LoadingScript.Show();
