@@ -1385,8 +1385,10 @@ public class OnLineGameManager : MonoBehaviour
         ActiveIndex.Sort();
 
         // Rerolls while the value would land an active, unfinished token on a tile already held by
-        // another of the same player's tokens. The scan then restarts from the first token.
-        for (int i = 0; i < ActiveIndex.Count;)
+        // another of the same player's tokens, unless every value 1 to 6 would. The scan then
+        // restarts from the first token.
+        bool HasFreeValue = Enumerable.Range(1, 6).Any(v => !ActiveIndex.Any(a => ActiveIndex.Contains(a + v)));
+        for (int i = 0; HasFreeValue && i < ActiveIndex.Count;)
         {
             if (ActiveIndex.Contains(ActiveIndex[i] + index))
             {

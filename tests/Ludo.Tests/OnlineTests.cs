@@ -177,6 +177,30 @@ public class OnlineTests : GameTest, IDisposable
     }
 
     [Fact]
+    public void TheGamesOwnDieStillRollsWhenEveryValueLandsOnAnOwnToken()
+    {
+        var peer = TwoPlayerGame(20);
+
+        // The host's four tokens out at 6, 4, 1 and 0: each value from 1 to 6 lands one of them on another.
+        HostRoll(6);
+        HostRoll(6, 0);
+        HostRoll(6, 1);
+        HostRoll(4, 1);
+        PeerRoll(peer, 3);
+        HostRoll(6, 2);
+        HostRoll(1, 2);
+        PeerRoll(peer, 3);
+        HostRoll(6, 3);
+        Until(() => Game.CurrentTurn == Me && Game.Game[Me].Dice.image.raycastTarget);
+        Assert.Equal(new[] { 6, 4, 1, 0 }, Game.Game[Me].Player.Select(p => p.Index));
+
+        // A roll of the game's own die still reaches the other player.
+        while (peer.Take("dice_rolled") != null) { }
+        Run($"call OnLineGameManager.DiceThrow {Me + 1}");
+        Assert.InRange((int)Await(peer, "dice_rolled")["dice_value"], 1, 6);
+    }
+
+    [Fact]
     public void AllFourTokensHomeEndTheGameForBothAndPayTheWinner()
     {
         var peer = TwoPlayerGame(100);
