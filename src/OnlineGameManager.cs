@@ -2838,7 +2838,10 @@ public class OnLineGameManager : MonoBehaviour
         this.StartTimer(position, 15);
         CurrentTurn = position;
         DiceArray.Clear();
-        DiceArray.Add(int.Parse(response["dices_rolled"][0].ToString()));
+        foreach (var d in response["dices_rolled"].AsArray)
+        {
+            DiceArray.Add(int.Parse(d.Value.ToString()));
+        }
         DiceValue = int.Parse((string)response["dice"]);
         // The dice value must appear in dices_rolled. It is removed there, so the history shows
         // only the other pending dice.
@@ -2939,7 +2942,10 @@ public class OnLineGameManager : MonoBehaviour
         SimpleJSON.JSONNode response = SimpleJSON.JSON.Parse(e.data.ToString());
 
         DiceArray.Clear();
-        DiceArray.Add(int.Parse(response["dices_rolled"][0].ToString()));
+        foreach (var d in response["dices_rolled"].AsArray)
+        {
+            DiceArray.Add(int.Parse(d.Value.ToString()));
+        }
         
         print("NewOnMakeMove " + e.data.ToString());
         string room = (string)response["room"];
