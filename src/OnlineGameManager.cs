@@ -2461,8 +2461,8 @@ public class OnLineGameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Avatar 0 means a downloaded picture, with relative paths prefixed by the API base URL. Any
-    /// other value indexes ProfileTextures directly.
+    /// Avatar 0 means a downloaded picture, with relative paths prefixed by the API base URL. Avatar
+    /// n from 1 up shows ProfileTextures[n - 1].
     /// </summary>
     IEnumerator LoadProfilePic(string url, RawImage rawImage, int avtr)
     {
@@ -2474,7 +2474,7 @@ public class OnLineGameManager : MonoBehaviour
         }
         else
         {
-            rawImage.texture = ProfileTextures[avtr];
+            rawImage.texture = ProfileTextures[avtr - 1];
         }
 
         yield return null;

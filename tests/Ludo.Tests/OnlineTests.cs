@@ -138,6 +138,7 @@ public class OnlineTests : GameTest, IDisposable
         Assert.Equal("???", Game.JoinUi2P.OtherPlayerName.text);
 
         var peer = NewPeer();
+        Api("profile_update", new { token = peer.Token, name = "Meera", avatar = 6 });
         var reply = peer.JoinPublic(2, 10);
         Assert.Equal(2, peer.Position);
         var host = (string)reply["table"]["users"][0]["name"];
@@ -145,6 +146,9 @@ public class OnlineTests : GameTest, IDisposable
         Await(peer, "startGame");
         Run("wait 0.3");
         Assert.Equal((string)reply["table"]["users"][2]["name"], Game.JoinUi2P.OtherPlayerName.text);
+        // Avatar 6, the last, is the sixth texture, as for the player's own avatar.
+        Assert.Same(Game.ProfileTextures[5], Game.JoinUi2P.OtherPlayerImage.texture);
+        Assert.Same(Game.ProfileTextures[5], Game.UIPlayer[2].ProfilePic.texture);
         Assert.False(Game.JoinUi2P.UI.activeSelf);
         Assert.True(Game.ISGameStarted);
         Assert.Equal(0, Game.CurrentTurn);
