@@ -797,7 +797,8 @@ public class OnLineGameManager : MonoBehaviour
                     }
                     else
                     {
-                        if (MultiplayerGameConfig.NumberOfPlayers == 3)
+                        // The first join already removed the position; a resync removes none.
+                        if (MultiplayerGameConfig.NumberOfPlayers == 3 && JoinUi4P.CoinStartPositions.Length == 4)
                         {
                             this.JoinUi4P.FourthPlayerScrollView.transform.parent.gameObject.SetActive(false);
                             List<GameObject> _tmplist = JoinUi4P.CoinStartPositions.ToList();

@@ -255,6 +255,11 @@ public class OnlineTests : GameTest, IDisposable
         Until(() => Game.StartGameBtn.gameObject.activeSelf);
         Assert.Equal((string)reply["table"]["users"][1]["name"], Game.JoinUi4P.SecondPlayerName.text);
 
+        // Back from the background twice: the lobby shows again, still with three seats' coin start positions.
+        Run("pause\nresume\nwait 0.5\npause\nresume\nwait 0.5");
+        Assert.True(Game.JoinUi4P.UI.activeSelf);
+        Assert.Equal(3, Game.JoinUi4P.CoinStartPositions.Length);
+
         // Start: the game begins with the two seated.
         Run("call OnLineGameManager.SkipWaitingStartGame");
         Assert.Equal(0, (int)Await(peer, "startGame")["position"]);
