@@ -1831,7 +1831,8 @@ public class OnLineGameManager : MonoBehaviour
 
             SpecialMove = 0;
             DiceValue = 0;
-            // Stops every coroutine on this object, the turn timer and ping routines included.
+            // Stops every coroutine on this object, the turn timer and ping routines included; the
+            // ping routines start again below.
             StopAllCoroutines();
 
         }
@@ -1857,6 +1858,8 @@ public class OnLineGameManager : MonoBehaviour
             DiceValue = 0;
             StopAllCoroutines();
         }
+        pingRoutine = StartCoroutine(PingRoutine());
+        internetRoutine = StartCoroutine(CheckInternetRoutine());
     }
 
     /// <summary>

@@ -205,6 +205,28 @@ public class OnlineTests : GameTest, IDisposable
     }
 
     [Fact]
+    public void AfterASkipALostConnectionIsStillNoticed()
+    {
+        TwoPlayerGame(10);
+        Until(() => Game.CurrentTurn == Me && Game.Game[Me].Dice.image.raycastTarget);
+        Run("call OnLineGameManager.Action_Skip\nwait 0.2");
+        Assert.Equal(2, Game.Game[Me].Life);
+
+        // The phone loses its network, then has it back: the game notices both.
+        try
+        {
+            Application.internetReachability = NetworkReachability.NotReachable;
+            Run("wait 0.2");
+            Assert.Equal(InternetStatus.Off, Game.currentInternetStatus);
+        }
+        finally
+        {
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        }
+        Until(() => Game.currentInternetStatus == InternetStatus.On);
+    }
+
+    [Fact]
     public void AllFourTokensHomeEndTheGameForBothAndPayTheWinner()
     {
         var peer = TwoPlayerGame(100);
