@@ -797,7 +797,8 @@ public class OnLineGameManager : MonoBehaviour
                     }
                     else
                     {
-                        if (MultiplayerGameConfig.NumberOfPlayers == 3)
+                        // The first join already removed the position; a resync removes none.
+                        if (MultiplayerGameConfig.NumberOfPlayers == 3 && JoinUi4P.CoinStartPositions.Length == 4)
                         {
                             this.JoinUi4P.FourthPlayerScrollView.transform.parent.gameObject.SetActive(false);
                             List<GameObject> _tmplist = JoinUi4P.CoinStartPositions.ToList();
@@ -1385,8 +1386,10 @@ public class OnLineGameManager : MonoBehaviour
         ActiveIndex.Sort();
 
         // Rerolls while the value would land an active, unfinished token on a tile already held by
-        // another of the same player's tokens. The scan then restarts from the first token.
-        for (int i = 0; i < ActiveIndex.Count;)
+        // another of the same player's tokens, unless every value 1 to 6 would. The scan then
+        // restarts from the first token.
+        bool HasFreeValue = Enumerable.Range(1, 6).Any(v => !ActiveIndex.Any(a => ActiveIndex.Contains(a + v)));
+        for (int i = 0; HasFreeValue && i < ActiveIndex.Count;)
         {
             if (ActiveIndex.Contains(ActiveIndex[i] + index))
             {
@@ -1828,7 +1831,8 @@ public class OnLineGameManager : MonoBehaviour
 
             SpecialMove = 0;
             DiceValue = 0;
-            // Stops every coroutine on this object, the turn timer and ping routines included.
+            // Stops every coroutine on this object, the turn timer and ping routines included; the
+            // ping routines start again below.
             StopAllCoroutines();
 
         }
@@ -1854,6 +1858,8 @@ public class OnLineGameManager : MonoBehaviour
             DiceValue = 0;
             StopAllCoroutines();
         }
+        pingRoutine = StartCoroutine(PingRoutine());
+        internetRoutine = StartCoroutine(CheckInternetRoutine());
     }
 
     /// <summary>
@@ -2459,8 +2465,8 @@ public class OnLineGameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Avatar 0 means a downloaded picture, with relative paths prefixed by the API base URL. Any
-    /// other value indexes ProfileTextures directly.
+    /// Avatar 0 means a downloaded picture, with relative paths prefixed by the API base URL. Avatar
+    /// n from 1 up shows ProfileTextures[n - 1].
     /// </summary>
     IEnumerator LoadProfilePic(string url, RawImage rawImage, int avtr)
     {
@@ -2472,7 +2478,7 @@ public class OnLineGameManager : MonoBehaviour
         }
         else
         {
-            rawImage.texture = ProfileTextures[avtr];
+            rawImage.texture = ProfileTextures[avtr - 1];
         }
 
         yield return null;
@@ -2836,7 +2842,10 @@ public class OnLineGameManager : MonoBehaviour
         this.StartTimer(position, 15);
         CurrentTurn = position;
         DiceArray.Clear();
-        DiceArray.Add(int.Parse(response["dices_rolled"][0].ToString()));
+        foreach (var d in response["dices_rolled"].AsArray)
+        {
+            DiceArray.Add(int.Parse(d.Value.ToString()));
+        }
         DiceValue = int.Parse((string)response["dice"]);
         // The dice value must appear in dices_rolled. It is removed there, so the history shows
         // only the other pending dice.
@@ -2937,7 +2946,10 @@ public class OnLineGameManager : MonoBehaviour
         SimpleJSON.JSONNode response = SimpleJSON.JSON.Parse(e.data.ToString());
 
         DiceArray.Clear();
-        DiceArray.Add(int.Parse(response["dices_rolled"][0].ToString()));
+        foreach (var d in response["dices_rolled"].AsArray)
+        {
+            DiceArray.Add(int.Parse(d.Value.ToString()));
+        }
         
         print("NewOnMakeMove " + e.data.ToString());
         string room = (string)response["room"];
@@ -3614,7 +3626,7 @@ public class OnLineGameManager : MonoBehaviour
 
     int GetSixOrOne()
     {
-        if (DiceArray.Contains(6))
+        if (DiceArray.Contains(6) && DiceArray.Contains(1))
         {
             return -1;
         }
@@ -3812,11 +3824,11 @@ public class OnLineGameManager : MonoBehaviour
         if (!ISGameStarted) return;
         if (!hasFocus)
         {
-            ExitTime = Time.fixedTime;
+            ExitTime = Time.realtimeSinceStartup;
         }
         else
         {
-            float diff = Time.fixedTime - ExitTime;
+            float diff = Time.realtimeSinceStartup - ExitTime;
             print("diff " + diff);
             if (diff > 90f)
             {
@@ -4014,6 +4026,8 @@ public class OnLineGameManager : MonoBehaviour
         if (!isApplicationPause)
         {
             pingCount = 0;
+            StopCoroutine(pingRoutine);
+            StopCoroutine(internetRoutine);
             pingRoutine = StartCoroutine(PingRoutine());
             internetRoutine = StartCoroutine(CheckInternetRoutine());
             LoadingScript.Show();

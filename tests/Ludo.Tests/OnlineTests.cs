@@ -138,6 +138,7 @@ public class OnlineTests : GameTest, IDisposable
         Assert.Equal("???", Game.JoinUi2P.OtherPlayerName.text);
 
         var peer = NewPeer();
+        Api("profile_update", new { token = peer.Token, name = "Meera", avatar = 6 });
         var reply = peer.JoinPublic(2, 10);
         Assert.Equal(2, peer.Position);
         var host = (string)reply["table"]["users"][0]["name"];
@@ -145,6 +146,9 @@ public class OnlineTests : GameTest, IDisposable
         Await(peer, "startGame");
         Run("wait 0.3");
         Assert.Equal((string)reply["table"]["users"][2]["name"], Game.JoinUi2P.OtherPlayerName.text);
+        // Avatar 6, the last, is the sixth texture, as for the player's own avatar.
+        Assert.Same(Game.ProfileTextures[5], Game.JoinUi2P.OtherPlayerImage.texture);
+        Assert.Same(Game.ProfileTextures[5], Game.UIPlayer[2].ProfilePic.texture);
         Assert.False(Game.JoinUi2P.UI.activeSelf);
         Assert.True(Game.ISGameStarted);
         Assert.Equal(0, Game.CurrentTurn);
@@ -155,8 +159,9 @@ public class OnlineTests : GameTest, IDisposable
     {
         var peer = TwoPlayerGame(50);
 
-        // The host takes its token out with a six and walks it to 25; the peer sees each die and move.
-        HostRoll(6, 0);
+        // The host's first six takes a token out on its own (all four wait in the yard); it walks to 25.
+        // The peer sees each die and move.
+        HostRoll(6);
         Assert.Equal(6, (int)Await(peer, "dice_rolled")["dice_value"]);
         Assert.Equal(0, (int)Await(peer, "move_made")["token_index"]);
         foreach (var dice in new[] { 6, 6, 6, 6 }) HostRoll(dice, 0);
@@ -176,14 +181,61 @@ public class OnlineTests : GameTest, IDisposable
     }
 
     [Fact]
+    public void TheGamesOwnDieStillRollsWhenEveryValueLandsOnAnOwnToken()
+    {
+        var peer = TwoPlayerGame(20);
+
+        // The host's four tokens out at 6, 4, 1 and 0: each value from 1 to 6 lands one of them on another.
+        HostRoll(6);
+        HostRoll(6, 0);
+        HostRoll(6, 1);
+        HostRoll(4, 1);
+        PeerRoll(peer, 3);
+        HostRoll(6, 2);
+        HostRoll(1, 2);
+        PeerRoll(peer, 3);
+        HostRoll(6, 3);
+        Until(() => Game.CurrentTurn == Me && Game.Game[Me].Dice.image.raycastTarget);
+        Assert.Equal(new[] { 6, 4, 1, 0 }, Game.Game[Me].Player.Select(p => p.Index));
+
+        // A roll of the game's own die still reaches the other player.
+        while (peer.Take("dice_rolled") != null) { }
+        Run($"call OnLineGameManager.DiceThrow {Me + 1}");
+        Assert.InRange((int)Await(peer, "dice_rolled")["dice_value"], 1, 6);
+    }
+
+    [Fact]
+    public void AfterASkipALostConnectionIsStillNoticed()
+    {
+        TwoPlayerGame(10);
+        Until(() => Game.CurrentTurn == Me && Game.Game[Me].Dice.image.raycastTarget);
+        Run("call OnLineGameManager.Action_Skip\nwait 0.2");
+        Assert.Equal(2, Game.Game[Me].Life);
+
+        // The phone loses its network, then has it back: the game notices both.
+        try
+        {
+            Application.internetReachability = NetworkReachability.NotReachable;
+            Run("wait 0.2");
+            Assert.Equal(InternetStatus.Off, Game.currentInternetStatus);
+        }
+        finally
+        {
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        }
+        Until(() => Game.currentInternetStatus == InternetStatus.On);
+    }
+
+    [Fact]
     public void AllFourTokensHomeEndTheGameForBothAndPayTheWinner()
     {
         var peer = TwoPlayerGame(100);
 
         // Sixes keep the turn: each token leaves its yard, walks nine sixes to 54, and a two brings it home.
+        // The first six (all four in the yard) and those of the last token move it on their own.
         for (int token = 0; token < 4; token++)
         {
-            for (int six = 0; six < 10; six++) HostRoll(6, token < 3 ? token : -1);
+            for (int six = 0; six < 10; six++) HostRoll(6, token == 3 || token + six == 0 ? -1 : token);
             HostRoll(2);
         }
         var end = Await(peer, "end_game", seconds: 10)["game_data"];
@@ -224,6 +276,11 @@ public class OnlineTests : GameTest, IDisposable
         Assert.Equal(1, peer.Position);
         Until(() => Game.StartGameBtn.gameObject.activeSelf);
         Assert.Equal((string)reply["table"]["users"][1]["name"], Game.JoinUi4P.SecondPlayerName.text);
+
+        // Back from the background twice: the lobby shows again, still with three seats' coin start positions.
+        Run("pause\nresume\nwait 0.5\npause\nresume\nwait 0.5");
+        Assert.True(Game.JoinUi4P.UI.activeSelf);
+        Assert.Equal(3, Game.JoinUi4P.CoinStartPositions.Length);
 
         // Start: the game begins with the two seated.
         Run("call OnLineGameManager.SkipWaitingStartGame");
@@ -380,7 +437,7 @@ public class OnlineTests : GameTest, IDisposable
     public void AReturningPlayerIsTakenBackToTheRunningGameWithItsBoard()
     {
         var peer = TwoPlayerGame(100);
-        HostRoll(6, 0);
+        HostRoll(6);
         HostRoll(3);
         PeerRoll(peer, 6, 0);
 
