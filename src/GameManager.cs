@@ -435,10 +435,9 @@ public class GameManager : MonoBehaviour
 
             Game[index].Dice.GetComponent<Image>().raycastTarget = false;
 
-            // On the third roll the turn is dropped when the first roll was a six. With three
-            // rolls the first two must have been sixes, so the stored rolls are thrown away and
-            // the turn passes on.
-            if (DICECOUNTER == 3 && DiceArray[0] == 6)
+            // A third six in a row drops the turn: the stored rolls are thrown away and the turn
+            // passes on. Any other third roll is played with the two sixes.
+            if (DICECOUNTER == 3 && DiceValue == 6)
             {
                 yield return new WaitForSeconds(2f);
                 DiceArray.Clear();
@@ -613,7 +612,7 @@ public class GameManager : MonoBehaviour
                 {
                     if (DiceArray.Count > 0)
                     {
-                        if (GetSixOrOne() == 1 || GetSixOrOne() == 6)
+                        if ((GetSixOrOne() == 1 || GetSixOrOne() == 6) && Game[CurrentTurn].Player[CanMoveCounter[0]].IsWalk(GetSixOrOne()))
                         {
                             int nValue = GetSixOrOne();
                             DiceArray.Remove(nValue);
@@ -1123,8 +1122,7 @@ public class GameManager : MonoBehaviour
         if (WinCheck() == false)
         {
 
-            // Only the first remaining die is tested, so a later die that could still move is
-            // dropped when the first cannot.
+            // Every remaining die is tested, as after a token leaves the yard.
             if (DiceArray.Count == 0)
             {
                 GetActiveTurn();
@@ -1134,7 +1132,7 @@ public class GameManager : MonoBehaviour
                 List<int> CanMoveCounter = new List<int>();
                 for (int i = 0; i < 4; i++)
                 {
-                    if (Game[CurrentTurn].Player[i].IsWalk(DiceArray[0]) == true)
+                    if (DiceArray.Any(value => Game[CurrentTurn].Player[i].IsWalk(value)))
                     {
                         CanMoveCounter.Add(i);
                     }

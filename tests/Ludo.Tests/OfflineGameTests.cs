@@ -340,4 +340,24 @@ public class OfflineGameTests : LocalGameTest
         Until(() => mine[3].IsActive && mine[3].Index == 1 && game.Game[0].Way[1].Players.Contains(mine[3]));
         Until(() => game.CurrentTurn == 2);
     }
+
+    [Fact]
+    public void LoneTokenPlaysTwoSixesAndAThreeAsFarAsTheyFit()
+    {
+        var game = Start(2);
+        var mine = game.Game[0].Player;
+        Place(0, 0, 56);
+        Place(0, 1, 56);
+        Place(0, 2, 56);
+        Place(0, 3, 46);
+
+        // Six, six, three: the turn stands. The token walks a six to 52, where the other six no
+        // longer fits, then the three to 55; the turn passes.
+        Roll(6);
+        Roll(6);
+        Until(() => game.DiceArray.Count == 2);
+        Roll(3);
+        Until(() => mine[3].Index == 55 && game.Game[0].Way[55].Players.Contains(mine[3]));
+        Until(() => game.CurrentTurn == 2);
+    }
 }
