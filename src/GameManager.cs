@@ -473,7 +473,6 @@ public class GameManager : MonoBehaviour
             if (CanMoveCounter.Count == 1)
             {
                 GameDefaults.MyLog("ActivePlayerID:- " + activeplayerid);
-                int currentindex = Game[CurrentTurn].Player[activeplayerid].Index;
 
                 // Index 56 is the last square; a move that would pass it is refused and the turn
                 // passes after a pause.
