@@ -91,9 +91,7 @@ namespace OBTATIA
 
             GameObject.DontDestroyOnLoad(newObj);
 
-            TweenController temp = newObj.AddComponent<TweenController>();
-
-            return temp;
+            return newObj.AddComponent<TweenController>();
         }
 
         public static void DeactivateAndAddToPool(this TweenController tweenCntrlr)
@@ -138,9 +136,9 @@ namespace OBTATIA
         {
             if (pool.Count > 0)
             {
-                TweenController f = pool[0];
+                TweenController pooled = pool[0];
                 pool.RemoveAt(0);
-                return f;
+                return pooled;
             }
 
             return CreateNew();
