@@ -60,12 +60,12 @@ public static class ExtensionMethods
     }
 
     /// <summary>
-    /// Returns the piece after the first match of pattern s, up to the next match; with no match
+    /// Returns the piece after the first match of pattern, up to the next match; with no match
     /// Split gives one piece and [1] throws.
     /// </summary>
-    public static string JsonToString(this string target, string s)
+    public static string JsonToString(this string target, string pattern)
     {
-        return System.Text.RegularExpressions.Regex.Split(target, s)[1];
+        return System.Text.RegularExpressions.Regex.Split(target, pattern)[1];
     }
 
     /// <summary>
@@ -157,7 +157,6 @@ public static class ExtensionMethods
         }
         int len = money.Length;
         string convertedAmount = "";
-        string revString = money;
         if (money.Length > 4)
         {
             int i = 0;
@@ -179,11 +178,11 @@ public static class ExtensionMethods
                         convertedAmount = convertedAmount + ",";
                     }
                 }
-                convertedAmount = convertedAmount + revString[i];
+                convertedAmount = convertedAmount + money[i];
             }
 
             // The loop leaves i at len - 3, so these three characters are the final group.
-            convertedAmount = convertedAmount + "," + revString[i] + revString[i + 1] + revString[i + 2];
+            convertedAmount = convertedAmount + "," + money[i] + money[i + 1] + money[i + 2];
 
             if (amount < 0)
             {
@@ -212,15 +211,14 @@ public static class ExtensionMethods
     /// </summary>
     public static string ConvertToIndian(this float amount)
     {
-        int a = (int)amount;
-        string money = a.ToString();
-        if (a < 0)
+        int wholeAmount = (int)amount;
+        string money = wholeAmount.ToString();
+        if (wholeAmount < 0)
         {
             money = money.Substring(1);
         }
         int len = money.Length;
         string convertedAmount = "";
-        string revString = money;
         if (money.Length > 4)
         {
             int i = 0;
@@ -240,12 +238,12 @@ public static class ExtensionMethods
                         convertedAmount = convertedAmount + ",";
                     }
                 }
-                convertedAmount = convertedAmount + revString[i];
+                convertedAmount = convertedAmount + money[i];
             }
 
-            convertedAmount = convertedAmount + "," + revString[i] + revString[i + 1] + revString[i + 2];
+            convertedAmount = convertedAmount + "," + money[i] + money[i + 1] + money[i + 2];
 
-            if (a < 0)
+            if (wholeAmount < 0)
             {
                 return "-" + convertedAmount;
             }
@@ -256,7 +254,7 @@ public static class ExtensionMethods
         }
         else
         {
-            if (a < 0)
+            if (wholeAmount < 0)
             {
                 return "-" + money;
             }
