@@ -15,10 +15,10 @@ public class ArrayTes : MonoBehaviour {
 	void Start ()
     {
         Debug.Log(  data);
-        var s = (JsonArray)MiniJSON.Json.Deserialize(data);
-        Debug.Log(s.Count);
-        var x = (JsonObject)s[0];
-        Debug.Log("Code     " + x["Code"]?.ToString());
+        var items = (JsonArray)MiniJSON.Json.Deserialize(data);
+        Debug.Log(items.Count);
+        var firstItem = (JsonObject)items[0];
+        Debug.Log("Code     " + firstItem["Code"]?.ToString());
 	}
 }
 

@@ -12,9 +12,7 @@ public class SortDemo : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        var sortedList = transforms.OrderBy(Transfoem => int.Parse(Transfoem.name)).ToList();
-
-        transforms = sortedList;
+        transforms = transforms.OrderBy(t => int.Parse(t.name)).ToList();
     }
 
     // Update is called once per frame
