@@ -52,7 +52,7 @@ public class Bezier_Spline : MonoBehaviour {
             p1 = controlPoints[i + 1].transform.position;
             p2 = 0.5f * (controlPoints[i + 1].transform.position + controlPoints[i + 2].transform.position);
 
-            float stepSize = (1.0f / (float)numberOfPoints);
+            float stepSize = (1.0f / numberOfPoints);
             // Only the last segment spaces its samples so the final one lands at step 1; earlier
             // segments stop one step short because the next segment starts at that same midpoint.
             if(i==controlPoints.Count-3)

@@ -15,7 +15,6 @@ public class CanvasResize : MonoBehaviour
         // and leaves the scaler as set.
         if (Screen.height / Screen.width >= 1)
         {
-            float a = GetComponent<CanvasScaler>().matchWidthOrHeight;
             GetComponent<CanvasScaler>().matchWidthOrHeight = 0;
 
         }

@@ -68,7 +68,7 @@ public class LineSmoother : MonoBehaviour
                 for (int j = 1; j < pointsToAdd; j++)
                 {
                     //calculate the position of this point, based on the distance from the original point to the next one
-                    float clampedPos = ((float)j / (float)pointsToAdd) + i;
+                    float clampedPos = ((float)j / pointsToAdd) + i;
 
                     //get a smoothed point using the point we calculated
                     Vector3 smoothedPoint = new Vector3(xCurve.Evaluate(clampedPos), yCurve.Evaluate(clampedPos), zCurve.Evaluate(clampedPos));
