@@ -6,7 +6,7 @@ using DG.Tweening;
 public class SwipeMenu : MonoBehaviour {
 	public Sprite spriteEnable;
 	public Sprite spriteDisable;
-	private int currentIndex1;
+	private int currentIndex;
 	public List<Transform> Cards;
 	public Transform PosLeft;
 	public Transform PosRight;
@@ -23,27 +23,27 @@ public class SwipeMenu : MonoBehaviour {
 	}
 	public void Action_Next()
 	{
-		Cards [currentIndex1].DOMove (PosLeft.position, 0.5f);
-		currentIndex1+=1;
-		Cards [currentIndex1].position = PosRight.position;
-		Cards [currentIndex1].DOMove (PosCenter.position, 0.5f);    
+		Cards [currentIndex].DOMove (PosLeft.position, 0.5f);
+		currentIndex+=1;
+		Cards [currentIndex].position = PosRight.position;
+		Cards [currentIndex].DOMove (PosCenter.position, 0.5f);    
 		CheckButton ();
         SoundManager.Instance.PlayTapSound();
 	}
 
 	public void Action_Prv()
 	{
-        Cards [currentIndex1].DOMove (PosRight.position,0.5f);
-		currentIndex1-=1;
-		Cards [currentIndex1].position = PosLeft.position;
-        Cards [currentIndex1].DOMove (PosCenter.position,0.5f);    
+        Cards [currentIndex].DOMove (PosRight.position,0.5f);
+		currentIndex-=1;
+		Cards [currentIndex].position = PosLeft.position;
+        Cards [currentIndex].DOMove (PosCenter.position,0.5f);    
 		CheckButton ();
         SoundManager.Instance.PlayTapSound();
 	}
 
 	public void CheckButton()
 	{
-		if (currentIndex1 == 0) {
+		if (currentIndex == 0) {
 			PrvButton.interactable = false;
 			PrvButton.image.sprite = spriteDisable;
 		} else {
@@ -51,7 +51,7 @@ public class SwipeMenu : MonoBehaviour {
 			PrvButton.interactable = true;
 		}
 
-		if ((currentIndex1) == (Cards.Count - 1)) {
+		if ((currentIndex) == (Cards.Count - 1)) {
 			NextButton.image.sprite = spriteDisable;
 			NextButton.interactable = false;
 		} else {
@@ -61,7 +61,7 @@ public class SwipeMenu : MonoBehaviour {
 
 		for (int i = 0; i < Dots.Count; i++) {
 			
-			if(currentIndex1 == i)
+			if(currentIndex == i)
 			{
 				Dots[i].sprite = SpriteActiveDots;
 			}
