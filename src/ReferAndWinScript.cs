@@ -143,12 +143,12 @@ public class ReferAndWinScript : MonoBehaviour
     public void LoadLeaderboardData()
     {
         LoadingScript.Show();
-        FormsScript.LeaderboardForm loadUploadImageForm = new FormsScript.LeaderboardForm
+        FormsScript.LeaderboardForm form = new FormsScript.LeaderboardForm
         {
             token = CurrentUser.Token,
             days = loadleaderboardtime,
         };
-        WebRequestHandler.instance.Post(Constants.Leaderboard, JsonUtility.ToJson(loadUploadImageForm), OnLeaderboardRequestProcessed);
+        WebRequestHandler.instance.Post(Constants.Leaderboard, JsonUtility.ToJson(form), OnLeaderboardRequestProcessed);
     }
 
     void OnLeaderboardRequestProcessed(string json, bool success)
@@ -167,19 +167,18 @@ public class ReferAndWinScript : MonoBehaviour
                 Destroy(item.gameObject);
             }
 
-            int count = resp.Data.Count;
             bool SelfCheck = false;
 
             for (int i = 0; i < resp.Data.Count; i++)
             {
-                GameObject NewObj = Instantiate(LeaderboardRecord, LeaderboardScroller) as GameObject;
-                Leaderboarditemscript view = NewObj.GetComponent<Leaderboarditemscript>() as Leaderboarditemscript;
+                GameObject NewObj = Instantiate(LeaderboardRecord, LeaderboardScroller);
+                Leaderboarditemscript view = NewObj.GetComponent<Leaderboarditemscript>();
                 view.BG.sprite = (i == 0) ? Gold : (i == 1) ? Silver : (i == 2) ? Bronze : Wrost;
                 if(CurrentUser.NumericId == resp.Data[i].NumericId) { view.BG.sprite = Self; SelfCheck = true; }
                 view.SetSrNo(resp.Data[i].Rank);
                 if (!string.IsNullOrEmpty(resp.Data[i].Name))
                 {
-                    view.Name.text = resp.Data[i].Name.ToString();
+                    view.Name.text = resp.Data[i].Name;
                 }
                 else
                 {
@@ -214,12 +213,12 @@ public class ReferAndWinScript : MonoBehaviour
     public void LoadReferralData()
     {
         LoadingScript.Show();
-        FormsScript.ReferListForm loadUploadImageForm = new FormsScript.ReferListForm
+        FormsScript.ReferListForm form = new FormsScript.ReferListForm
         {
             token = CurrentUser.Token,
             time_period = loadrefertime,
         };
-        WebRequestHandler.instance.Post(Constants.ReferralRecords, JsonUtility.ToJson(loadUploadImageForm), OnReferListRequestProcessed);
+        WebRequestHandler.instance.Post(Constants.ReferralRecords, JsonUtility.ToJson(form), OnReferListRequestProcessed);
     }
 
     void OnReferListRequestProcessed(string json, bool success)
@@ -237,17 +236,16 @@ public class ReferAndWinScript : MonoBehaviour
             {
                 Destroy(item.gameObject);
             }
-            int count = resp.Data.Count;
 
             for (int i = 0; i < resp.Data.Count; i++)
             {
-                GameObject NewObj = Instantiate(LeaderboardRecord, LeaderboardScroller) as GameObject;
-                Leaderboarditemscript view = NewObj.GetComponent<Leaderboarditemscript>() as Leaderboarditemscript;
+                GameObject NewObj = Instantiate(LeaderboardRecord, LeaderboardScroller);
+                Leaderboarditemscript view = NewObj.GetComponent<Leaderboarditemscript>();
                 view.BG.sprite = (i == 0) ? Gold : (i == 1) ? Silver : (i == 2) ? Bronze : Wrost;
                 view.SetSrNo(i + 1);
                 if (!string.IsNullOrEmpty(resp.Data[i].Name))
                 {
-                    view.Name.text = resp.Data[i].Name.ToString();
+                    view.Name.text = resp.Data[i].Name;
                 }
                 else
                 {
