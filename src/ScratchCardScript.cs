@@ -46,8 +46,8 @@ public class ScratchCardScript : MonoBehaviour
         {
             Destroy(item.gameObject);
         }
-        GameObject NewObj = Instantiate(CardScratchingChild, CardScratching.transform) as GameObject;
-        view = NewObj.GetComponent<CardScratchingItemScript>() as CardScratchingItemScript;
+        GameObject NewObj = Instantiate(CardScratchingChild, CardScratching.transform);
+        view = NewObj.GetComponent<CardScratchingItemScript>();
         SCManager = view.ScratchCardManager.GetComponent<ScratchCardManager>();
         NewObj.SetActive(true);
         view.WinText.GetComponent<Text>().text = Amount;
@@ -79,11 +79,11 @@ public class ScratchCardScript : MonoBehaviour
     public void LoadScratchCardList()
     {
         LoadingScript.Show();
-        FormsScript.ScratchCardListForm loadUploadImageForm = new FormsScript.ScratchCardListForm
+        FormsScript.ScratchCardListForm form = new FormsScript.ScratchCardListForm
         {
             token = CurrentUser.Token,
         };
-        WebRequestHandler.instance.Post(Constants.ScratchCardList, JsonUtility.ToJson(loadUploadImageForm), OnScratchCardListRequestProcessed);
+        WebRequestHandler.instance.Post(Constants.ScratchCardList, JsonUtility.ToJson(form), OnScratchCardListRequestProcessed);
     }
 
 
@@ -96,8 +96,7 @@ public class ScratchCardScript : MonoBehaviour
             return;
         }
         var resp = ScratchCardListModel.ScratchCardListResponse.FromJson(json);
-        string myString = resp.Total.ToString();
-        TotalEarnings.text = myString;
+        TotalEarnings.text = resp.Total.ToString();
         int UnscratchCount = 0;
         if (resp.Status == 1)
         {
@@ -121,8 +120,8 @@ public class ScratchCardScript : MonoBehaviour
                 NoRecordsText.gameObject.SetActive(false);
                 for (int i = 0; i < resp.Data.Count; i++)
                 {
-                    GameObject NewObj = Instantiate(ScratchRecord, RecordScroller) as GameObject;
-                    ScratchCardListItemScript view = NewObj.GetComponent<ScratchCardListItemScript>() as ScratchCardListItemScript;
+                    GameObject NewObj = Instantiate(ScratchRecord, RecordScroller);
+                    ScratchCardListItemScript view = NewObj.GetComponent<ScratchCardListItemScript>();
                     ScratchCardListModel.Data responsedata = resp.Data[i];
                     if (responsedata.Status == 1)
                     {
