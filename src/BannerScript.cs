@@ -30,17 +30,17 @@ public class BannerScript : MonoBehaviour
         WebRequestHandler.instance.Get(Constants.GetBanners, (string json, bool status) =>
         {
             LoadingScript.Hide();
-            BannerModelScript LeaderboardResponse = BannerModelScript.FromJson(json);
-            if (LeaderboardResponse.Status == 1)
+            BannerModelScript bannerResponse = BannerModelScript.FromJson(json);
+            if (bannerResponse.Status == 1)
             {
-                if (LeaderboardResponse.Data.Count != 0)
+                if (bannerResponse.Data.Count != 0)
                 {
-                    foreach (BannerModelScript.BannerData item in LeaderboardResponse.Data)
+                    foreach (BannerModelScript.BannerData item in bannerResponse.Data)
                     {
                         if (item.IsActive)
                         {
-                            GameObject SubGroup = Instantiate(BannerRecord, BannerScroller);
-                            var model = SubGroup.GetComponent<BannerItemScript>();
+                            GameObject bannerItem = Instantiate(BannerRecord, BannerScroller);
+                            var model = bannerItem.GetComponent<BannerItemScript>();
                             if (model != null)
                             {
                                 WebRequestHandler.instance.DownloadSprite(item.Image, (Sprite sprite) =>
@@ -55,9 +55,9 @@ public class BannerScript : MonoBehaviour
                             }
                             else
                             {
-                                Toast.Show(LeaderboardResponse.Message);
+                                Toast.Show(bannerResponse.Message);
                             }
-                            SubGroup.SetActive(true);
+                            bannerItem.SetActive(true);
                             showBanner = true;
                         }
                     }
