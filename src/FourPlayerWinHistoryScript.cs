@@ -71,13 +71,13 @@ public class FourPlayerWinHistoryScript : MonoBehaviour
                     PlayerWiseHistoryModelScript.Data data = response.Data[i];
                     if (data.WinAmount >= 0)
                     {
-                        GameObject SubGroup = Instantiate(TransactionsRecord, RecordScroller);
-                        FourPlayerWinHistoryItemScript model = SubGroup.GetComponent<FourPlayerWinHistoryItemScript>();
+                        GameObject row = Instantiate(TransactionsRecord, RecordScroller);
+                        FourPlayerWinHistoryItemScript model = row.GetComponent<FourPlayerWinHistoryItemScript>();
                         model.GameBet.text = data.RoomFee.ToString();
                         model.WinRank.text = data.Rank.ToString();
                         model.WinAmount.text = data.WinAmount.ToString();
                         model.Date.text = data.CreatedAt.Split(" ").First();
-                        SubGroup.SetActive(true);
+                        row.SetActive(true);
                     }
                 }
             }

@@ -68,15 +68,15 @@ public class PrivateTableWinHistoryScript : MonoBehaviour
                     // non-empty check, so the list can show no rows and no "no records" text.
                     if (data.WinAmount >= 0)
                     {
-                        GameObject trans = Instantiate(TransactionsRecord, RecordScroller);
-                        PrivateTableWinHistoryItemScript item = trans.GetComponent<PrivateTableWinHistoryItemScript>();
+                        GameObject row = Instantiate(TransactionsRecord, RecordScroller);
+                        PrivateTableWinHistoryItemScript item = row.GetComponent<PrivateTableWinHistoryItemScript>();
                         item.GameBet.text = data.RoomFee.ToString();
                         item.WinRank.text = data.Rank.ToString();
                         item.WinAmount.text = data.WinAmount.ToString();
                         // Keeps only the part before the first space, the date from a "date time"
                         // string.
                         item.Date.text = data.CreatedAt.Split(" ", StringSplitOptions.None).First();
-                        trans.SetActive(true);
+                        row.SetActive(true);
                     }
                 }
             }
