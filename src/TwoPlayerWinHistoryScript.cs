@@ -75,25 +75,23 @@ public class TwoPlayerWinHistoryScript : MonoBehaviour
 
             if (playerWiseHistoryResponse.Data.Count != 0)
             {
+                NoRecordsText.gameObject.SetActive(false);
+                for (int i = 0; i < playerWiseHistoryResponse.Data.Count; ++i)
                 {
-                    NoRecordsText.gameObject.SetActive(false);
-                    for (int i = 0; i < playerWiseHistoryResponse.Data.Count; ++i)
-                    {
-                        PlayerWiseHistoryModelScript.Data TransactionData = playerWiseHistoryResponse.Data[i];
+                    PlayerWiseHistoryModelScript.Data data = playerWiseHistoryResponse.Data[i];
 
-                        // Rows with a negative win amount are skipped.
-                        if (TransactionData.WinAmount >= 0)
-                        {
-                            GameObject NewObj = Instantiate(TransactionsRecord, RecordScroller) as GameObject;
-                            TwoPlayerWinHistoryItemScript transactionsHistoryItemScript = NewObj.GetComponent<TwoPlayerWinHistoryItemScript>();
-                            transactionsHistoryItemScript.GameBet.text = TransactionData.RoomFee.ToString();
-                            transactionsHistoryItemScript.WinRank.text = TransactionData.Rank.ToString();
-                            transactionsHistoryItemScript.WinAmount.text = TransactionData.WinAmount.ToString();
-                            // Keeps only the text before the first space of CreatedAt, e.g.
-                            // "2020-01-01 10:00" gives "2020-01-01".
-                            transactionsHistoryItemScript.Date.text = Enumerable.First(TransactionData.CreatedAt.Split(" "));
-                            NewObj.SetActive(true);
-                        }
+                    // Rows with a negative win amount are skipped.
+                    if (data.WinAmount >= 0)
+                    {
+                        GameObject NewObj = Instantiate(TransactionsRecord, RecordScroller);
+                        TwoPlayerWinHistoryItemScript item = NewObj.GetComponent<TwoPlayerWinHistoryItemScript>();
+                        item.GameBet.text = data.RoomFee.ToString();
+                        item.WinRank.text = data.Rank.ToString();
+                        item.WinAmount.text = data.WinAmount.ToString();
+                        // Keeps only the text before the first space of CreatedAt, e.g.
+                        // "2020-01-01 10:00" gives "2020-01-01".
+                        item.Date.text = data.CreatedAt.Split(" ").First();
+                        NewObj.SetActive(true);
                     }
                 }
             }
