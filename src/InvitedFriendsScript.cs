@@ -106,27 +106,27 @@ public class InvitedFriendsScript : MonoBehaviour
             for (int i = 0; i < model.Data.Count; i++)
             {
                 GameObject item = Instantiate(InvitedFriendsRecord, InvitedFriendsScroller);
-                InvitedFriendsitemscript model1 = item.GetComponent<InvitedFriendsitemscript>();
-                model1.SrNo.text = (i+1).ToString();
+                InvitedFriendsitemscript friendModel = item.GetComponent<InvitedFriendsitemscript>();
+                friendModel.SrNo.text = (i+1).ToString();
                 
                 if (!string.IsNullOrEmpty(model.Data[i].Name))
-                    model1.Name.text = model.Data[i].Name.ToString();
+                    friendModel.Name.text = model.Data[i].Name;
                 else 
-                    model1.Name.text = "Unnamed";
+                    friendModel.Name.text = "Unnamed";
 
 
-                model1.Commission.text = "+ ₹" + model.Data[i].ReferAmount.ToString();
+                friendModel.Commission.text = "+ ₹" + model.Data[i].ReferAmount.ToString();
 
                 if (model.Data[i].Avatar == 0)
                 {
                     WebRequestHandler.instance.DownloadSprite(Constants.APIBaseURL + model.Data[i].Profile, (sprite) =>
                     {
-                        onSpriteDownloaded(model1.UserImage, sprite);
+                        onSpriteDownloaded(friendModel.UserImage, sprite);
                     });
                 }
                 else
                 {
-                    model1.UserImage.sprite = Resources.Load<Sprite>("Avatar" + model.Data[i].Avatar);
+                    friendModel.UserImage.sprite = Resources.Load<Sprite>("Avatar" + model.Data[i].Avatar);
                 }
                 item.SetActive(true);
 
