@@ -46,15 +46,13 @@ public class PromotionalPopup : MonoBehaviour
 
     IEnumerator GetImage()
     {
-        Texture2D tex = null;
         WWW www = new WWW(imageUrl);
 
         yield return www;
         // Only a downloaded image is shown; a failed download leaves the popup for a later one.
         if (string.IsNullOrEmpty(www.error))
         {
-            tex = www.texture;
-            ShowPromotionalPopup(tex);
+            ShowPromotionalPopup(www.texture);
         }
         www.Dispose();
     }
