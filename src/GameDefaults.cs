@@ -18,10 +18,10 @@ public static class GameDefaults
     {
         get
         {
-            int abc;
-            PlayerPrefsX.GetInt("email_verified", out abc);
+            int stored;
+            PlayerPrefsX.GetInt("email_verified", out stored);
 
-            if (abc == 0)
+            if (stored == 0)
             {
                 email_verified = false;
             }
@@ -52,10 +52,10 @@ public static class GameDefaults
     {
         get
         {
-            int abc = 0;
-            PlayerPrefsX.GetInt("mobile_verified", out abc);
+            int stored = 0;
+            PlayerPrefsX.GetInt("mobile_verified", out stored);
 
-            if (abc == 0)
+            if (stored == 0)
             {
                 mobile_verified = false;
             }
@@ -291,9 +291,9 @@ public static class GameDefaults
     {
         get
         {
-            string abc;
-            PlayerPrefsX.GetString("wallet", out abc);
-            wallet = float.Parse(abc);
+            string stored;
+            PlayerPrefsX.GetString("wallet", out stored);
+            wallet = float.Parse(stored);
             return wallet;
         }
         set
@@ -311,9 +311,9 @@ public static class GameDefaults
     {
         get
         {
-            string abc;
-            PlayerPrefsX.GetString("_winamount", out abc);
-            _winamount = float.Parse(abc);
+            string stored;
+            PlayerPrefsX.GetString("_winamount", out stored);
+            _winamount = float.Parse(stored);
             return _winamount;
         }
         set
