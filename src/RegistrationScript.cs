@@ -134,7 +134,7 @@ public class RegistrationScript : MonoBehaviour
                     {
 
                         LoadingScript.Show();
-                        FormsScript.SignUpForm loadUploadImageForm = new FormsScript.SignUpForm
+                        FormsScript.SignUpForm signUpForm = new FormsScript.SignUpForm
                         {
                             mobile_no = MobileNumber.text,
                             password = Password.text,
@@ -143,7 +143,7 @@ public class RegistrationScript : MonoBehaviour
                             onesignal_id = CurrentUser.OneSignalID,
                             otp = Otp.text
                         };
-                        WebRequestHandler.instance.Post(Constants.Signup, JsonUtility.ToJson(loadUploadImageForm), OnSignUpRequestProcessed);
+                        WebRequestHandler.instance.Post(Constants.Signup, JsonUtility.ToJson(signUpForm), OnSignUpRequestProcessed);
                         print("OneSignal_ID:---" + CurrentUser.OneSignalID);
                     }
                     else
