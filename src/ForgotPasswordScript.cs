@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using static ForgotPasswordScript;
 using static OtpModel;
 
 public class ForgotPasswordScript : MonoBehaviour
@@ -90,19 +89,19 @@ public class ForgotPasswordScript : MonoBehaviour
             Toast.Show("Something went wrong!");
             return;
         }
-        OtpResponse OTPResponse = OtpResponse.FromJson(json);
-        if (OTPResponse.Status == 1)
+        OtpResponse otpResponse = OtpResponse.FromJson(json);
+        if (otpResponse.Status == 1)
         {
             PlayerPrefs.SetString("MobileNum", MobileNumber.text);
             PlayerPrefs.Save();
             TimerLeft = 60;
             TimerOn = true;
             TimerText.gameObject.SetActive(true);
-            CurrentUser.OTP = OTPResponse.Data.Otp;
+            CurrentUser.OTP = otpResponse.Data.Otp;
         }
         else
         {
-            Toast.Show(OTPResponse.Message);
+            Toast.Show(otpResponse.Message);
         }
     }
     public void SubmitBtn()
@@ -154,9 +153,9 @@ public class ForgotPasswordScript : MonoBehaviour
             Toast.Show("Something went wrong!");
             return;
         }
-        ResetPasswordModel.ResetPasswordResponse OTPResponse = ResetPasswordModel.ResetPasswordResponse.FromJson(json);
+        ResetPasswordModel.ResetPasswordResponse resetResponse = ResetPasswordModel.ResetPasswordResponse.FromJson(json);
         LoadingScript.Hide();
-        if (OTPResponse.Status == 1)
+        if (resetResponse.Status == 1)
         {
             PlayerPrefs.SetString("MobileNum", MobileNumber.text);
             PlayerPrefs.SetString("password", Password.text);
@@ -166,7 +165,7 @@ public class ForgotPasswordScript : MonoBehaviour
         }
         else
         {
-            Toast.Show(OTPResponse.Message);
+            Toast.Show(resetResponse.Message);
         }
     }
     public void updateTimer(float currentTime)
