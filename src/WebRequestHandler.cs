@@ -18,9 +18,9 @@ public class WebRequestHandler : MonoBehaviour
         {
             if (_instance == null)
             {
-                var gameobje = new GameObject("WebRequestHandler");
-                _instance = gameobje.AddComponent<WebRequestHandler>();
-                DontDestroyOnLoad(gameobje);
+                var handlerObject = new GameObject("WebRequestHandler");
+                _instance = handlerObject.AddComponent<WebRequestHandler>();
+                DontDestroyOnLoad(handlerObject);
             }
             return _instance;
         }
