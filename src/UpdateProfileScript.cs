@@ -69,17 +69,17 @@ public class UpdateProfileScript : MonoBehaviour
         imageTexture = null;
         ProfileImage.texture = AddTexture;
 
-        Button[] b = Avatars.GetComponentsInChildren<Button>();
-        for (int i = 0; i < b.Length; i++)
+        Button[] buttons = Avatars.GetComponentsInChildren<Button>();
+        for (int i = 0; i < buttons.Length; i++)
         {
-            Image a = b[i].GetComponentInChildren<Image>();
+            Image image = buttons[i].GetComponentInChildren<Image>();
             if (i == avatar)
             {
-                a.color = Color.white;
+                image.color = Color.white;
             }
             else
             {
-                a.color = Color.gray;
+                image.color = Color.gray;
             }
         }
     }
