@@ -142,7 +142,6 @@ public class SettingsScript : MonoBehaviour
         // Gives feedback on mobile whichever way vibration was toggled.
         if (Application.isMobilePlatform)
         {
-            var time = System.TimeSpan.FromMilliseconds(5000);
             Handheld.Vibrate();
         }
     }
