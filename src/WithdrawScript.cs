@@ -153,7 +153,7 @@ public class WithdrawScript : MonoBehaviour
             {
                 Toast.Show("Please Enter Valid Details");
             }
-            else if (Amount.text == "".ToString())
+            else if (Amount.text == "")
             {
                 Toast.Show("Please Enter Amount");
             }
@@ -196,11 +196,11 @@ public class WithdrawScript : MonoBehaviour
         }
         else if (PaytmDetails.activeSelf)
         {
-            if (Amount.text == "".ToString())
+            if (Amount.text == "")
             {
                 Toast.Show("Please Enter Valid Details");
             }
-            else if (Amount.text == "".ToString())
+            else if (Amount.text == "")
             {
                 Toast.Show("Please Enter Amount");
             }
@@ -229,11 +229,11 @@ public class WithdrawScript : MonoBehaviour
         }
         else if (UPIDetails.activeSelf)
         {
-            if (Amount.text == "".ToString())
+            if (Amount.text == "")
             {
                 Toast.Show("Please Enter Amount");
             }
-            else if (UPIID.text == "".ToString())
+            else if (UPIID.text == "")
             {
                 Toast.Show("Please Enter UPIID");
             }
