@@ -131,8 +131,7 @@ public class TransationListScript : MonoBehaviour
     /// </summary>
     public void SelectType(int select)
     {
-        SelectedType selectedType = (SelectedType)select;
-        this.selectedType = selectedType;
+        selectedType = (SelectedType)select;
         UnselectedType();
         switch (selectedType)
         {
@@ -246,7 +245,7 @@ public class TransationListScript : MonoBehaviour
                     NoRecordsText.gameObject.SetActive(false);
                     for (int i = 0; i < transactionsHistoryResponse.Data.Count; ++i)
                     {
-                        GameObject NewObj = Instantiate(TransactionsRecord, RecordScroller) as GameObject;
+                        GameObject NewObj = Instantiate(TransactionsRecord, RecordScroller);
                         TransactionsHistoryItemScript transactionsHistoryItemScript = NewObj.GetComponent<TransactionsHistoryItemScript>();
 
                         TransactionsHistoryModel.Data TransactionData = transactionsHistoryResponse.Data[i];
