@@ -10,10 +10,6 @@ using Newtonsoft.Json.Converters;
 /// </summary>
 public class StoreModel : MonoBehaviour
 {
-	public StoreModel()
-	{
-	}
-
 	public class StoreResponse
 	{
 		[JsonProperty("status")]
@@ -25,9 +21,9 @@ public class StoreModel : MonoBehaviour
 		[JsonProperty("data")]
 		public object Data { get; set; }
 
-		public static StoreModel.StoreResponse FromJson(string json)
+		public static StoreResponse FromJson(string json)
 		{
-			return JsonConvert.DeserializeObject<StoreModel.StoreResponse>(json, StoreModel.Converter.Settings);
+			return JsonConvert.DeserializeObject<StoreResponse>(json, Converter.Settings);
 		}
 	}
 
