@@ -30,9 +30,9 @@ public class WithdrawListScript : MonoBehaviour
     {
 
         LoadingScript.Show();
-        FormsScript.WithdrawListForm data = new FormsScript.WithdrawListForm();
-        data.token = CurrentUser.Token;
-        string json = JsonUtility.ToJson(data);
+        FormsScript.WithdrawListForm form = new FormsScript.WithdrawListForm();
+        form.token = CurrentUser.Token;
+        string json = JsonUtility.ToJson(form);
         WebRequestHandler.instance.Post(Constants.WithdrawHistory, json, OnWithdrawHistoryRequestProcessed);
     }
 
@@ -68,33 +68,33 @@ public class WithdrawListScript : MonoBehaviour
                 NoRecordsText.gameObject.SetActive(false);
                 for (int i = 0; i < withdrawListResponse.Data.Count; i++)
                 {
-                    GameObject Item = Instantiate(WithdrawRecord, RecordScroller);
-                    WithdrawHistoryItem item = Item.GetComponent<WithdrawHistoryItem>();
-                    WithdrawListModel.Data dt = withdrawListResponse.Data[i];
+                    GameObject row = Instantiate(WithdrawRecord, RecordScroller);
+                    WithdrawHistoryItem item = row.GetComponent<WithdrawHistoryItem>();
+                    WithdrawListModel.Data withdrawal = withdrawListResponse.Data[i];
                     // Codes A, P and R map to a label and colour; any other code leaves the
                     // template's own text and colour.
-                    if (dt.Status.ToString() == "A")
+                    if (withdrawal.Status.ToString() == "A")
                     {
                         item.TxnStatus.text = "Approved";
                         item.TxnStatus.color = Color.green;
                     }
-                    else if (dt.Status.ToString() == "P")
+                    else if (withdrawal.Status.ToString() == "P")
                     {
                         item.TxnStatus.text = "Pending";
                         item.TxnStatus.color = Color.yellow;
                     }
-                    else if (dt.Status.ToString() == "R")
+                    else if (withdrawal.Status.ToString() == "R")
                     {
                         item.TxnStatus.text = "Rejected";
                         item.TxnStatus.color = Color.red;
                     }
-                    item.UTRNumber.text = dt.UtrId;
-                    item.TxnSource.text = dt.Mode.ToString().ToUpper();
+                    item.UTRNumber.text = withdrawal.UtrId;
+                    item.TxnSource.text = withdrawal.Mode.ToString().ToUpper();
                     // Amount is a whole number, so 500 shows as ₹500.
-                    item.TxnAmount.text = "₹"+ dt.Amount.ToString();
+                    item.TxnAmount.text = "₹"+ withdrawal.Amount.ToString();
                     //date
-                    item.DateAndTime.text = dt.CreatedAt.ToString().FromUnixTime().ToString("dd/MM/yyyy hh:mm tt");
-                    Item.SetActive(true);
+                    item.DateAndTime.text = withdrawal.CreatedAt.ToString().FromUnixTime().ToString("dd/MM/yyyy hh:mm tt");
+                    row.SetActive(true);
                 }
             }
             else
