@@ -157,12 +157,12 @@ public class GameManager : MonoBehaviour
     public void AdjustValueContainerPopup()
     {
         valueSelectionContainer.anchoredPosition = new Vector2(0, 30);
-        float rKnob_currentPos = leftHandle.position.x;
+        float leftHandleX = leftHandle.position.x;
 
         //LeftHandle
-        if (rKnob_currentPos < minScreenX)
+        if (leftHandleX < minScreenX)
         {
-            float difference = (minScreenX - rKnob_currentPos);
+            float difference = (minScreenX - leftHandleX);
             valueSelectionContainer.position = new Vector3(valueSelectionContainer.position.x + difference,
                 valueSelectionContainer.position.y, valueSelectionContainer.position.z);
         }
@@ -302,32 +302,32 @@ public class GameManager : MonoBehaviour
         // square already held by another of the same player's tokens. Example: tokens at 10 and 14
         // reject a 4 and roll again.
         int diceval = UnityEngine.Random.Range(1, 7);
-        List<int> LaserList = new List<int>();
+        List<int> activeTokenIndexes = new List<int>();
         foreach (Player p in Game[CurrentTurn].Player)
         {
             if (p.IsActive == true && p.IsFinished == false)
             {
-                LaserList.Add(p.Index);
+                activeTokenIndexes.Add(p.Index);
             }
         }
 
         // Sorting only fixes the scan order; any collision anywhere forces a redraw, so the
         // accepted value is the same either way.
-        LaserList.Sort();
+        activeTokenIndexes.Sort();
         // When every value from 1 to 6 collides somewhere, no redraw can help: the roll stands.
-        if (Enumerable.Range(1, 6).All(v => LaserList.Any(p => LaserList.Contains(p + v))))
+        if (Enumerable.Range(1, 6).All(v => activeTokenIndexes.Any(p => activeTokenIndexes.Contains(p + v))))
         {
             return diceval;
         }
 
-        for (int i = 0; i < LaserList.Count; i++)
+        for (int i = 0; i < activeTokenIndexes.Count; i++)
         {
-            if (LaserList.Contains(LaserList[i] + diceval))
+            if (activeTokenIndexes.Contains(activeTokenIndexes[i] + diceval))
             {
                 do
                 {
                     diceval = UnityEngine.Random.Range(1, 7);
-                } while (LaserList.Contains(LaserList[i] + diceval));
+                } while (activeTokenIndexes.Contains(activeTokenIndexes[i] + diceval));
 
                 // Resetting to -1 restarts the scan from the first token after a redraw, because
                 // the new value may collide with a token already checked. A value that collides
@@ -889,8 +889,8 @@ public class GameManager : MonoBehaviour
 
         // The history slot is found by the die's place in DiceArray. This must run before the die
         // is removed below, or IndexOf returns -1.
-        int a = DiceArray.IndexOf(values);
-        UIPlayer[CurrentTurn].imgDiceHistory[a].enabled = false;
+        int historySlot = DiceArray.IndexOf(values);
+        UIPlayer[CurrentTurn].imgDiceHistory[historySlot].enabled = false;
         ValueSelectionPanel.SetActive(false);
         StartCoroutine(MovePlayerAuto(UIActivatedPlayer, values));
         DiceArray.Remove(values);
@@ -1038,7 +1038,6 @@ public class GameManager : MonoBehaviour
         SetChild.Instance.SetGridChild(Game[CurrentTurn].Way[Startid]);
 
         obj.transform.localScale = Vector3.one;
-        var grid = obj.GetComponent<RectTransform>();
         obj.SetStartSize();
         obj.transform.GetChild(0).localPosition = SetChild.Instance.OnePlayer[0].GetChild(0).localPosition;
         obj.transform.GetChild(1).localPosition = SetChild.Instance.OnePlayer[0].GetChild(1).localPosition;
@@ -1159,7 +1158,7 @@ public class GameManager : MonoBehaviour
     /// Returns the list position of the single token to capture on a square. An opponent colour
     /// with exactly one token there can be captured, while two or more of the same colour form a
     /// block and are left alone. When several colours qualify, the highest player id wins because
-    /// later matches overwrite getMin. Returns -1 when there is nothing to capture.
+    /// later matches overwrite capturedPlayerId. Returns -1 when there is nothing to capture.
     /// </summary>
     public int RemoveIndex(GridElement Path, int expact_player)
     {
@@ -1174,19 +1173,19 @@ public class GameManager : MonoBehaviour
         }
 
 
-        int getMin = -1;
+        int capturedPlayerId = -1;
         for (int i = 0; i < counter.Length; i++)
         {
             if (counter[i] == 1)
             {
-                getMin = i;
+                capturedPlayerId = i;
             }
         }
 
 
         for (int i = 0; i < Path.Players.Count; i++)
         {
-            if (Path.Players[i].PlayerID == getMin)
+            if (Path.Players[i].PlayerID == capturedPlayerId)
             {
                 return i;
             }
@@ -1461,7 +1460,6 @@ public class GameManager : MonoBehaviour
             SetChild.Instance.SetGridChild(Game[CurrentTurn].Way[currentindex]);
 
             obj.transform.localScale = Vector3.one;
-            var grid = obj.GetComponent<RectTransform>();
             obj.SetStartSize();
 
             for (int i = currentindex; i <= Endid; i++)
@@ -1799,20 +1797,20 @@ public class GameManager : MonoBehaviour
 
     /// <summary>
     /// Rotates the colour list left by the chosen colour id so this player's colour lands at seat
-    /// 0, and turns the board by 90 degrees per id to match. CLone is the same list as
+    /// 0, and turns the board by 90 degrees per id to match. colors is the same list as
     /// playerscolors, so the rotation changes playerscolors too.
     /// </summary>
     private void SetColors()
     {
         MYCOLORID = ComputerPlayConfig.Color;
 
-        List<PlayerColor> CLone = playerscolors;
+        List<PlayerColor> colors = playerscolors;
 
         for (int i = 0; i < MYCOLORID; i++)
         {
-            PlayerColor P = CLone[0];
-            CLone.RemoveAt(0);
-            CLone.Add(P);
+            PlayerColor P = colors[0];
+            colors.RemoveAt(0);
+            colors.Add(P);
         }
 
         for (int j = 0; j < 4; j++)
@@ -1823,12 +1821,12 @@ public class GameManager : MonoBehaviour
                 playerImagesBg[j].image[i].sprite = playerscolors[j].PlayerCouckiBg;
             }
 
-            UIPlayer[j].profilebg.sprite = CLone[j].PlayerBG;
-            UIPlayer[j].Scorebg.sprite = CLone[j].PlayerTimerBg;
-            UIPlayer[j].Scorebg.color = CLone[j].color;
+            UIPlayer[j].profilebg.sprite = colors[j].PlayerBG;
+            UIPlayer[j].Scorebg.sprite = colors[j].PlayerTimerBg;
+            UIPlayer[j].Scorebg.color = colors[j].color;
 
 
-            UIPlayer[j].WaySprite = CLone[j].WaySprite;
+            UIPlayer[j].WaySprite = colors[j].WaySprite;
 
             UIPlayer[j].DiceAni = playerscolors[j].DiceAni;
             UIPlayer[j].DiceVal = playerscolors[j].DiceVal;
@@ -1867,12 +1865,12 @@ public class GameManager : MonoBehaviour
         GameDefaults.MyLog("Seat call");
         for (int i = 0; i < LOCALPLAYERID; i++)
         {
-            GameElements E = Game[Game.Count - 1];
+            GameElements lastSeat = Game[Game.Count - 1];
             Game.RemoveAt(Game.Count - 1);
-            Game.Insert(0, E);
-            PlayerUI P = UIPlayer[UIPlayer.Count - 1];
+            Game.Insert(0, lastSeat);
+            PlayerUI lastSeatUI = UIPlayer[UIPlayer.Count - 1];
             UIPlayer.RemoveAt(UIPlayer.Count - 1);
-            UIPlayer.Insert(0, P);
+            UIPlayer.Insert(0, lastSeatUI);
         }
 
 
@@ -1935,10 +1933,10 @@ public class GameManager : MonoBehaviour
 
     IEnumerator MovePlayerOnPath(GameObject gob, List<Transform> paths, float totalsec)
     {
-        float elaspsedtime = 0;
-        while (elaspsedtime < totalsec)
+        float elapsedTime = 0;
+        while (elapsedTime < totalsec)
         {
-            elaspsedtime += Time.deltaTime;
+            elapsedTime += Time.deltaTime;
             yield return null;
         }
     }

@@ -1896,10 +1896,10 @@ public class GameManagerPassAndPlay : MonoBehaviour
 
     IEnumerator MovePlayerOnPath(GameObject gob, List<Transform> paths, float totalsec)
     {
-        float elaspsedtime = 0f;
-        while (elaspsedtime < totalsec)
+        float elapsedTime = 0f;
+        while (elapsedTime < totalsec)
         {
-            elaspsedtime += Time.deltaTime;
+            elapsedTime += Time.deltaTime;
             yield return null;
         }
     }

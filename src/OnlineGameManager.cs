@@ -2456,10 +2456,10 @@ public class OnLineGameManager : MonoBehaviour
 
     IEnumerator MovePlayerOnPath(GameObject gob, List<Transform> paths, float totalsec)
     {
-        float elaspsedtime = 0.0f;
-        while (elaspsedtime < totalsec)
+        float elapsedTime = 0.0f;
+        while (elapsedTime < totalsec)
         {
-            elaspsedtime += Time.deltaTime;
+            elapsedTime += Time.deltaTime;
             yield return null;
         }
     }
