@@ -99,10 +99,10 @@ public class GameManagerPassAndPlay : MonoBehaviour
     /// </summary>
     IEnumerator HandAnimation(int index)
     {
-        float i_ypos = Hands[index].transform.position.x + 0.25f;
-        float i_ypos2 = Hands[index].transform.position.x - 0.25f;
+        float rightX = Hands[index].transform.position.x + 0.25f;
+        float leftX = Hands[index].transform.position.x - 0.25f;
 
-        Hands[index].transform.DOMoveX(index <= 1 ? i_ypos : i_ypos2, 0.25f).SetEase(Ease.OutQuad).OnComplete(() =>
+        Hands[index].transform.DOMoveX(index <= 1 ? rightX : leftX, 0.25f).SetEase(Ease.OutQuad).OnComplete(() =>
         {
             Hands[index].transform.DOMoveX(HandsInitPosition[index].x, 0.25f).SetEase(Ease.InQuad);
         });
@@ -320,35 +320,35 @@ public class GameManagerPassAndPlay : MonoBehaviour
         {
             int Val = Random.Range(1, 7);
 
-            List<int> actv = new List<int>();
+            List<int> activeTokenIndexes = new List<int>();
 
             foreach (var play in Game[CurrentTurn].Player)
             {
                 if (play.IsActive && !play.IsFinished)
                 {
-                    actv.Add(play.Index);
+                    activeTokenIndexes.Add(play.Index);
                 }
             }
 
-            actv.Sort();
+            activeTokenIndexes.Sort();
             // When every value from 1 to 6 lands on another own token, no reroll can help: the roll stands.
-            if (Enumerable.Range(1, 6).All(v => actv.Any(p => actv.Contains(p + v))))
+            if (Enumerable.Range(1, 6).All(v => activeTokenIndexes.Any(p => activeTokenIndexes.Contains(p + v))))
             {
                 return Val;
             }
 
-            for (int i = 0; i < actv.Count; i++)
+            for (int i = 0; i < activeTokenIndexes.Count; i++)
             {
                 // Rerolls until this value would not land any active token exactly on the square
                 // of another active token of the same seat. Example: tokens on 10 and 13 with a
                 // roll of 3 would stack on 13, so the die is rolled again.
-                if ((actv.Contains(actv[i] + Val)))
+                if ((activeTokenIndexes.Contains(activeTokenIndexes[i] + Val)))
                 {
                     do
                     {
                         Val = Random.Range(1, 7);
                     }
-                    while (actv.Contains(actv[i] + Val));
+                    while (activeTokenIndexes.Contains(activeTokenIndexes[i] + Val));
                     // Setting i to -1 restarts the scan from the first token after a reroll,
                     // because the new value has to be checked against every token, not just the
                     // ones after i.
@@ -498,15 +498,15 @@ public class GameManagerPassAndPlay : MonoBehaviour
                     DiceArray.RemoveAt(0);
                     Game[CurrentTurn].Player[ActivePlayerID].Index = Game[CurrentTurn].Player[ActivePlayerID].Index + tempvalue;
                     yield return StartCoroutine(MovePlayer(Game[CurrentTurn].Player[ActivePlayerID], CurrentTurn, PreIndex, tempvalue));
-                    List<int> CanMoveCounter1 = new List<int>();
+                    List<int> hintStarts = new List<int>();
                     for (int i = 0; i < CanMoveCounter.Count; i++)
                     {
-                        CanMoveCounter1.Add(Game[CurrentTurn].Player[CanMoveCounter[i]].Index);
+                        hintStarts.Add(Game[CurrentTurn].Player[CanMoveCounter[i]].Index);
                     }
 
                     SoundManager.Instance.PlayTokenTurn();
                     if (HintManager.Instance != null && DiceArray.Count > 0)
-                        HintManager.Instance.ShowHint(CurrentTurn, CanMoveCounter1, DiceArray[0]);
+                        HintManager.Instance.ShowHint(CurrentTurn, hintStarts, DiceArray[0]);
                 }
                 else
                 {
@@ -528,15 +528,15 @@ public class GameManagerPassAndPlay : MonoBehaviour
 
                 GameDefaults.MyLog("PredefineMove " + samePositionCounter + " Canmove " + CanMoveCounter.Count);
                 GameDefaults.MyLog("Manual Turn");
-                int anotherCounter = 0;
+                int tokensAtHome = 0;
                 for (int i = 0; i < 4; i++)
                 {
                     if (Game[CurrentTurn].Player[i].Index == -1)
-                        anotherCounter++;
+                        tokensAtHome++;
                 }
 
                 // Here we have to if the token is complete avail and we can move then thor the privillege!
-                if (CanMoveCounter.Count == 4 && anotherCounter == 4)
+                if (CanMoveCounter.Count == 4 && tokensAtHome == 4)
                 {
                     // GetSixOrOne returns -1 when both a 6 and a 1 are present, so in that case
                     // the player picks.
@@ -590,11 +590,11 @@ public class GameManagerPassAndPlay : MonoBehaviour
             }
 
             // Here we have to if the token is complete avail and we can move then thor the privillege!
-            int anotherCounter = 0;
+            int tokensAtHome = 0;
             for (int i = 0; i < 4; i++)
             {
                 if (Game[CurrentTurn].Player[i].Index == -1)
-                    anotherCounter++;
+                    tokensAtHome++;
             }
 
             List<int> HintArray = new List<int>();
@@ -641,7 +641,7 @@ public class GameManagerPassAndPlay : MonoBehaviour
                 else  // If there are more than 1 tokesn to be played with more than 1 moves with overlapping, or one in the yard that needs a six
                 {
                     // Here we have to if the token is complete avail and we can move then thor the privillege!
-                    if (CanMoveCounter.Count == 4 && anotherCounter == 4)
+                    if (CanMoveCounter.Count == 4 && tokensAtHome == 4)
                     {
                         if ((GetSixOrOne() == 1) || (GetSixOrOne() == 6))
                         {
