@@ -193,8 +193,8 @@ public class OnLineGameManager : MonoBehaviour
         pingRoutine = StartCoroutine(PingRoutine());
         internetRoutine = StartCoroutine(CheckInternetRoutine());
 
-        var v1 = Camera.main.ScreenToWorldPoint(Vector2.zero);
-        minScreenX = v1.x;
+        var screenLeftBound = Camera.main.ScreenToWorldPoint(Vector2.zero);
+        minScreenX = screenLeftBound.x;
         maxScreenX = Mathf.Abs(minScreenX);
     }
 
@@ -342,14 +342,14 @@ public class OnLineGameManager : MonoBehaviour
                     IsRoomCreator = true;
                 }
 
-                int _puCount = 0;
+                int seatedCount = 0;
                 foreach (var _us in this.rootObject.table.users)
                 {
                     if (_us.id != "")
-                        _puCount++;
+                        seatedCount++;
                 }
 
-                if (IsRoomCreator && _puCount >= 2)
+                if (IsRoomCreator && seatedCount >= 2)
                     StartGameBtn.gameObject.SetActive(true);
 
                 this.txtjoinamount.text = "Entry Amount : " + this.rootObject.table.room_fee.ToString();
@@ -928,14 +928,14 @@ public class OnLineGameManager : MonoBehaviour
                 this.LOCALPLAYERID = this.rootObject.position;
                 this.CurrentTurn = this.rootObject.table.current_turn;
 
-                int _puCount = 0;
+                int seatedCount = 0;
                 foreach (var _us in this.rootObject.table.users)
                 {
                     if (_us.id != "")
-                        _puCount++;
+                        seatedCount++;
                 }
 
-                if (IsRoomCreator && _puCount >= 2)
+                if (IsRoomCreator && seatedCount >= 2)
                     StartGameBtn.gameObject.SetActive(true);
 
                 MultiplayerGameConfig.NumberOfPlayers = this.rootObject.table.no_of_players;
@@ -1275,7 +1275,6 @@ public class OnLineGameManager : MonoBehaviour
 
     public void SetPlayerUI()
     {
-        int lpos = this.LOCALPLAYERID;
         for (int i = 0; i < rootObject.table.users.Count; i++)
         {
             UIPlayer[i].txtPlayerName.text = rootObject.table.users[i].name;
@@ -1991,19 +1990,19 @@ public class OnLineGameManager : MonoBehaviour
                 mem[Path.Players[i].PlayerID] += 1;
             }
         }
-        int expact = -1;
+        int capturedPlayerId = -1;
 
         for (int i = 0; i < mem.Length; i++)
         {
             if (mem[i] == 1)
             {
-                expact = i;
+                capturedPlayerId = i;
             }
         }
 
         for (int i = 0; i < Path.Players.Count; i++)
         {
-            if (Path.Players[i].PlayerID == expact)
+            if (Path.Players[i].PlayerID == capturedPlayerId)
             {
                 return i;
             }
@@ -2079,7 +2078,7 @@ public class OnLineGameManager : MonoBehaviour
         {
             current += 0.1f;
             yield return new WaitForSeconds(0.1f);
-            float value = ((float)duration - (float)current) / (float)duration;
+            float value = (duration - current) / duration;
             UIPlayer[id].TimerImage.fillAmount = value;
             if (0.2f > value)
             {
@@ -2226,17 +2225,17 @@ public class OnLineGameManager : MonoBehaviour
         // running this twice on the same lists rotates them twice.
         for (int i = 0; i < this.LOCALPLAYERID; i++)
         {
-            var tmp = Game[Game.Count - 1];
+            var lastSeat = Game[Game.Count - 1];
             Game.RemoveAt(Game.Count - 1);
-            Game.Insert(0, tmp);
+            Game.Insert(0, lastSeat);
 
-            var tmp1 = UIPlayer[UIPlayer.Count - 1];
+            var lastSeatUI = UIPlayer[UIPlayer.Count - 1];
             UIPlayer.RemoveAt(UIPlayer.Count - 1);
-            UIPlayer.Insert(0, tmp1);
+            UIPlayer.Insert(0, lastSeatUI);
 
-            var tmp2 = joinProfiles[joinProfiles.Count - 1];
+            var lastJoinProfile = joinProfiles[joinProfiles.Count - 1];
             joinProfiles.RemoveAt(joinProfiles.Count - 1);
-            joinProfiles.Insert(0, tmp2);
+            joinProfiles.Insert(0, lastJoinProfile);
         }
 
         //Reset Store Index
@@ -2593,14 +2592,14 @@ public class OnLineGameManager : MonoBehaviour
         UIPlayer[position].userId.text = e.data.GetField("numeric_id").ToString();
 
         // Picks the first opponent slot still showing "???": 1 = second, 2 = third, 3 = fourth.
-        int num_ = this.JoinUi4P.SecondPlayerName.text == "???" ? 1 : this.JoinUi4P.ThirdPlayerName.text == "???" ? 2 : 3;
+        int openSlot = this.JoinUi4P.SecondPlayerName.text == "???" ? 1 : this.JoinUi4P.ThirdPlayerName.text == "???" ? 2 : 3;
         if (MultiplayerGameConfig.NumberOfPlayers == 2)
         {
             this.JoinUi2P.OtherPlayerName.text = e.data.GetField("name").ToString().JsonToString();
         }
         else
         {
-            if (num_ == 1)
+            if (openSlot == 1)
             {
                 this.JoinUi4P.SecondPlayerName.text = e.data.GetField("name").ToString().JsonToString();
                 if (this.JoinUi4P.SecondPlayerName.text == "")
@@ -2608,7 +2607,7 @@ public class OnLineGameManager : MonoBehaviour
                     this.JoinUi4P.SecondPlayerName.text = "Unnamed";
                 }
             }
-            else if (num_ == 2)
+            else if (openSlot == 2)
             {
                 this.JoinUi4P.ThirdPlayerName.text = e.data.GetField("name").ToString().JsonToString();
                 if (this.JoinUi4P.ThirdPlayerName.text == "")
@@ -2644,8 +2643,8 @@ public class OnLineGameManager : MonoBehaviour
             else
             {
                 RawImage targetPlayerImage;
-                if (num_ == 1) targetPlayerImage = this.JoinUi4P.SecondPlayerImage;
-                else if (num_ == 2) targetPlayerImage = this.JoinUi4P.ThirdPlayerImage;
+                if (openSlot == 1) targetPlayerImage = this.JoinUi4P.SecondPlayerImage;
+                else if (openSlot == 2) targetPlayerImage = this.JoinUi4P.ThirdPlayerImage;
                 else targetPlayerImage = this.JoinUi4P.FourthPlayerImage;
                 StartCoroutine(LoadProfilePic(profilePic, targetPlayerImage, avatar));
             }
@@ -3179,13 +3178,13 @@ public class OnLineGameManager : MonoBehaviour
 
         // After the walk, the token is re-parented to its final tile if it is not in that tile's
         // list.
-        int num_ = obj.Index;
-        if (!Game[playerpos].Way[num_].Players.Contains(obj))
+        int finalIndex = obj.Index;
+        if (!Game[playerpos].Way[finalIndex].Players.Contains(obj))
         {
             obj.GetComponent<RectTransform>().sizeDelta = SetChild.Instance.OnePlayer[0].sizeDelta;
             obj.transform.SetParent(TopUI);
-            obj.transform.SetParent(Game[playerpos].Way[num_].transform);
-            SetChild.Instance.SetGridChild(Game[playerpos].Way[num_]);
+            obj.transform.SetParent(Game[playerpos].Way[finalIndex].transform);
+            SetChild.Instance.SetGridChild(Game[playerpos].Way[finalIndex]);
             Debug.Log("Detect Glitch");
 
         }
@@ -3442,16 +3441,16 @@ public class OnLineGameManager : MonoBehaviour
 
                 Debug.Log("PredefineMove " + PredefineMove + " Canmove " + CanMoveCounter.Count);
 
-                int NullPlayer = 0;
+                int tokensAtHome = 0;
                 for (int i = 0; i < 4; i++)
                 {
                     if (Game[this.LOCALPLAYERID].Player[i].Index == -1)
                     {
-                        NullPlayer += 1;
+                        tokensAtHome += 1;
                     }
                 }
 
-                if (CanMoveCounter.Count == 4 && NullPlayer == 4)
+                if (CanMoveCounter.Count == 4 && tokensAtHome == 4)
                 {
                     if (this.GetSixOrOne() == 6)
                     {
@@ -3495,12 +3494,12 @@ public class OnLineGameManager : MonoBehaviour
                 }
             }
 
-            int NullPlayer = 0;
+            int tokensAtHome = 0;
             for (int i = 0; i < 4; i++)
             {
                 if (Game[this.LOCALPLAYERID].Player[i].Index == -1)
                 {
-                    NullPlayer += 1;
+                    tokensAtHome += 1;
                 }
             }
 
@@ -3513,7 +3512,7 @@ public class OnLineGameManager : MonoBehaviour
 
             if (CanMoveCounter.Count > 0)
             {
-                if (CanMoveCounter.Count == 4 && NullPlayer == 4)
+                if (CanMoveCounter.Count == 4 && tokensAtHome == 4)
                 {
                     if (this.GetSixOrOne() == 6)
                     {
