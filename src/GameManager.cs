@@ -195,7 +195,7 @@ public class GameManager : MonoBehaviour
             for (int j = 0; j < 4; j++)
             {
                 Game[i].Player[j].DeActiveMe();
-                Game[i].Life = 3;
+                Game[i].Life = MAXLIFE;
             }
         }
 

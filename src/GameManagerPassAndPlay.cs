@@ -210,7 +210,7 @@ public class GameManagerPassAndPlay : MonoBehaviour
             for (int j = 0; j < 4; j++)
             {
                 Game[i].Player[j].DeActiveMe();
-                Game[i].Life = 3;
+                Game[i].Life = MAXLIFE;
             }
 
         }

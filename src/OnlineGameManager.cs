@@ -215,7 +215,7 @@ public class OnLineGameManager : MonoBehaviour
             for (int j = 0; j < 4; j++)
             {
                 Game[i].Player[j].DeActiveMe();
-                Game[i].Life = 3;
+                Game[i].Life = MAXLIFE;
             }
         }
         yield return new WaitForSeconds(2f);
