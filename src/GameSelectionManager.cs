@@ -8,7 +8,7 @@ public class GameSelectionManager : MonoBehaviour
 {
     public GameObject ludoMenu;
     public GameObject gameMenu;
-    private int currentIndex1 = 0;
+    private int currentIndex = 0;
     public List<Transform> gameMenuBtn;
     public Transform PosLeft;
     public Transform PosRight;
@@ -29,26 +29,26 @@ public class GameSelectionManager : MonoBehaviour
 
     public void Action_Next()
     {
-        gameMenuBtn[currentIndex1].DOMove(PosLeft.position, 0.5f, false);
-        currentIndex1++;
-        gameMenuBtn[currentIndex1].position = PosRight.position;
-        gameMenuBtn[currentIndex1].DOMove(PosCenter.position, 0.5f, false);
+        gameMenuBtn[currentIndex].DOMove(PosLeft.position, 0.5f, false);
+        currentIndex++;
+        gameMenuBtn[currentIndex].position = PosRight.position;
+        gameMenuBtn[currentIndex].DOMove(PosCenter.position, 0.5f, false);
         CheckButton();
     }
 
     public void Action_Prv()
     {
-        gameMenuBtn[currentIndex1].DOMove(PosRight.position, 0.5f, false);
-        currentIndex1--;
-        gameMenuBtn[currentIndex1].position = PosLeft.position;
-        gameMenuBtn[currentIndex1].DOMove(PosCenter.position, 0.5f, false);
+        gameMenuBtn[currentIndex].DOMove(PosRight.position, 0.5f, false);
+        currentIndex--;
+        gameMenuBtn[currentIndex].position = PosLeft.position;
+        gameMenuBtn[currentIndex].DOMove(PosCenter.position, 0.5f, false);
 
         CheckButton();
         SoundManager.Instance.PlayTapSound();
     }
     public void CheckButton()
     {
-        if (currentIndex1 == 0)
+        if (currentIndex == 0)
         {
             PrvButton.interactable = false;
         }
@@ -57,7 +57,7 @@ public class GameSelectionManager : MonoBehaviour
             PrvButton.interactable = true;
         }
 
-        if (currentIndex1 == gameMenuBtn.Count-1)
+        if (currentIndex == gameMenuBtn.Count-1)
         {
             NextButton.interactable = false;
         }

@@ -29,15 +29,15 @@ public class HintManager : MonoBehaviour
             {
                 Lrs[a].gameObject.SetActive(true);
                 Lrs[a].positionCount = DiceTotal + 1;
-                int joy = 0;
+                int pointIndex = 0;
 
                 // Covers start through start + DiceTotal inclusive, e.g. start 5 and total 3 give
                 // squares 5 to 8, the four positions set above.
                 for (int i = Startpos[a] + DiceTotal, b = Startpos[a]; b <= i; b++)
                 {
                     Vector3 pos = new Vector3(Way[b].transform.position.x, Way[b].transform.position.y, 0);
-                    Lrs[a].SetPosition(joy, pos);
-                    joy++;
+                    Lrs[a].SetPosition(pointIndex, pos);
+                    pointIndex++;
                     Debug.Log("ShowHint " + a);
                 }
                 Lrs[a].GetComponent<CurvedLineRenderer>().SetHint();

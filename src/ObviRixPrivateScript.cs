@@ -145,8 +145,8 @@ public class ObviRixPrivateScript : MonoBehaviour
         int i = 0;
         foreach (var item in LiveUsersModel.Private)
         {
-            GameObject A = Instantiate(GamePricePrefab, RecordScroller) as GameObject;
-            GamePriceModelScript PriceModel = A.GetComponent<GamePriceModelScript>();
+            GameObject newPrice = Instantiate(GamePricePrefab, RecordScroller);
+            GamePriceModelScript PriceModel = newPrice.GetComponent<GamePriceModelScript>();
             PriceModel.BgImage.sprite = i == 0 ? SelectedBg : UnSelectedBg;
 
             float entryFee = item.RoomFee;
@@ -158,7 +158,7 @@ public class ObviRixPrivateScript : MonoBehaviour
 
             PriceModel.index = i;
             PriceModel.PriceButton.onClick.AddListener(() => { ChangeSelection(PriceModel); });
-            A.SetActive(true);
+            newPrice.SetActive(true);
             i++;
         }
     }
@@ -276,8 +276,8 @@ public class ObviRixPrivateScript : MonoBehaviour
                 entryFeeRequest.Data.FeeList.Sort((a, b) => float.Parse(a.Fee).CompareTo(float.Parse(b.Fee)));
                 foreach (var item in entryFeeRequest.Data.FeeList)
                 {
-                    GameObject A = Instantiate(GamePricePrefab, RecordScroller) as GameObject;
-                    GamePriceModelScript PriceModel = A.GetComponent<GamePriceModelScript>();
+                    GameObject newPrice = Instantiate(GamePricePrefab, RecordScroller);
+                    GamePriceModelScript PriceModel = newPrice.GetComponent<GamePriceModelScript>();
                     PriceModel.BgImage.sprite = i == 0 ? SelectedBg : UnSelectedBg;
 
                     // int.Parse needs a whole-number fee; "10.5" would throw here even though the
@@ -292,7 +292,7 @@ public class ObviRixPrivateScript : MonoBehaviour
 
                     PriceModel.index = i;
                     PriceModel.PriceButton.onClick.AddListener(() => { ChangeSelection(PriceModel); });
-                    A.SetActive(true);
+                    newPrice.SetActive(true);
                     i++;
                 }
             }

@@ -90,13 +90,13 @@ public class PlayerSelection : MonoBehaviour
         // to the front each pass; both lists must be shifted together to stay aligned.
         for (int l = 0; l < LOCALPLAYERID; l++)
         {
-            GameElements temP = GameManager.Instance.Game[GameManager.Instance.Game.Count - 1];
+            GameElements lastSeat = GameManager.Instance.Game[GameManager.Instance.Game.Count - 1];
             GameManager.Instance.Game.RemoveAt(GameManager.Instance.Game.Count - 1);
-            GameManager.Instance.Game.Insert(0, temP);
+            GameManager.Instance.Game.Insert(0, lastSeat);
 
-            PlayerUI temp1 = UIPlayer[UIPlayer.Count - 1];
+            PlayerUI lastSeatUI = UIPlayer[UIPlayer.Count - 1];
             UIPlayer.RemoveAt(UIPlayer.Count - 1);
-            UIPlayer.Insert(0, temp1);
+            UIPlayer.Insert(0, lastSeatUI);
         }
         for (int i = 0; i < 4; i++)
         {
@@ -110,12 +110,11 @@ public class PlayerSelection : MonoBehaviour
         }
         for (int i = 0; i < UIPlayer.Count; i++)
         {
-            (GameManager.Instance.Game[i].Dice.onClick).RemoveAllListeners();
+            GameManager.Instance.Game[i].Dice.onClick.RemoveAllListeners();
             // Copied into a local so each listener captures its own value; dice ids passed on are
             // 1-based.
-            int index = i;
-            index = index + 1;
-            (GameManager.Instance.Game[i].Dice.onClick).AddListener(() =>
+            int index = i + 1;
+            GameManager.Instance.Game[i].Dice.onClick.AddListener(() =>
             {
                 GameManager.Instance.DiceThrow(index);
             });

@@ -34,7 +34,7 @@ public class TurnTimer : MonoBehaviour
         }
         
         image = board;
-        StartCoroutine(TurnAniamtion());
+        StartCoroutine(TurnAnimation());
 
     }
 
@@ -52,7 +52,7 @@ public class TurnTimer : MonoBehaviour
             image.color = C2;
         }
     }
-    IEnumerator TurnAniamtion()
+    IEnumerator TurnAnimation()
     {
         while (true)
         {

@@ -60,8 +60,8 @@ public class WinLossScreen : MonoBehaviour
         txtwinuseramount.text = "you've won " + amount.ToString() + " coins";
 
         txtwintotalwin.text = CurrentUser.TotalWin.ToString();
-        int c = int.Parse(CurrentUser.TotalMatch.ToString()) - int.Parse(CurrentUser.TotalWin.ToString());
-        txtwintotalloss.text = c.ToString();
+        int totalLoss = CurrentUser.TotalMatch - CurrentUser.TotalWin;
+        txtwintotalloss.text = totalLoss.ToString();
         
     }
 
@@ -72,8 +72,8 @@ public class WinLossScreen : MonoBehaviour
         txtwinroomcode.text = "";
 
         txtwintotalwin.text = CurrentUser.TotalWin.ToString();
-        int c = int.Parse(CurrentUser.TotalMatch.ToString()) - int.Parse(CurrentUser.TotalWin.ToString());
-        txtwintotalloss.text = c.ToString();
+        int totalLoss = CurrentUser.TotalMatch - CurrentUser.TotalWin;
+        txtwintotalloss.text = totalLoss.ToString();
 
         for (int i = 0; i < lossers.Count; i++)
         {
@@ -137,8 +137,8 @@ public class WinLossScreen : MonoBehaviour
 
         txtwinroomcode.text = "Room Code : " + OnLineGameManager.Instance.rootObject.table.room;
         txtwintotalwin.text = CurrentUser.TotalWin.ToString();
-        int c = int.Parse(CurrentUser.TotalMatch.ToString()) - int.Parse(CurrentUser.TotalWin.ToString());
-        txtwintotalloss.text = c.ToString();
+        int totalLoss = CurrentUser.TotalMatch - CurrentUser.TotalWin;
+        txtwintotalloss.text = totalLoss.ToString();
 
         if (noofplayer == 2)
         {
