@@ -570,9 +570,9 @@ public class OnLineGameManager : MonoBehaviour
     [ContextMenu("JoinPreviousGame")]
     public void JoinPreviousGame()
     {
-        Dictionary<string, string> useexParam = new Dictionary<string, string>();
+        Dictionary<string, string> parameters = new Dictionary<string, string>();
         Debug.Log("join_previous");
-        socket.Emit("join_previous", new JSONObject(useexParam), (obj) =>
+        socket.Emit("join_previous", new JSONObject(parameters), (obj) =>
         {
             print(obj[0]);
             if (int.Parse(obj[0].GetField("status").ToString()) == 1)
@@ -743,9 +743,9 @@ public class OnLineGameManager : MonoBehaviour
             localDiceAnimationRoutine = null;
         }
 
-        Dictionary<string, string> useexParam = new Dictionary<string, string>();
+        Dictionary<string, string> parameters = new Dictionary<string, string>();
         Debug.Log("join_previous");
-        socket.Emit("join_previous", new JSONObject(useexParam), (obj) =>
+        socket.Emit("join_previous", new JSONObject(parameters), (obj) =>
         {
             print(obj[0]);
             if (int.Parse(obj[0].GetField("status").ToString()) == 1)
@@ -912,9 +912,9 @@ public class OnLineGameManager : MonoBehaviour
 
     public void OnSceneReloadJoinPreviousGame()
     {
-        Dictionary<string, string> useexParam = new Dictionary<string, string>();
+        Dictionary<string, string> parameters = new Dictionary<string, string>();
         Debug.Log("join_previous");
-        socket.Emit("join_previous", new JSONObject(useexParam), (obj) =>
+        socket.Emit("join_previous", new JSONObject(parameters), (obj) =>
         {
             print(obj[0]);
             if (int.Parse(obj[0].GetField("status").ToString()) == 1)
@@ -1324,12 +1324,12 @@ public class OnLineGameManager : MonoBehaviour
         PlayerProfile.SetName(_selectedPlayerUi.txtPlayerName.text, _selectedPlayerUi.userId.text);
         PlayerProfile.Show(index == 0);
 
-        Dictionary<string, string> useexParam = new Dictionary<string, string>();
+        Dictionary<string, string> parameters = new Dictionary<string, string>();
         Debug.Log("====> UsedId: " + _selectedPlayerUi.userId.text);
-        useexParam["user_id"] = _selectedPlayerUi.userId.text;
-        useexParam["token"] = CurrentUser.Token;
+        parameters["user_id"] = _selectedPlayerUi.userId.text;
+        parameters["token"] = CurrentUser.Token;
 
-        socket.Emit("profile", new JSONObject(useexParam), (obj) =>
+        socket.Emit("profile", new JSONObject(parameters), (obj) =>
         {
             print($"profile {obj.ToString()}");
 
@@ -1796,9 +1796,9 @@ public class OnLineGameManager : MonoBehaviour
     [ContextMenu("knock_knock")]
     public void knock_knock()
     {
-        Dictionary<string, string> useexParam = new Dictionary<string, string>();
-        useexParam["test"] = "Hello";
-        socket.Emit("knock_knock", new JSONObject(useexParam), (obj) =>
+        Dictionary<string, string> parameters = new Dictionary<string, string>();
+        parameters["test"] = "Hello";
+        socket.Emit("knock_knock", new JSONObject(parameters), (obj) =>
         {
             if (Int32.Parse(obj[0].GetField("status").ToString()) == 1)
             {
@@ -3671,12 +3671,12 @@ public class OnLineGameManager : MonoBehaviour
     {
         SoundManager.Instance.PlayTapSound();
 
-        Dictionary<string, string> useexParam = new Dictionary<string, string>();
-        useexParam["room"] = this.rootObject.table.room;
-        useexParam["position"] = this.LOCALPLAYERID.ToString();
-        useexParam["emoji_index"] = index.ToString();
+        Dictionary<string, string> parameters = new Dictionary<string, string>();
+        parameters["room"] = this.rootObject.table.room;
+        parameters["position"] = this.LOCALPLAYERID.ToString();
+        parameters["emoji_index"] = index.ToString();
 
-        socket.Emit("send_emoji", new JSONObject(useexParam), (obj) =>
+        socket.Emit("send_emoji", new JSONObject(parameters), (obj) =>
         {
             print("send_emoji " + obj);
         });
@@ -3729,13 +3729,13 @@ public class OnLineGameManager : MonoBehaviour
 
     public void SendEmoji(int emojiIndex, int targetUserId)
     {
-        Dictionary<string, string> useexParam = new Dictionary<string, string>();
-        useexParam["room"] = this.rootObject.table.room;
-        useexParam["position"] = this.LOCALPLAYERID.ToString();
-        useexParam["emoji_index"] = emojiIndex.ToString();
-        useexParam["emoji_send_to"] = targetUserId.ToString();
+        Dictionary<string, string> parameters = new Dictionary<string, string>();
+        parameters["room"] = this.rootObject.table.room;
+        parameters["position"] = this.LOCALPLAYERID.ToString();
+        parameters["emoji_index"] = emojiIndex.ToString();
+        parameters["emoji_send_to"] = targetUserId.ToString();
 
-        socket.Emit("send_emoji", new JSONObject(useexParam), (obj) =>
+        socket.Emit("send_emoji", new JSONObject(parameters), (obj) =>
         {
             print("send_emoji " + obj);
         });
@@ -3761,13 +3761,13 @@ public class OnLineGameManager : MonoBehaviour
 
     public void SendMessage(int chatIndex)
     {
-        Dictionary<string, string> useexParam = new Dictionary<string, string>();
-        useexParam["room"] = this.rootObject.table.room;
-        useexParam["position"] = this.LOCALPLAYERID.ToString();
-        useexParam["message_index"] = chatIndex.ToString();
-        useexParam["message_send_to"] = "1";
+        Dictionary<string, string> parameters = new Dictionary<string, string>();
+        parameters["room"] = this.rootObject.table.room;
+        parameters["position"] = this.LOCALPLAYERID.ToString();
+        parameters["message_index"] = chatIndex.ToString();
+        parameters["message_send_to"] = "1";
 
-        socket.Emit("send_message", new JSONObject(useexParam), (obj) =>
+        socket.Emit("send_message", new JSONObject(parameters), (obj) =>
         {
             print("send_message " + obj);
         });
@@ -3842,10 +3842,10 @@ public class OnLineGameManager : MonoBehaviour
     [ContextMenu("RequestForTokenList")]
     public void RequestForTokenList()
     {
-        Dictionary<string, string> useexParam = new Dictionary<string, string>();
-        useexParam["room"] = this.rootObject.table.room;
+        Dictionary<string, string> parameters = new Dictionary<string, string>();
+        parameters["room"] = this.rootObject.table.room;
         Debug.Log("requestTokens ");
-        socket.Emit("requestTokens", new JSONObject(useexParam), (obj) =>
+        socket.Emit("requestTokens", new JSONObject(parameters), (obj) =>
         {
             Debug.Log("requestTokens Response ");
         });
@@ -3996,9 +3996,9 @@ public class OnLineGameManager : MonoBehaviour
     [ContextMenu("SendGameInBackgroundEmit")]
     void SendGameInBackgroundEmit()
     {
-        Dictionary<string, string> useexParam = new Dictionary<string, string>();
+        Dictionary<string, string> parameters = new Dictionary<string, string>();
 
-        socket.Emit("go_in_background", new JSONObject(useexParam), (obj) =>
+        socket.Emit("go_in_background", new JSONObject(parameters), (obj) =>
         {
         });
     }
@@ -4100,10 +4100,10 @@ public class OnLineGameManager : MonoBehaviour
 
     public void SkipWaitingStartGame()
     {
-        Dictionary<string, string> useexParam = new Dictionary<string, string>();
-        useexParam["room"] = txtroomcode.text;
+        Dictionary<string, string> parameters = new Dictionary<string, string>();
+        parameters["room"] = txtroomcode.text;
 
-        socket.Emit("startGame", new JSONObject(useexParam), (obj) =>
+        socket.Emit("startGame", new JSONObject(parameters), (obj) =>
         {
             print("---> res: " + obj);
         });
